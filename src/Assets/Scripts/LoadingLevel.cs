@@ -1,0 +1,19 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LoadingLevel : MonoBehaviour {
+	public LoadingLevel(){
+	}
+	
+	public virtual void OnGUI() {
+		if (GameStateMachine.instance.getstate() == GameState.Loading)
+			DisplayLoadingScreen();
+	}
+
+	public virtual void DisplayLoadingScreen() {
+		var hcenter=Screen.height * 0.5f - 15f;
+		var vcenter=Screen.width * 0.5f - 50f;
+		GUI.Box(new Rect(vcenter, hcenter, 100, 30), "Jacking in...");
+	}
+
+}

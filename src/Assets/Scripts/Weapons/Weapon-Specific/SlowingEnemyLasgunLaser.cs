@@ -1,0 +1,21 @@
+[System.Serializable]
+public class SlowingEnemyLasgunLaser : EnemyLasgunLaser
+{
+	public SlowingEnemyLasgunLaser()
+	{
+	}
+
+	protected override void DealDamage(UnityEngine.Transform target, UnityEngine.Vector3 hitPoint)
+	{
+		DamagePacket packet = _damagePacket;
+		{
+			packet.Location = hitPoint;
+		}
+		target.SendMessage("TakeDamage", packet, UnityEngine.SendMessageOptions.DontRequireReceiver);
+		BuffPacket packet2 = new BuffPacket(BuffEnum.Slowing, packet);
+		{
+			packet2.Effect = 50;
+		}
+		target.SendMessage("AddBuff", packet2, UnityEngine.SendMessageOptions.DontRequireReceiver);
+	}
+}

@@ -1,0 +1,246 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using System.Collections;
+using System.Collections.Generic;
+
+[Serializable]
+public class MusicPlayer : MonoBehaviour 
+{
+	public AudioClip[] MenuMusic;
+	public AudioClip[] JackingInMusic;
+	public AudioClip[] StandardGameMusic;
+	public AudioClip[] HackMusic;
+	public AudioClip[] SharkMusic;
+	public AudioClip[] Klaxons;
+	public AudioClip[] GameOverMusic;
+	
+	private AudioClip InterruptedClip;
+	private float InterruptedClipTime;
+		
+	private float _musicVolume = 1f;
+
+	
+	private MusicState _state = MusicState.Menu;
+	private bool _sharkSeesMe = false;
+	
+	private bool _gameStarted = false;
+	
+	private AudioSource _audioSource;
+	
+	//That's right - SINGLETON!
+	[NonSerialized]public static MusicPlayer instance;	
+	
+	void OnApplicationQuit()
+	{
+		instance = null;
+	}
+	    
+	void Awake()
+	{
+		_audioSource = GetComponent(typeof(AudioSource)) as AudioSource;
+		//Check if there is an existing instance. If there is, get rid of ourselves. Big brother is watching us.
+		if(instance) DestroyImmediate(this.gameObject);
+		else
+		{
+			DontDestroyOnLoad(this.gameObject);
+			instance = this;
+		}
+	}
+	
+	void Start()
+	{
+		SetVolume();
+		PlayMenuMusic();
+	}
+	
+	public virtual void SetVolume()
+	{
+		_musicVolume = PlayerPrefs.GetFloat("Music Volume", 1f);
+		_audioSource.volume = _musicVolume;
+	}
+	
+	void PlayNonrandom(AudioClip clip)
+	{
+		SetVolume();
+		if(!_audioSource.isActiveAndEnabled)
+		return;
+		
+		_audioSource.volume = _musicVolume;
+		_audioSource.clip = clip;
+		_audioSource.loop = true;
+		_audioSource.time = 0;
+		_audioSource.Play();
+	}
+
+	void Play(AudioClip clip)
+	{
+		SetVolume();
+		if(!_audioSource.isActiveAndEnabled)
+		return;
+		
+		_audioSource.volume = _musicVolume;
+		_audioSource.clip = clip;
+		_audioSource.loop = true;
+		_audioSource.time = UnityEngine.Random.Range(0, clip.length);
+		_audioSource.Play();
+	}
+	
+	void PlayAsSound(AudioClip clip)
+	{
+		if(!_audioSource.isActiveAndEnabled)
+		return;
+		
+		_audioSource.volume = PlayerPrefs.GetFloat("Sound Volume", 1f) * .65f;
+		_audioSource.clip = clip;
+		_audioSource.loop = true;
+		_audioSource.time = 0;
+		_audioSource.Play();
+	}
+	
+	void Play(AudioClip clip, float time)
+	{	
+		SetVolume();
+		if(!_audioSource.isActiveAndEnabled)
+		return;
+		
+		_audioSource.volume = _musicVolume;
+		_audioSource.clip = clip;
+		_audioSource.loop = true;
+		_audioSource.time = time;
+		_audioSource.Play();
+	}
+	
+	void PlayQuiet(AudioClip clip)
+	{
+		SetVolume();
+		if(!_audioSource.isActiveAndEnabled)
+		return;
+		
+		_audioSource.volume = _musicVolume *.65f;
+		_audioSource.clip = clip;
+		_audioSource.loop = true;
+		_audioSource.time = UnityEngine.Random.Range(0, clip.length);
+		_audioSource.Play();
+	}
+	
+	public virtual void PlayMenuMusic()
+	{
+		_state = MusicState.Menu;
+		StartCoroutine(FadeAudio(1, Fade.Out));
+		WaitForSeconds wait = new WaitForSeconds(1);
+		
+		int i = UnityEngine.Random.Range(0, MenuMusic.Length);
+		Play(MenuMusic[i]);
+		StartCoroutine(FadeAudio(1, Fade.In));
+	}
+	
+	public virtual void PlayJackingInMusic()
+	{
+		_state = MusicState.JackingIn;
+		
+		int i = UnityEngine.Random.Range(0, JackingInMusic.Length);
+		PlayNonrandom(JackingInMusic[i]);
+		StartCoroutine(FadeAudio(1, Fade.In));
+	}
+	
+	public virtual void PlayStandardGameMusic()
+	{
+		if(_sharkSeesMe || _state == MusicState.Standard) return;
+		_state = MusicState.Standard;
+		StartCoroutine(FadeAudio(2, Fade.Out));
+		WaitForSeconds wait = new WaitForSeconds(2);
+		
+		int i = UnityEngine.Random.Range(0, StandardGameMusic.Length);
+		Play(StandardGameMusic[i]);
+		StartCoroutine(FadeAudio(2, Fade.In));
+	}
+	
+	public virtual void PlayHackMusic()
+	{
+		if(_sharkSeesMe) 
+		{
+			PlaySharkMusic();
+		}
+		else
+		{ 
+			if(_state == MusicState.Hacking) return;
+			if(GameStateMachine.instance.GetInventory().IsOutOfRange())return;
+			
+			int i = UnityEngine.Random.Range(0, HackMusic.Length);
+			if(_state == MusicState.OutOfRange) Play(InterruptedClip, InterruptedClipTime);
+			else
+			{
+				Play(HackMusic[i]);
+				StartCoroutine(FadeAudio(2, Fade.In));
+			}
+			_state = MusicState.Hacking;
+		}
+	}
+	
+	public virtual void PlaySharkMusic()
+	{
+		if(_state == MusicState.Shark) return;
+		_sharkSeesMe = true;
+		_state = MusicState.Shark;
+		StartCoroutine(FadeAudio(2, Fade.Out));
+		WaitForSeconds wait = new WaitForSeconds(2);
+		
+		int i = UnityEngine.Random.Range(0, SharkMusic.Length);
+		Play(SharkMusic[i]);
+		StartCoroutine(FadeAudio(2, Fade.In));
+	}
+	
+	public virtual void PlayKlaxon()
+	{
+		if(_state == MusicState.OutOfRange) return;
+		
+		InterruptedClip = _audioSource.clip;
+		InterruptedClipTime = _audioSource.time;
+		
+		_state = MusicState.OutOfRange;
+		WaitForSeconds wait= new WaitForSeconds(.25f);
+		int i = UnityEngine.Random.Range(0, Klaxons.Length);
+		PlayAsSound(Klaxons[i]);
+	}
+	
+	public virtual void PlayGameOverMusic()
+	{
+		_sharkSeesMe = false;
+		_state = MusicState.GameOver;
+		StartCoroutine(FadeAudio(.25f, Fade.Out));
+		WaitForSeconds wait= new WaitForSeconds(.25f);
+		
+		int i = UnityEngine.Random.Range(0, GameOverMusic.Length);
+		PlayQuiet(GameOverMusic[i]);
+		StartCoroutine(FadeAudio(.25f, Fade.In));
+	}
+	
+	public virtual void PlayMusicNormally() //Used when sharks or pickups stop
+	{	
+		InventoryControl inventory = GameStateMachine.instance.GetInventory();
+		if(inventory && inventory.IsHacking()) PlayHackMusic();
+		else PlayStandardGameMusic();
+	}
+	
+	public virtual void StopPlayingSharkMusic()
+	{
+		_sharkSeesMe = false;
+		PlayMusicNormally();
+	}
+
+	public virtual IEnumerator FadeAudio(float timer, Fade fadeType)
+	{
+	    float start = fadeType == Fade.In ? 0f : 1f;
+	    float end = fadeType == Fade.In ? 1f : 0;
+	    float i = 0;
+
+	    var step = 1f/timer;
+	    while (i <= 1){   
+	      i += step * Time.deltaTime;
+	      _audioSource.volume = Mathf.Lerp(start, end, i) * _musicVolume;
+	      yield return null;
+	    }
+	}
+}

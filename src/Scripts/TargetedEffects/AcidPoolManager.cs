@@ -1,0 +1,12 @@
+using UnityScript.Lang;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+[System.Serializable]
+public class AcidPoolManager : Effect
+{
+	public AcidPoolManager()
+	{
+	}
+}

@@ -1,0 +1,88 @@
+using UnityScript.Lang;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+[System.Serializable]
+public class Effect : Photon.MonoBehaviour
+{
+	public bool DrawGizmos;
+	protected DamagePacket _damage;
+	protected float _cooldown;
+	protected float _duration;
+	protected Color _color;
+	protected float _ramConsumed;
+	protected float _radius;
+	protected Transform Originator;
+	protected Transform Enemy;
+	protected float _nextEffectTime;
+	protected float _startTime;
+	public Effect()
+	{
+		_damage = new DamagePacket(0f, -1);
+		_cooldown = 1;
+		_duration = 5 * 60f;
+		_color = Color.red;
+		_radius = 3;
+	}
+	public virtual void Start()
+	{
+		((Component)this).transform.parent = GameObject.Find("Temporary Objects").transform;
+		StartCoroutine(WaitThenDie());
+	}
+	public virtual Color GetColor()
+	{
+		return _color;
+	}
+	public virtual Transform GetOriginator()
+	{
+		return Originator;
+	}
+	public virtual void SetOriginator(Transform value)
+	{
+		Originator = value;
+	}
+	public virtual void SetEnemy(Transform value)
+	{
+		Enemy = value;
+		Setup();
+	}
+	public virtual float GetProgress()
+	{
+		return (Time.time - _startTime) / _duration;
+	}
+	public virtual void TakeDamage(DamagePacket packet)
+	{
+	}
+	protected virtual IEnumerator WaitThenDie()
+	{
+		_startTime = Time.time;
+		yield return new WaitForSeconds(_duration);
+		Die();
+	}
+	protected virtual bool isFriendly(Transform other)
+	{
+		if (!photonView.isMine)
+		{
+			return true;
+		}
+		if (_damage.Originator != -1)
+		{
+			return FactionManager.instance.isFriendly(other, _damage);
+		}
+		return true;
+	}
+	protected virtual void Setup()
+	{
+	}
+	public virtual void Die()
+	{
+		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this).gameObject);
+	}
+	public virtual string Description()
+	{
+		return string.Empty;
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MainMenuGUI : MonoBehaviour
+{
+	public MainMenuGUI()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+using InControl;
+
+/// <summary>
+/// Return to main menu.
+/// </summary>
+public class ReturnToMainMenuUGUI : MonoBehaviour
+{
+	public bool AllowShortcuts = false;
+	public Animator PreviousState;
+
+	public  void  Update (){
+		var device = InputManager.ActiveDevice;
+		if (ControlManager.instance.actions.Back.WasPressed) 
+		{
+			GUISelector.instance.OpenPanel(PreviousState);
+			return;
+		}
+		
+		if(!AllowShortcuts)
+			return;
+		
+		if (ControlManager.instance.actions.Menu.WasPressed) {
+			GUISelector.instance.CloseCurrent();
+			GameStateMachine.instance.setstate_running();
+		}
+		else if (ControlManager.instance.actions.Inventory.WasPressed) {
+			GUISelector.instance.CloseCurrent();
+			GameStateMachine.instance.setstate_inventory();
+		}
+		else if (ControlManager.instance.actions.Achievements.WasPressed) {
+			GUISelector.instance.CloseCurrent();
+			GameStateMachine.instance.setstate_achievements();
+		}
+		else if (ControlManager.instance.actions.Talents.WasPressed)
+			GameStateMachine.instance.setstate_leveling();
+	}
+
+	public  void  ReturnToMainMenu (){
+		var hi = this;
+		hi.ReturnToMainMenuCoroutine();
+	}
+
+	void  ReturnToMainMenuCoroutine (){
+		bool hardcore = PlayerPrefsX.GetBool("Hardcore");
+		
+		InventoryControl inventory = GameStateMachine.instance.GetInventory();
+		bool isDead = false;
+		if (inventory && inventory.IsDead())
+			isDead = true;
+		
+		if(!hardcore || !isDead) // if hardcore and dead, don't save
+			PlayerSaveManager.instance.SaveGame();
+		
+		PhotonNetwork.Disconnect();
+		Application.LoadLevel("MainMenu");
+	}
+}
