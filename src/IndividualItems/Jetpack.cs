@@ -47,9 +47,9 @@ public class Jetpack : Item
         this._specialProperties = chosenPayloadValues.specialProperties;
 
         this._affixes = new System.Collections.Generic.Dictionary<Affix, float>(chosenPayloadValues.affixes.Count);
-        foreach (System.Collections.Generic.KeyValuePair<Affix, float> entry in chosenPayloadValues.affixes)
+        foreach (System.Collections.DictionaryEntry entry in chosenPayloadValues.affixes)
         {
-            this._affixes[entry.Key] = entry.Value;
+            this._affixes[(Affix)entry.Key] = (float)entry.Value;
         }
         float cooldownRatio = 1 / chosenPayloadValues.speedRatio;
         this._cooldown *= cooldownRatio;

@@ -236,6 +236,8 @@ public class PrefabContainer : MonoBehaviour
 		return Powerups[index];
 	}
 	
+	public virtual string getPowerup(RarityType index) { return getPowerup((int)index); }
+
 	public virtual GameObject getBulletHole()
 	{
 		return BulletHoles[0];

@@ -17,8 +17,8 @@ public class Weapon : Item
 	[JsonProperty("MaxDamage")] protected int _maxDamage;
 	[JsonProperty("ProjectileType")] protected PayloadIndex _projectileType;
 	[JsonProperty("Prefab")] protected string _prefab;
-	[JsonProperty("ProjectileSpeed")] protected int _projectileSpeed;
-	[JsonProperty("Range")] protected int _range;
+	[JsonProperty("ProjectileSpeed")] protected float _projectileSpeed;
+	[JsonProperty("Range")] protected float _range;
 	[JsonProperty("Accuracy")] protected int _accuracy;
 	[JsonProperty("ProjectileCount")] protected int _projectileCount;
 	[JsonProperty("Pitch")] protected float _pitch;
@@ -105,7 +105,7 @@ public class Weapon : Item
 
 	public virtual int getRange()
 	{
-		return _range;
+		return (int)_range;
 	}
 
 	public override float getRangeFinal()

@@ -683,6 +683,13 @@ public class BuildingManager : Photon.MonoBehaviour
 	{
 		return _plotRect;
 	}
+	// Only a store trades items; a plain building holds none
+	public virtual Item[] getInventory() { return new Item[0]; }
+	public virtual bool AddItem(Item item) { return false; }
+	public virtual bool AddItem(Item item, ItemPosition position) { return false; }
+	public virtual Item PickUpItem(int index) { return null; }
+	public virtual void RemoveItemAtIndex(int index) { }
+	public virtual void OpenStore() { }
 	public virtual void CreateRectBuildingGeometry(Rect rect, CustomRandom rng)
 	{
 		_plotRect = rect;
@@ -899,6 +906,11 @@ public class BuildingManager : Photon.MonoBehaviour
 	
 	protected virtual void Randomize(CustomRandom rng)
 	{
+		RandomNameAndType(rng);
+	}
+
+	protected virtual void RandomNameAndType(CustomRandom rng)
+	{
 		BuildingNamePacket packet = ((BuildingNameGenerator)transform.parent.GetComponent(typeof(BuildingNameGenerator))).GetName(_seed);
 		
 		_buildingType = packet.buildingType;
@@ -1032,11 +1044,16 @@ public class BuildingManager : Photon.MonoBehaviour
 		// Create hologram
 		if (!_deathHolo)
 		{
-			_deathHolo = SpawnManager.LocalSpawn(PrefabContainer.instance.getHologram(HologramIndex.RedSkull), holoLocation, Quaternion.identity);
-			_deathHolo.transform.parent = transform;
+			SpawnHologram();
 		}
 
 		_bonusLootFind = 50;
+	}
+
+	public virtual void SpawnHologram()
+	{
+		_deathHolo = SpawnManager.LocalSpawn(PrefabContainer.instance.getHologram(HologramIndex.RedSkull), new Vector3(transform.position.x, _boundingBox.size.y, transform.position.z), Quaternion.identity);
+		_deathHolo.transform.parent = transform;
 	}
 
 	public virtual void KilledPlayerSlave(string playerName)

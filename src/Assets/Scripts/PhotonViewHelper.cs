@@ -44,4 +44,9 @@ public static class PhotonViewHelper
 		PhotonView photonV = (PhotonView)thing.GetComponent(typeof(PhotonView));
 		return (!photonV) ? -1 : photonV.viewID;
 	}
+
+	public static UnityEngine.Component GetBuildingManager(int viewID)
+	{
+		return GetComponentOnViewID(viewID, typeof(BuildingManager));
+	}
 }

@@ -107,6 +107,7 @@ public class ShopGUI : MonoBehaviour
 
 	public virtual void Awake()
 	{
+		Main();
 		SetupLinks();
 		_buybackItems = new UnityScript.Lang.Array();
 	}

@@ -89,7 +89,7 @@ public class SwarmBuildingManager : BuildingManager {
 		base.Die ();
 	}
 	
-	protected override void ColorTween () {
+	protected virtual void ColorTween () {
 		if(!GameStateMachine.instance)
 			return;
 		

@@ -33,6 +33,6 @@ public class TutorialBuilding : BuildingManager {
 		TutorialGUI.instance.SetState4();
 	}
 	
-	public override void KilledPlayer(InventoryControl player) {
+	public override void KilledPlayer(Transform player) {
 	}
 }

@@ -85,4 +85,17 @@ public class Effect : Photon.MonoBehaviour
 	{
 		return string.Empty;
 	}
+	// Bases for effects that lie in wait and go off (mines); a plain effect just lasts its duration
+	public virtual void Awake() { }
+	public virtual void FixedUpdate() { }
+	public virtual void CheckTrigger() { }
+	protected virtual IEnumerator WaitThenExplode() { yield return new WaitForSeconds(_duration); Explode(); }
+	public virtual void SetTriggerRadius(float radius) { _radius = radius; }
+	public virtual void SetupMine(DamagePacket damage, Color col, float duration, int ram) { _damage = damage; _color = col; _duration = duration; _ramConsumed = ram; }
+	protected virtual void ColorizeCube() { }
+	public virtual void SetMineItem(Mine mine) { }
+	protected virtual void UpdateSphere() { }
+	public virtual void Explode() { Die(); }
+	protected virtual void TryKnockback(Collider other) { }
+	public virtual void OnDrawGizmos() { }
 }

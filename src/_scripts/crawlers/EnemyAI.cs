@@ -1171,7 +1171,7 @@ public class EnemyAI : Photon.MonoBehaviour
 		}
 	}
 
-	protected virtual int SetupMaxHealth(int lootLevel, float size)
+	public virtual int SetupMaxHealth(int lootLevel, float size)
 	{
 		//use loot to get x amount of health
         float maxHealth = Mathf.Pow(lootLevel * 0.25f, 2.4f) * size * 10f;

@@ -77,7 +77,7 @@ public class InfoGUI : MonoBehaviour {
 		}
 	}
 	
-	public virtual void Main ()
+	public virtual void Awake ()
 	{
 		instance = (InfoGUI)FindObjectOfType(typeof(InfoGUI));
 		if ((instance == null)) {

@@ -329,7 +329,7 @@ public class Item{
 		result += "\nBuy for: " + BUY_MULTIPLIER * getValue() + " bitcreds";
 		return result;
 	}
-	protected virtual string GetSpecialPropertiesTooltip(){
+	public virtual string GetSpecialPropertiesTooltip(){
 		return _specialProperties;
 	}
 	protected virtual bool HighEnoughLevel(){

@@ -321,4 +321,21 @@ public class LaserManager : Photon.MonoBehaviour {
 			Destroy(particle.gameObject, 3);
 		}
 	}
+
+	// Bases for the kinds that steer, return, explode or fire on their own; a plain laser flies straight and dies on its raycast hit
+	public virtual void setTarget(Vector3 value) { transform.LookAt(value); }
+	public virtual void setOriginator(Transform value) { _originator = value; }
+	public virtual void setUp(Vector3 value) { }
+	public virtual void CalculateSpeed() { }
+	public virtual void OnTriggerEnter(Collider other) { }
+	protected virtual void DoHit(Transform target) { MarkTargetHit(target); DealDamage(target, transform.position); }
+	public virtual void ReturnToOriginator() { Die(); }
+	protected virtual void FireProjectile() { }
+	public virtual void DamageCollision(Collider other) { if (_local && !isFriendly(other.transform) && !TargetHasBeenHit(other.transform)) DoHit(other.transform); }
+	public virtual void PickupCollision(Collider other) { }
+	public virtual void Return() { Die(); }
+	public virtual void Deactivate() { speed = 0; DisableRenderers(); }
+	public virtual void Explode() { Die(); }
+	public virtual void OnDestroy() { }
+	public virtual void SetFadeLevel(float fade) { }
 }

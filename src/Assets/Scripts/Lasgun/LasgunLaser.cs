@@ -182,4 +182,8 @@ public class LasgunLaser : LaserManager {
 		Sway();
 		InvokeRepeating("Sway", 0.25f, 0.25f);
 	}
+
+	// Bases for lasers aimed at a point rather than the crosshair
+	public virtual void setup(DamagePacket damage, object targetPoint) { setDamage(damage); setTargetPoint((Vector3)targetPoint); }
+	public virtual void setTargetPoint(Vector3 targetPoint) { transform.LookAt(targetPoint); }
 }

@@ -18,6 +18,9 @@ public class PlayerNetworkDamage : Photon.MonoBehaviour {
     instance = null;
   }
 
+  [RPC] //RAM comes back to the local player of the client it was sent to
+  public void AddRAMNetwork (float add_RAM) { GameStateMachine.instance.GetInventory ().AddRAMNetwork (add_RAM); }
+
   [RPC]
   public void TakeDamage (int playerViewID, float packetDamage, int packetOriginator, int packetOwnerPlayer, BuildingID packetOwnerBuilding, int packetLevel, bool packetReturnable) {
     var playerTransform = PhotonViewHelper.GetTransform (playerViewID);

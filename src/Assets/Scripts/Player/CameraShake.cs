@@ -87,6 +87,9 @@ public class CameraShakeManager : Photon.MonoBehaviour
 		OnFire(kick, kick * 0.25f, kick * 0.3f);
 	}
 
+	public virtual void RollShake(float amount) { AddSway(amount); }
+	public virtual void ShortRollShake(float amount) { Kick(amount); }
+
 	public virtual void AddSway(float sway)
 	{
 		transform.parent.parent.GetComponent<MouseLook>().Sway(sway);

@@ -14,7 +14,7 @@ public class DarkBuildingManager : BuildingManager {
 		_nameIsPlural = namePacket.plural;
 	}
 
-	protected override void  AddInfoTerminal ( Bounds BoundingBox  ){
+	protected override void  AddInfoTerminal ( Bounds BoundingBox, CustomRandom rng  ){
 		return;
 	}
 

@@ -39,7 +39,7 @@ public class EndBuildingManager : BuildingManager {
 		SetupAchievementTrigger();
 	}
 
-	public override void  SpawnRooftopLootCube (){
+	public virtual void  SpawnRooftopLootCube (){
 		Vector3 temppos = new Vector3(this.transform.position.x,this._boundingBox.size.y,this.transform.position.z);
 		//create loot cube powerup on roof
 		this.cube = SpawnManager.LocalSpawn(PrefabContainer.instance.getPowerup(RarityType.Common),temppos,Quaternion.identity);
@@ -55,7 +55,7 @@ public class EndBuildingManager : BuildingManager {
 		holo.transform.parent = this.transform;
 	}
 
-	public override void  SetupAchievementTrigger (){
+	public virtual void  SetupAchievementTrigger (){
 		Transform child = this.transform.FindChild("AchievementTrigger");
 		
 		child.position = new Vector3(this.transform.position.x,this._boundingBox.size.y + 1,this.transform.position.z);

@@ -4,7 +4,7 @@ using UnityEngine;
 public class JumpBuildingManager : BuildingManager {
 	public GameObject cube;
 
-	public virtual void  Start (){
+	public override void  Start (){
 		//create loot cube powerup on roof
 		Vector3 temppos = new Vector3(this.transform.position.x,24,this.transform.position.z);
 		this.cube = SpawnManager.LocalSpawn(PrefabContainer.instance.getPowerup(RarityType.Common),temppos,Quaternion.identity);

@@ -1,0 +1,162 @@
+// The host's hand: one command a line, as a player would give it, read back as the screen shows it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static class Shell
+{
+	public static TextWriter Out = Console.Out;
+
+	/// Registers the scenes and prefabs and loads the first scene.
+	public static void Boot()
+	{
+		Host.Reset();
+		Host.Logged -= Print;
+		Host.Logged += Print;
+		Scenes.Register();
+		Application.LoadLevel("Intro");
+		Host.Step();
+	}
+
+	static void Print(string line) { Out.WriteLine(line); }
+
+	/// Runs one command; false once the game has quit.
+	public static bool Run(string line)
+	{
+		var parts = line.Trim().Split(new[] { ' ' }, 2);
+		var cmd = parts[0];
+		var rest = parts.Length > 1 ? parts[1].Trim() : "";
+		switch (cmd)
+		{
+			case "": case "#": break;
+			case "frames": Host.Frames(rest.Length > 0 ? int.Parse(rest) : 1); break;
+			case "key": Host.Press(rest); Host.Frames(2); break;
+			case "hold": Host.Hold(rest); Host.Frames(2); break;
+			case "release": Host.Release(rest); Host.Frames(2); break;
+			case "click": Click(rest); break;
+			case "type": Type(rest); break;
+			case "send": Send(rest); break;
+			case "show": Show(); break;
+			case "quit": Host.Quit(); break;
+			default: Out.WriteLine("unknown command: " + cmd); break;
+		}
+		return !Host.QuitRequested;
+	}
+
+	static void Click(string target)
+	{
+		var button = Find(target)?.GetComponent(typeof(Button)) as Button
+			?? Live<Button>().FirstOrDefault(b => Label(b.transform) == target);
+		if (button)
+		{
+			if (!button.HostPress()) Out.WriteLine("not clickable: " + target);
+			Host.Frames(2);
+			return;
+		}
+		var toggle = Find(target)?.GetComponent(typeof(Toggle)) as Toggle
+			?? Live<Toggle>().FirstOrDefault(t => Label(t.transform) == target);
+		if (toggle) { toggle.isOn = !toggle.isOn; Host.Frames(2); return; }
+		// IMGUI: the control answers on the next pass.
+		GUI.HostClick(target);
+		Host.Frames(2);
+	}
+
+	static void Type(string args)
+	{
+		var parts = args.Split(new[] { ' ' }, 2);
+		var text = parts.Length > 1 ? parts[1] : "";
+		var go = Find(parts[0]);
+		var field = go ? go.GetComponent(typeof(InputField)) as InputField : null;
+		var slider = go ? go.GetComponent(typeof(Slider)) as Slider : null;
+		if (field) { field.text = text; field.onEndEdit.Invoke(text); }
+		else if (slider) slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+		else GUI.HostType(parts[0], text);
+		Host.Frames(2);
+	}
+
+	/// A UI event bound in the scene: calls METHOD on the object's scripts, the argument converted to its parameter.
+	static void Send(string args)
+	{
+		var parts = args.Split(new[] { ' ' }, 3);
+		var go = Find(parts[0]);
+		if (!go || parts.Length < 2) { Out.WriteLine("no such object: " + parts[0]); return; }
+		bool called = false;
+		foreach (var c in go.GetComponents(typeof(MonoBehaviour)))
+		{
+			var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+				.FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == (parts.Length > 2 ? 1 : 0));
+			if (m == null) continue;
+			var p = m.GetParameters();
+			object[] a = p.Length == 0 ? new object[0] : new[] { Convert(parts[2], p[0].ParameterType) };
+			m.Invoke(c, a);
+			called = true;
+			break;
+		}
+		if (!called) Out.WriteLine("no receiver: " + parts[1]);
+		Host.Frames(2);
+	}
+
+	static object Convert(string s, System.Type t)
+	{
+		if (t.IsEnum) return Enum.Parse(t, s);
+		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	/// The screen: the IMGUI text of the last pass, then every open uGUI panel with its texts and widgets.
+	public static void Show()
+	{
+		foreach (var l in GUI.ScreenLines) Out.WriteLine(l);
+		foreach (var a in Live<Animator>().Where(a => a.GetBool("Open")))
+		{
+			Out.WriteLine("[panel] " + Path(a.transform));
+			Widgets(a.transform, "  ");
+		}
+	}
+
+	static void Widgets(Transform t, string indent)
+	{
+		foreach (Transform c in t)
+		{
+			if (!c.gameObject.activeSelf) continue;
+			if (c.GetComponent(typeof(Animator))) continue;
+			string line = Widget(c);
+			if (line != null) Out.WriteLine(indent + line);
+			if (!(c.GetComponent(typeof(Selectable)))) Widgets(c, indent);
+		}
+	}
+
+	static string Widget(Transform t)
+	{
+		var b = t.GetComponent(typeof(Button)) as Button;
+		if (b) return "[button" + (b.interactable ? "" : " off") + "] " + Label(t);
+		var f = t.GetComponent(typeof(InputField)) as InputField;
+		if (f) return "[input " + t.name + "] " + f.text;
+		var tg = t.GetComponent(typeof(Toggle)) as Toggle;
+		if (tg) return "[toggle " + (tg.isOn ? "x" : " ") + "] " + Label(t);
+		var s = t.GetComponent(typeof(Slider)) as Slider;
+		if (s) return "[slider " + t.name + "] " + s.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+		var tx = t.GetComponent(typeof(Text)) as Text;
+		if (tx && !string.IsNullOrEmpty(tx.text)) return tx.text;
+		return null;
+	}
+
+	static string Label(Transform t)
+	{
+		var tx = t.GetComponentInChildren(typeof(Text)) as Text;
+		return tx ? tx.text : t.name;
+	}
+
+	static IEnumerable<T> Live<T>() where T : Component
+	{
+		return Object.FindObjectsOfType(typeof(T)).Cast<T>().Where(c => c.gameObject.activeInHierarchy);
+	}
+
+	static GameObject Find(string path) { return path.Length == 0 ? null : GameObject.Find(path); }
+
+	static string Path(Transform t) { return t.parent ? Path(t.parent) + "/" + t.name : t.name; }
+}

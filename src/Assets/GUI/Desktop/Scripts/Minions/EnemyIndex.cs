@@ -1,0 +1,3 @@
+public enum EnemyIndex {
+	Cat, Crab, CrabMustache, Hopper, Probe, Scorpion, Shark, Spider
+}

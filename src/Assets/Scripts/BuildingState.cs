@@ -1,0 +1,3 @@
+public enum BuildingState {
+	Idle, BeingHacked, EndingHack, Dead
+}

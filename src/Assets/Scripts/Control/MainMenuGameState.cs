@@ -1,0 +1,3 @@
+public enum MainMenuGameState {
+	Main, Options, Achievements, About
+}

@@ -1,0 +1,3 @@
+public enum ItemOrigin {
+	Inventory, Equipment, Store, Buyback
+}

@@ -1,0 +1,3 @@
+public enum BuffEnum {
+	Colorized, Converted, Frozen, OnFire, Slowing, Sprinting, Stunned, TempSprinting
+}

@@ -1,0 +1,3 @@
+public enum LaserSoundIndex {
+	Laser, BouncyBall, Railgun
+}

@@ -1,0 +1,3 @@
+public enum BuildingIndex {
+	// Indexes PrefabContainer.Buildings; no building is named by the scripts.
+}

@@ -1,0 +1,3 @@
+public enum HologramIndex {
+	GreenSkull, RedSkull, ShopDollarSign
+}

@@ -1,0 +1,3 @@
+public enum ParticleIndex {
+	Sparks, MissileHit, PurpleFireworks, Teleparticles
+}

@@ -1,0 +1,17 @@
+public enum PayloadIndex
+{
+	Laser,
+	BouncyBall,
+	BouncyFireball,
+	DiscoDeathball,
+	Dodgeball,
+	Fireball,
+	Frostbolt,
+	Hammer,
+	LasgunLaser,
+	Missile,
+	PlasmaBall,
+	Railgun,
+	RainbowShot,
+	Slowbolt
+}

@@ -1,0 +1,3 @@
+public enum MusicState {
+	Menu, Standard, JackingIn, Hacking, OutOfRange, Shark, GameOver
+}

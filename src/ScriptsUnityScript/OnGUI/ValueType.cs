@@ -1,0 +1,3 @@
+public enum ValueType {
+	Float, Int, Bool, String
+}

@@ -1,0 +1,3 @@
+public enum CrosshairType {
+	Normal, Friendly, Enemy, Store, Info, Hack
+}

@@ -1,0 +1,141 @@
+// Stand-in for UnityEngine.Application, Time, Debug, Gizmos, Resources, Screen, Cursor, QualitySettings (Unity engine, not shipped here).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static string loadedLevelName { get; internal set; } = "";
+		public static string dataPath { get { return Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.FilePath)); } }
+		public static string persistentDataPath { get { return dataPath; } }
+		public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
+		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
+		public static void Quit() { Engine.RequestQuit(); }
+		// Nothing is opened: the request is only logged.
+		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+		public static void ExternalEval(string script) { Debug.Log("ExternalEval: " + script); }
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+	public static class Time
+	{
+		internal static float frameDelta;
+		internal static bool inFixed;
+		public static float time { get; internal set; }
+		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedTime { get; internal set; }
+		public static float timeScale { get; set; } = 1f;
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float unscaledTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static float timeSinceLevelLoad { get { return time; } }
+		public static float smoothDeltaTime { get { return deltaTime; } }
+		public static int frameCount { get; internal set; }
+		internal static void Reset()
+		{
+			frameDelta = 0; inFixed = false; time = fixedTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = 0;
+			fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
+		}
+	}
+
+	public static class Debug
+	{
+		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+		public static void Log(object message) { Host.Log(Text(message)); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogWarning(object message) { Host.Log(Text(message)); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message) { Host.Log(Text(message)); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogException(Exception exception) { Engine.LogException(exception, null); }
+		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+		public static void Break() { }
+	}
+
+	// Editor drawing: nothing is drawn here.
+	public static class Gizmos
+	{
+		public static Color color { get; set; }
+		public static void DrawIcon(Vector3 center, string name) { }
+		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+	}
+
+	// Resources.Load answers from the prefabs the host registered by name.
+	public static class Resources
+	{
+		public static Object Load(string path) { return Host.GetPrefab(path); }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			var p = Host.GetPrefab(path);
+			if (p == null || systemTypeInstance.IsInstanceOfType(p)) return p;
+			return typeof(Component).IsAssignableFrom(systemTypeInstance) ? p.GetComponent(systemTypeInstance) : null;
+		}
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+	}
+
+	public struct Resolution
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+		public int refreshRate { get; set; }
+		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+	}
+
+	public static class Screen
+	{
+		public static int width { get; private set; } = 1920;
+		public static int height { get; private set; } = 1080;
+		public static bool fullScreen { get; set; } = true;
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution[] resolutions
+		{
+			get
+			{
+				var sizes = new[] { 800, 600, 1024, 768, 1280, 720, 1366, 768, 1600, 900, 1920, 1080 };
+				var r = new Resolution[sizes.Length / 2];
+				for (int i = 0; i < r.Length; i++) r[i] = new Resolution { width = sizes[2 * i], height = sizes[2 * i + 1], refreshRate = 60 };
+				return r;
+			}
+		}
+		public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
+		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+		internal static void Reset() { width = 1920; height = 1080; fullScreen = true; Cursor.visible = true; Cursor.lockState = CursorLockMode.None; }
+	}
+
+	public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+
+	public static class Cursor
+	{
+		public static CursorLockMode lockState { get; set; }
+		public static bool visible { get; set; } = true;
+	}
+
+	public enum QualityLevel { Fastest = 0, Fast = 1, Simple = 2, Good = 3, Beautiful = 4, Fantastic = 5 }
+
+	public static class QualitySettings
+	{
+		static int level = 5;
+		public static string[] names { get { return Enum.GetNames(typeof(QualityLevel)); } }
+		public static QualityLevel currentLevel { get { return (QualityLevel)level; } set { level = (int)value; } }
+		public static int GetQualityLevel() { return level; }
+		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Math.Clamp(index, 0, 5); }
+		public static int vSyncCount { get; set; } = 1;
+	}
+}

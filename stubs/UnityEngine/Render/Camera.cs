@@ -1,0 +1,55 @@
+// Stand-in for UnityEngine.Camera, Light, Canvas and CanvasGroup (Unity engine, not shipped here): values kept; camera rays are plain perspective math.
+using System;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public float fieldOfView { get; set; } = 60f;
+		public float nearClipPlane { get; set; } = 0.3f;
+		public float farClipPlane { get; set; } = 1000f;
+
+		// The first enabled camera, in an active object, tagged "MainCamera".
+		public static Camera main
+		{
+			get
+			{
+				foreach (Object o in FindObjectsOfType(typeof(Camera)))
+				{
+					var c = o as Camera;
+					if (c && c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
+				}
+				return null;
+			}
+		}
+
+		public float aspect => Screen.height > 0 ? (float)Screen.width / Screen.height : 1f;
+
+		// Viewport (0..1, 0..1) to a ray from the near plane, looking down the camera's local +z.
+		public Ray ViewportPointToRay(Vector3 position)
+		{
+			float tan = (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+			var local = new Vector3((2 * position.x - 1) * tan * aspect, (2 * position.y - 1) * tan, 1);
+			Vector3 dir = transform.rotation * local;
+			return new Ray(transform.position + dir * nearClipPlane, dir.normalized);
+		}
+	}
+
+	public class Light : Behaviour
+	{
+		public Color color { get; set; } = Color.white;
+		public float intensity { get; set; } = 1f;
+	}
+
+	public class Canvas : Behaviour
+	{
+		public Camera worldCamera { get; set; }
+	}
+
+	public class CanvasGroup : Component
+	{
+		public float alpha { get; set; } = 1f;
+		public bool interactable { get; set; } = true;
+		public bool blocksRaycasts { get; set; } = true;
+	}
+}

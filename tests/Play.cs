@@ -1,0 +1,43 @@
+// Drives the example as a player would: a fresh PlayerPrefs file, the start, then host commands; returns what was printed.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	/// A new player's machine: an empty prefs file that later runs of the same folder keep.
+	public static string NewMachine()
+	{
+		var dir = Path.Combine(Path.GetTempPath(), "blackice-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	public static string Run(string machine, params string[] commands)
+	{
+		Environment.SetEnvironmentVariable("BLACKICE_PREFS", Path.Combine(machine, "prefs.txt"));
+		var output = new StringWriter();
+		Shell.Out = output;
+		Shell.Boot();
+		foreach (var c in commands)
+		{
+			output.WriteLine("> " + c);
+			if (!Shell.Run(c)) break;
+		}
+		if (!Host.QuitRequested) Host.Quit();
+		return output.ToString();
+	}
+
+	/// What each `show` printed, in order.
+	public static string[] Shows(string output)
+	{
+		var parts = ("\n" + output.Replace("\r", "")).Split("\n> ");
+		var shows = new System.Collections.Generic.List<string>();
+		foreach (var p in parts)
+			if (p.StartsWith("show\n") || p == "show") shows.Add(p.Substring(4));
+		return shows.ToArray();
+	}
+}
