@@ -12,7 +12,21 @@ public static partial class Scenes
 	{
 		Host.RegisterScene("Intro", Intro);
 		Host.RegisterScene("MainMenu", MainMenu);
+		Host.RegisterScene("main", World);
 	}
+
+	// The parts each job adds to a scene (defined in the other files of this folder).
+	static partial void MenuCharacters();
+	static partial void MenuOptions();
+	static partial void MenuLobby();
+	static partial void MenuMeta();
+	static partial void WorldScene();
+	static void World() { WorldScene(); }
+
+	// The main menu's objects the parts join to.
+	public static MainMenuGUISelector Selector;
+	public static MainMenuUGUI Menu;
+	public static GameObject MenuState;
 
 	// ---- building blocks ----
 	public static GameObject Obj(string name, Transform parent, params Type[] components)
@@ -70,7 +84,7 @@ public static partial class Scenes
 		mp.Klaxons = new[] { new AudioClip("Klaxon", 3) };
 		mp.GameOverMusic = new[] { new AudioClip("Game Over", 120) };
 		var saves = Obj("PlayerSaveManager", null, typeof(PlayerSaveManager));
-		_persistent = new[] { control, music, saves };
+		_persistent = new[] { control, music, saves, MetaPersistent() };
 		foreach (var p in _persistent) Host.RegisterPrefab(p.name, p);
 		return _persistent;
 	}
@@ -184,6 +198,14 @@ public static partial class Scenes
 		check.ErrorText = Label(pw, "Error", "");
 		Button(pw, "Join", () => check.Submit());
 		Button(pw, "Cancel", () => MainMenuGUISelector.instance.setstate_Multiplayer());
+
+		Selector = selector;
+		Menu = menu;
+		MenuState = state;
+		MenuCharacters();
+		MenuOptions();
+		MenuLobby();
+		MenuMeta();
 	}
 
 	static PanelManager _tabs;

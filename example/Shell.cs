@@ -41,6 +41,7 @@ public static class Shell
 			case "click": Click(rest); break;
 			case "type": Type(rest); break;
 			case "send": Send(rest); break;
+			case "pad": Pad(rest.Split(' ')); break;
 			case "show": Show(); break;
 			case "quit": Host.Quit(); break;
 			default: Out.WriteLine("unknown command: " + cmd); break;
@@ -48,10 +49,14 @@ public static class Shell
 		return !Host.QuitRequested;
 	}
 
+	/// "N:LABEL" picks the Nth of several buttons with that label, in the order `show` lists them.
 	static void Click(string target)
 	{
+		int nth = 1, colon = target.IndexOf(':');
+		if (colon > 0 && int.TryParse(target.Substring(0, colon), out nth)) target = target.Substring(colon + 1);
+		else nth = 1;
 		var button = Find(target)?.GetComponent(typeof(Button)) as Button
-			?? Live<Button>().FirstOrDefault(b => Label(b.transform) == target);
+			?? Shown<Button>().Where(b => Label(b.transform) == target).Skip(nth - 1).FirstOrDefault();
 		if (button)
 		{
 			if (!button.HostPress()) Out.WriteLine("not clickable: " + target);
@@ -101,6 +106,15 @@ public static class Shell
 		Host.Frames(2);
 	}
 
+	/// A controller: presses a control for a frame, or holds it at VALUE (0 lets it go).
+	static void Pad(string[] p)
+	{
+		var control = (InControl.InputControlType)Enum.Parse(typeof(InControl.InputControlType), p[0]);
+		if (p.Length > 1) InControl.InputManager.HostSetControl(control, float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture));
+		else InControl.InputManager.HostPressControl(control);
+		Host.Frames(2);
+	}
+
 	static object Convert(string s, System.Type t)
 	{
 		if (t.IsEnum) return Enum.Parse(t, s);
@@ -111,6 +125,9 @@ public static class Shell
 	public static void Show()
 	{
 		foreach (var l in GUI.ScreenLines) Out.WriteLine(l);
+		var world = Scenes.WorldLine();
+		if (world != null) Out.WriteLine(world);
+		var music = MusicPlayer.instance ? (AudioSource)MusicPlayer.instance.GetComponent(typeof(AudioSource)) : null; if (music && music.isPlaying) Out.WriteLine("[music] " + music.clip.name + " " + music.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 		foreach (var a in Live<Animator>().Where(a => a.GetBool("Open")))
 		{
 			Out.WriteLine("[panel] " + Path(a.transform));
@@ -149,6 +166,18 @@ public static class Shell
 	{
 		var tx = t.GetComponentInChildren(typeof(Text)) as Text;
 		return tx ? tx.text : t.name;
+	}
+
+	/// Widgets in the order `show` lists them: the open panels' trees, depth first.
+	static IEnumerable<T> Shown<T>() where T : Component
+	{
+		var all = Live<T>().ToList();
+		return all.OrderBy(c => Order(c.transform));
+	}
+
+	static string Order(Transform t)
+	{
+		return t.parent ? Order(t.parent) + "/" + t.GetSiblingIndex().ToString("D4") : t.GetSiblingIndex().ToString("D4");
 	}
 
 	static IEnumerable<T> Live<T>() where T : Component

@@ -102,6 +102,8 @@ public class OptionsGUI : MonoBehaviour
 	{
 		if (CanDisplay())
 			SaveOptions();
+		else
+			ReadPlayerPrefs();
 	}
 	
 	public new void SaveOptions()
@@ -270,7 +272,7 @@ public class OptionsGUI : MonoBehaviour
 	    
 	    if (Popup.List(new Rect(200,30,150,20),ref showList, ref listEntry,new GUIContent("Set Screen Resolution"),list,listStyle))
 	    {
-			Screen.SetResolution(resolutions[listEntry].width, resolutions[listEntry].height, true); 
+			Screen.SetResolution(resolutions[listEntry].width, resolutions[listEntry].height, !_windowed); 
 		}		
 	}
 	

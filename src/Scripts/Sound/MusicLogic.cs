@@ -26,6 +26,7 @@ public class MusicPlayer : MonoBehaviour
 	private bool _sharkSeesMe = false;
 	
 	private bool _gameStarted = false;
+	private int _fades; // the newest fade; an older one stops rather than fight it over the volume
 	
 	private AudioSource _audioSource;
 	
@@ -235,11 +236,13 @@ public class MusicPlayer : MonoBehaviour
 	    float start = fadeType == Fade.In ? 0f : 1f;
 	    float end = fadeType == Fade.In ? 1f : 0;
 	    float i = 0;
+	    float level = _audioSource.volume; // the level the track was set to play at (PlayQuiet: 65 %)
+	    int fade = ++_fades;
 
 	    var step = 1f/timer;
-	    while (i <= 1){   
+	    while (i <= 1 && fade == _fades){   
 	      i += step * Time.deltaTime;
-	      _audioSource.volume = Mathf.Lerp(start, end, i) * _musicVolume;
+	      _audioSource.volume = Mathf.Lerp(start, end, i) * level;
 	      yield return null;
 	    }
 	}

@@ -114,8 +114,20 @@ namespace UnityEngine
 			}
 		}
 		public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
-		internal static void Reset() { width = 1920; height = 1080; fullScreen = true; Cursor.visible = true; Cursor.lockState = CursorLockMode.None; }
+		// Like Unity's player, the window's size and mode are kept in the prefs and come back at the next start.
+		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
+		{
+			Screen.width = width; Screen.height = height; fullScreen = fullscreen;
+			PlayerPrefs.SetInt("Screenmanager Resolution Width", width); PlayerPrefs.SetInt("Screenmanager Resolution Height", height);
+			PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", fullscreen ? 1 : 0);
+		}
+		// A new start: the kept window, the engine's default quality, vsync and frame rate.
+		internal static void Reset()
+		{
+			width = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920); height = PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080);
+			fullScreen = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 1) == 1; Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
+			QualitySettings.SetQualityLevel(5); QualitySettings.vSyncCount = 1; Application.targetFrameRate = -1;
+		}
 	}
 
 	public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }

@@ -91,6 +91,7 @@ namespace UnityEngine
 			{
 				case null: return null;
 				case Object o: return Mapped(o, map);
+				case Events.UnityEventBase e: return e.HostCopy(x => Mapped(x, map));
 				case Array a when a.Rank == 1:
 					var na = (Array)a.Clone();
 					for (int i = 0; i < na.Length; i++) na.SetValue(Mapped(na.GetValue(i), map), i);

@@ -307,7 +307,7 @@ namespace UnityEngine
 		}
 		internal static void Step(float dt)
 		{
-			if (inFrame) return;
+			if (inFrame || quitDone) return;
 			inFrame = true;
 			try
 			{

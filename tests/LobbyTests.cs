@@ -1,0 +1,41 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class LobbyTests
+{
+	[Fact]
+	public void ACreatedPrivateRoomIsListedByAnotherRunAndGuardedAndCloudLanIsKept()
+	{
+		// the first run names a private PVP server with difficulty +3 and enters it
+		var machine = Play.NewMachine();
+		System.Environment.SetEnvironmentVariable("BLACKICE_PREFS", Path.Combine(machine, "prefs.txt"));
+		Shell.Out = TextWriter.Null;
+		Shell.Boot();
+		const string cs = "GUIMain/MainPanels/Multiplayer/CustomServer/", cc = "GUIMain/MainPanels/SelectCharacter/CharacterCreator/";
+		foreach (var c in new[] { "key Space", "click Multiplayer", "type " + cs + "ServerName Neon Den", "type " + cs + "Password hunter2", "click PVP",
+			"type " + cs + "Difficulty 3", "click Create", "type " + cc + "Handle Zero", "click " + cc + "Create", "frames 30" })
+			Shell.Run(c);
+		Assert.Equal("Neon Den", PhotonNetwork.room.name);
+		// that run goes on elsewhere: its room stays in the file the second run reads
+		var rooms = Path.Combine(machine, "photon-rooms.json");
+		var kept = File.ReadAllText(rooms);
+		Host.Reset();
+		File.WriteAllText(rooms, kept);
+
+		const string pw = "type GUIMain/PopupPanels/Password/PasswordInput ", join = "click GUIMain/PopupPanels/Password/Join";
+		var output = Play.Run(machine, "key Space", "click Multiplayer", "show", "click Join", pw + "nope", join, "show",
+			pw + "hunter2", join, "show", "click Back", "click CloudLAN", "show", "click Back", "show");
+		var s = Play.Shows(output);
+		Assert.Contains("Neon Den 1/5 <PRIVATE> <color=red>[PVP]</color> <color=cyan>[+3]</color>", s[0]);
+		Assert.Contains("PopupPanels/Password", s[1]);
+		Assert.Contains("Wrong password", s[1]);
+		Assert.Contains("MainPanels/SelectCharacter", s[2]);
+		Assert.Contains("Joining this server: Neon Den", output);
+		Assert.Contains("LAN Mode", s[3]);
+		Assert.DoesNotContain("Neon Den", s[3]);
+		Assert.Contains("MainPanels/Main\n", s[4]);
+		Assert.Equal("Disconnected", Scenes.DisconnectPopup.ConnectionText.text);
+		Assert.Contains("LAN Mode", Play.Shows(Play.Run(machine, "key Space", "click Multiplayer", "show"))[0]);
+	}
+}

@@ -1,0 +1,52 @@
+// J6 entering the world and J7 the game states and in-game menus, driven through the example.
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class WorldTests
+{
+	static string[] Enter(params string[] then)
+	{
+		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
+		try { return Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Quick Start", "frames 30", "show" }.Concat(then).ToArray())); }
+		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
+	}
+
+	[Fact]
+	public void QuickStartEntersANamedCityAndAnInfoTerminalOpensOnAClick()
+	{
+		// three steps right and on up to the first building's wall, where its info terminal is
+		var shows = Enter("hold D", "frames 20", "release D", "hold W", "frames 200", "release W", "key Mouse0", "show");
+		Assert.Contains("[world] Running: ", shows[0]);
+		Assert.Contains("Weylandcloud Mechanics Entity (4, 0, 20)", shows[0]);
+		Assert.Contains("[store] Hiro's Hardware Exchange (17, 0, 17)", shows[0]);
+		Assert.Contains("[end] Finality, Incorporated (-123, 0, 102)", shows[0]);
+		Func<string, string> city = s => Regex.Replace(s, @"Running: [^,]*", "").Trim();
+		Assert.Equal(city(shows[0]), city(Enter()[0])); // same seed, same city
+		Assert.Contains("[world] Info: ", shows[1]);
+		Assert.Contains("[window] Information\nThe Weylandcloud Mechanics Entity specializes in ", shows[1]);
+	}
+
+	[Fact]
+	public void MenusOpenAndReturnAndTheSavedCharacterComesBack()
+	{
+		var machine = Play.NewMachine();
+		var output = Play.Run(machine, "key Space", "click Quick Start", "frames 30", "key Escape", "show", "click Options", "show",
+			"click Back", "show", "frames 15", "key Escape", "click Main Menu", "click Return to Main Menu", "frames 5", "show");
+		var shows = Play.Shows(output);
+		var name = Regex.Match(shows[0], @"EscapeMenu: ([^,]*),").Groups[1].Value;
+		Assert.Contains("[panel] GUIMain/EscapeMenu", shows[0]);
+		Assert.Contains("[world] Options: ", shows[1]);
+		Assert.Contains("[panel] GUIMain/Options", shows[1]);
+		Assert.Contains("[world] Running: ", shows[2]);
+		Assert.DoesNotContain("[panel]", shows[2]);
+		Assert.Contains("[panel] GUIMain/MainPanels/Main", shows[3]);
+
+		var again = Play.Shows(Play.Run(machine, "key Space", "click Single Player", "click " + name, "frames 30", "show",
+			"frames 15", "key Escape", "click Quit", "click Quit Game", "show"));
+		Assert.Contains("[world] Running: " + name + ", level 0, 5 credits", again[0]);
+		Assert.True(UnityEngine.Host.QuitRequested);
+		Assert.Contains("\"Name\":\"" + name + "\"", System.IO.File.ReadAllText(System.IO.Path.Combine(machine, "prefs.txt")));
+	}
+}
