@@ -1,5 +1,6 @@
 // J19 achievements and J22 music: the persistent AchievementManager (names and descriptions by AchievementIndex) and
-// the main menu's "Achievements" button, which opens the IMGUI AchievementsGUI.
+// the main menu's "Achievements" button, which opens the IMGUI AchievementsGUI; in the world, the player's sound (SoundManager
+// on the camera, its AudioSource on the head), the one-shot sound prefab and Finality's roof trigger.
 using UnityEngine;
 
 public static partial class Scenes
@@ -44,5 +45,15 @@ public static partial class Scenes
 	{
 		Add<AchievementsGUI>(MenuState);
 		Button(Selector.MainMenu.transform, "Achievements", () => MainMenuGameStateMachine.instance.setState(MainMenuGameState.Achievements));
+	}
+
+	static partial void WorldMeta()
+	{
+		var head = Host.GetPrefab("Player").transform.Find("Head");
+		head.gameObject.AddComponent(typeof(AudioSource));
+		head.Find("Main Camera").gameObject.AddComponent(typeof(SoundManager));
+		var oneShot = Prefab("OneShotAudio", typeof(AudioSource), typeof(DestroyWhenStopPlaying));
+		((PrefabContainer)GameObject.Find("PrefabContainer").GetComponent(typeof(PrefabContainer))).OneShotAudio = oneShot;
+		Host.GetPrefab("EndBuilding").transform.Find("AchievementTrigger").gameObject.AddComponent(typeof(AchievementTriggerZone));
 	}
 }

@@ -42,6 +42,7 @@ public static class Shell
 			case "type": Type(rest); break;
 			case "send": Send(rest); break;
 			case "pad": Pad(rest.Split(' ')); break;
+			case "axis": { int sp = rest.LastIndexOf(' '); Host.SetAxis(rest.Substring(0, sp), float.Parse(rest.Substring(sp + 1), System.Globalization.CultureInfo.InvariantCulture)); Host.Frames(2); break; }
 			case "show": Show(); break;
 			case "quit": Host.Quit(); break;
 			default: Out.WriteLine("unknown command: " + cmd); break;
@@ -55,7 +56,8 @@ public static class Shell
 		int nth = 1, colon = target.IndexOf(':');
 		if (colon > 0 && int.TryParse(target.Substring(0, colon), out nth)) target = target.Substring(colon + 1);
 		else nth = 1;
-		var button = Find(target)?.GetComponent(typeof(Button)) as Button
+		var byPath = target.Contains("/") || nth == 1 && !Shown<Button>().Any(b => Label(b.transform) == target) ? Find(target) : null;
+		var button = byPath?.GetComponent(typeof(Button)) as Button
 			?? Shown<Button>().Where(b => Label(b.transform) == target).Skip(nth - 1).FirstOrDefault();
 		if (button)
 		{
@@ -63,11 +65,11 @@ public static class Shell
 			Host.Frames(2);
 			return;
 		}
-		var toggle = Find(target)?.GetComponent(typeof(Toggle)) as Toggle
+		var toggle = byPath?.GetComponent(typeof(Toggle)) as Toggle
 			?? Live<Toggle>().FirstOrDefault(t => Label(t.transform) == target);
 		if (toggle) { toggle.isOn = !toggle.isOn; Host.Frames(2); return; }
 		// IMGUI: the control answers on the next pass.
-		GUI.HostClick(target);
+		GUI.HostClick(target, nth - 1);
 		Host.Frames(2);
 	}
 
@@ -127,6 +129,7 @@ public static class Shell
 		foreach (var l in GUI.ScreenLines) Out.WriteLine(l);
 		var world = Scenes.WorldLine();
 		if (world != null) Out.WriteLine(world);
+		var mouseover = Object.FindObjectOfType(typeof(MouseoverGUI)); if (world != null && world.StartsWith("[world] Running") && mouseover) Out.WriteLine("[crosshair] " + typeof(MouseoverGUI).GetField("_crosshair", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mouseover));
 		var music = MusicPlayer.instance ? (AudioSource)MusicPlayer.instance.GetComponent(typeof(AudioSource)) : null; if (music && music.isPlaying) Out.WriteLine("[music] " + music.clip.name + " " + music.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 		foreach (var a in Live<Animator>().Where(a => a.GetBool("Open")))
 		{

@@ -55,6 +55,7 @@ public static partial class Scenes
 		WorldHacking();
 		WorldLeveling();
 		WorldHud();
+		WorldMeta();
 	}
 
 	// The parts each job adds to the world (defined in the other files of this folder).
@@ -63,7 +64,7 @@ public static partial class Scenes
 	static partial void WorldHacking();
 	static partial void WorldLeveling();
 	static partial void WorldHud();
-	static partial void PlayerParts(GameObject player);
+	static partial void WorldMeta();
 
 	/// For `show`: the game state, where the player stands, the nearest buildings, the store and Finality.
 	public static string WorldLine()
@@ -87,7 +88,7 @@ public static partial class Scenes
 		line += ": " + inv.GetName() + ", level " + inv.GetLevel() + ", " + inv.GetCredits() + " credits, at " + at1(p.position, "0.0") + ", facing " + at(p.forward) + "\n[buildings] " + all.Count + " nearest:";
 		for (int i = 0; i < Math.Min(5, all.Count); i++) line += "\n  " + near(all[i]);
 		foreach (var b in all) if (b is StoreBuilding || b is EndBuildingManager) line += "\n[" + (b is StoreBuilding ? "store" : "end") + "] " + near(b);
-		return line;
+		return line + CombatLine(inv, p.position);
 	}
 
 	static GameObject Tile()
@@ -199,7 +200,6 @@ public static partial class Scenes
 		var cam = Obj("Main Camera", head.transform, typeof(Camera), typeof(CameraShakeManager), typeof(CameraOptions));
 		cam.tag = "MainCamera";
 		Obj("WeaponSlot", cam.transform);
-		PlayerParts(p);
 		Host.RegisterPrefab("Player", p);
 	}
 

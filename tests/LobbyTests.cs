@@ -11,6 +11,7 @@ public class LobbyTests
 		var machine = Play.NewMachine();
 		System.Environment.SetEnvironmentVariable("BLACKICE_PREFS", Path.Combine(machine, "prefs.txt"));
 		Shell.Out = TextWriter.Null;
+		UnityEngine.Random.InitState(1);
 		Shell.Boot();
 		const string cs = "GUIMain/MainPanels/Multiplayer/CustomServer/", cc = "GUIMain/MainPanels/SelectCharacter/CharacterCreator/";
 		foreach (var c in new[] { "key Space", "click Multiplayer", "type " + cs + "ServerName Neon Den", "type " + cs + "Password hunter2", "click PVP",

@@ -1,32 +1,53 @@
+using System;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 public class MetaTests
 {
 	[Fact]
-	public void AnUnlockedAchievementIsToastedKeptAndListedAfterARestartButACheatersIsRefused()
+	public void AnAchievementUnlockedInPlayIsToastedAndListedAfterARestartButAGodModeCheatersIsRefused()
 	{
 		var machine = Play.NewMachine();
-		var first = Play.Run(machine, "key Space", "click Achievements", "show", "click Return",
+		var first = Play.Shows(Play.Run(machine, "key Space", "click Achievements", "show", "click Return",
 			"click Multiplayer", "click Quick Create", "type GUIMain/MainPanels/SelectCharacter/CharacterCreator/Handle Neo", "click Create",
-			"frames 60", "show", "send Players/Neo SetCheater", "send AchievementManager Achieve Boosh");
-		var s = Play.Shows(first);
-		Assert.Contains("Locked</color> - Jacking In: Enter the city", s[0]);
-		Assert.DoesNotContain("Humble Beginnings", s[0]);
-		Assert.Contains("Achievement Unlocked: Jacking In", s[1]);
-		Assert.DoesNotContain("Achieved Boosh", first);
-		var after = Play.Shows(Play.Run(machine, "key Space", "click Achievements", "show"))[0];
-		Assert.Contains("Unlocked</color> - Jacking In", after);
-		Assert.Contains("Locked</color> - Boosh", after);
+			"frames 60", "show"));
+		Assert.Contains("Locked</color> - Jacking In: Enter the city", first[0]);
+		Assert.DoesNotContain("Humble Beginnings", first[0]);
+		Assert.Contains("Achievement Unlocked: Jacking In", first[1]);
+		// God Mode (offline only) makes the character a cheater, whose unlocks are refused
+		var again = Play.Run(machine, "key Space", "click Options", "click God Mode (Invulnerability)", "click Return", "click Quick Start",
+			"frames 60", "send AchievementManager Achieve Boosh", "key J", "frames 2", "show", "key Escape", "frames 2", "show");
+		var s = Play.Shows(again);
+		Assert.DoesNotContain("Achieved Boosh", again);
+		Assert.Contains("Unlocked</color> - Jacking In", s[0]);
+		Assert.Contains("Locked</color> - Boosh", s[0]);
+		Assert.Contains("[world] Running: ", s[1]);
+		Assert.DoesNotContain("[panel]", s[1]);
 	}
 
 	[Fact]
-	public void TheTrackFollowsTheStateAtTheSetMusicVolume()
+	public void TheTrackFollowsTheStateAtTheSetMusicVolumeAndSoundsPlayAtTheSoundVolume()
 	{
-		var s = Play.Shows(Play.Run(Play.NewMachine(), "key Space", "frames 120", "show",
-			"click Options", "type Music 0.4", "click Return", "click Quick Start", "frames 200", "show",
-			"send MusicPlayer PlaySharkMusic", "send MusicPlayer PlayGameOverMusic", "frames 30", "show"));
+		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
+		string[] s;
+		try
+		{
+			s = Play.Shows(Play.Run(Play.NewMachine(), "key Space", "frames 120", "show",
+				"click Options", "type Music 0.4", "type Sound 0.5", "click Skip Tutorial", "click Return", "click Quick Start", "frames 200", "show",
+				"hold D", "frames 20", "release D", "hold W", "frames 200", "release W", "key Q", "show",
+				"frames 1200", "show", "click Continue", "frames 200", "show"));
+		}
+		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
 		Assert.Contains("[music] Menu Theme 1\n", s[0] + "\n");
 		Assert.Contains("[music] Standard 0.4\n", s[1] + "\n");
-		Assert.Contains("[music] Game Over 0.26\n", s[2] + "\n");
+		Assert.Contains("[music] Hack ", s[2]);
+		Assert.Contains("[world] GameOver: ", s[3]); // the crawlers the hack called flatlined the player
+		Assert.Contains("[music] Game Over 0.26\n", s[3] + "\n");
+		Assert.Contains("[music] Standard 0.4\n", s[4] + "\n");
+		// the player's sounds (the icebreaker's, the hints') play on the head at the sound volume
+		var head = (AudioSource)typeof(SoundManager).GetField("_playerAudio", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Assert.Equal("Head", head.name);
+		Assert.Equal(0.5f, head.lastOneShotVolume, 3);
 	}
 }

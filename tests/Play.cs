@@ -21,6 +21,8 @@ public static class Play
 		Environment.SetEnvironmentVariable("BLACKICE_PREFS", Path.Combine(machine, "prefs.txt"));
 		var output = new StringWriter();
 		Shell.Out = output;
+		UnityEngine.Random.InitState(1); // the same throws each run, so a run can be checked
+		InputSwitcher.UsingController = false; // as in a new process
 		Shell.Boot();
 		foreach (var c in commands)
 		{

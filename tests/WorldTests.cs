@@ -9,7 +9,7 @@ public class WorldTests
 	static string[] Enter(params string[] then)
 	{
 		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		try { return Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Quick Start", "frames 30", "show" }.Concat(then).ToArray())); }
+		try { return Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30", "show" }.Concat(then).ToArray())); }
 		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
 	}
 
@@ -22,7 +22,7 @@ public class WorldTests
 		Assert.Contains("Weylandcloud Mechanics Entity (4, 0, 20)", shows[0]);
 		Assert.Contains("[store] Hiro's Hardware Exchange (17, 0, 17)", shows[0]);
 		Assert.Contains("[end] Finality, Incorporated (-123, 0, 102)", shows[0]);
-		Func<string, string> city = s => Regex.Replace(s, @"Running: [^,]*", "").Trim();
+		Func<string, string> city = s => s.Substring(s.IndexOf("[buildings]"), s.IndexOf("[end]") - s.IndexOf("[buildings]"));
 		Assert.Equal(city(shows[0]), city(Enter()[0])); // same seed, same city
 		Assert.Contains("[world] Info: ", shows[1]);
 		Assert.Contains("[window] Information\nThe Weylandcloud Mechanics Entity specializes in ", shows[1]);

@@ -179,7 +179,7 @@ public class ShatterCubes : MonoBehaviour
     {
         Color 		outputColor;
         int 		randInt;	
-        randInt = Random.Range(0, 5);
+        randInt = Random.Range(0, 6);
         outputColor = Color.white;
         
         switch(randInt)

@@ -13,5 +13,6 @@ public enum PayloadIndex
 	PlasmaBall,
 	Railgun,
 	RainbowShot,
-	Slowbolt
+	Slowbolt,
+	Disc
 }

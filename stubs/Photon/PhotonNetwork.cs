@@ -23,7 +23,7 @@ public static class PhotonNetwork
 {
 	static readonly ServerSettings settings = new ServerSettings();
 	static readonly PhotonPlayer local = new PhotonPlayer(true, -1, "");
-	static readonly List<Action> pending = new List<Action>();
+	static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 	static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
 	static ConnectionState state = ConnectionState.Disconnected;
 	static bool offline, queueRunning = true;
@@ -245,7 +245,7 @@ public static class PhotonNetwork
 
 	static void Queue(string callback, object arg)
 	{
-		pending.Add(() => Send(callback, arg));
+		pending.Add(new KeyValuePair<int, Action>(UnityEngine.Time.frameCount, () => Send(callback, arg)));
 		if (!handler)
 		{
 			var go = new GameObject("PhotonMono");
@@ -287,11 +287,12 @@ public static class PhotonNetwork
 	// Runs on the PhotonMono object each frame: delivers what came in and, about once a second, reads what other runs changed.
 	static void Tick()
 	{
-		while (queueRunning && pending.Count > 0)
+		// what arrived before this frame; an answer to a request made now comes a frame later, as from a server
+		while (queueRunning && pending.Count > 0 && pending[0].Key < UnityEngine.Time.frameCount)
 		{
 			var next = pending[0];
 			pending.RemoveAt(0);
-			next();
+			next.Value();
 		}
 		if (++frames % 60 != 0 || offline || state != ConnectionState.Connected) return;
 		if (current == null)

@@ -1,4 +1,4 @@
-// Stand-in for Unity Standard Assets' FirstPersonController as the game modified it (PauseInput, JetpackThrust, public m_* fields): walks and jumps a CharacterController from the Input axes.
+// Stand-in for Unity Standard Assets' FirstPersonController as the game modified it (PauseInput, JetpackThrust, public m_* fields): walks a CharacterController from the Input axes; it jumps only when an item sets m_Jump (the Space slot's Jump, ChargeJump or Jetpack), and JetpackThrust is an upward acceleration in m/s².
 using UnityEngine;
 
 namespace UnityStandardAssets.Characters.FirstPerson
@@ -6,7 +6,7 @@ namespace UnityStandardAssets.Characters.FirstPerson
 	[RequireComponent(typeof(CharacterController))]
 	public class FirstPersonController : MonoBehaviour
 	{
-		const float BaseJumpSpeed = 10f; // m_JumpSpeed scales it: the Jump items set their effect, 1 is a plain jump
+		const float BaseJumpSpeed = 10f; // m_JumpSpeed scales the jump's height (the Jump items' "Jump Height" effect), 1 is a plain jump
 
 		public bool PauseInput;
 		public float JetpackThrust;
@@ -22,12 +22,6 @@ namespace UnityStandardAssets.Characters.FirstPerson
 		public void Start()
 		{
 			m_CharacterController = GetComponent<CharacterController>();
-		}
-
-		public void Update()
-		{
-			if (!PauseInput && !m_Jump && Input.GetButtonDown("Jump"))
-				m_Jump = true;
 		}
 
 		public void FixedUpdate()
@@ -47,13 +41,13 @@ namespace UnityStandardAssets.Characters.FirstPerson
 				m_MoveDir.y = -m_StickToGroundForce;
 				if (m_Jump)
 				{
-					m_MoveDir.y = BaseJumpSpeed * m_JumpSpeed;
+					m_MoveDir.y = BaseJumpSpeed * Mathf.Sqrt(Mathf.Max(0, m_JumpSpeed));
 					m_Jump = false;
 				}
 			}
 			else
 				m_MoveDir.y += -9.81f * m_GravityMultiplier * dt;
-			m_MoveDir.y += JetpackThrust * 9.81f * dt;
+			m_MoveDir.y += JetpackThrust * dt;
 			m_CharacterController.Move(m_MoveDir * dt);
 		}
 	}

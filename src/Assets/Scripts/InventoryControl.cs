@@ -1121,7 +1121,7 @@ public class InventoryControl : Photon.MonoBehaviour
             }
             else if (ai_Opposite == ItemOrigin.Store || ai_Opposite == ItemOrigin.Buyback) //Buying from store or buyback
             {
-                if (AddCredits(-1 * item.getBuyValue()))   //see if can afford the item
+                if (AddCredits(-1 * (ai_Opposite == ItemOrigin.Buyback ? item.getValue() : item.getBuyValue())))   //see if can afford the item (buyback at the sale price)
                 {
                     Equipment[(int)index] = item;
                     Equipment[(int)index].Equip(transform);
@@ -1495,7 +1495,7 @@ public class InventoryControl : Photon.MonoBehaviour
 
     private void CheckDebugOptions()
     {
-        GodMode = GodMode && PhotonNetwork.offlineMode;
+        GodMode = PlayerPrefsX.GetBool("God Mode", false) && PhotonNetwork.offlineMode;
         _flightMode = PlayerPrefsX.GetBool("Flight Mode", false) && PhotonNetwork.offlineMode;
         if (GodMode || _flightMode)  //The user admitted to cheating.
             SetCheater();

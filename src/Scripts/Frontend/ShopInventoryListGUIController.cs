@@ -187,6 +187,7 @@ public class ShopInventoryListGUIController : InventoryListGUIController {
 		InventoryControl inventory = GameStateMachine.instance.GetInventory();
 		if (!inventory) return false;
 		int index = GetSelectedItemIndex();
+		if (index < 0) return false;
 		Item temp = _store.PickUpItem(index);
 		ItemPosition startPosition = new ItemPosition(ItemOrigin.Store, index, _store);
 		bool success = inventory.AddItem(temp, startPosition);

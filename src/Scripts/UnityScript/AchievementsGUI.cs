@@ -57,6 +57,7 @@ public class AchievementsGUI : MonoBehaviour
 			}
 			else
 			{
+				GUISelector.instance.CloseCurrent();
 				GameStateMachine.instance.setstate_running();
 			}
 			return;
@@ -129,6 +130,7 @@ public class AchievementsGUI : MonoBehaviour
 		}
 		if (GameStateMachine.instance)
 		{
+			GUISelector.instance.CloseCurrent();
 			GameStateMachine.instance.setstate_running();
 		}
 		GUILayout.EndHorizontal();

@@ -848,7 +848,7 @@ public class EnemyAI : Photon.MonoBehaviour
 			//achievement: killed by another enemy
 			BuildingManager barManager=TileManager.instance.GetBuildingManager(packet.OwnerBuilding);
 			BuildingManager ownerManager=TileManager.instance.GetBuildingManager(packet.OwnerBuilding);
-			if((attacker && attacker.CompareTag("Enemy") && !ownerManager)
+			if((attacker && attacker.CompareTag("Enemy") && !ownerManager && packet.OwnerPlayer == -1)
 			   || (attacker && attacker.CompareTag("Enemy") && ownerManager))
 			{
 				AchievementManager.instance.Achieve(AchievementIndex.CorporateWarfare);

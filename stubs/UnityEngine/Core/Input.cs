@@ -14,7 +14,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, string[]> buttons = new Dictionary<string, string[]>
 		{
 			{ "jump", new[] { "space" } }, { "fire1", new[] { "mouse0", "leftcontrol" } }, { "fire2", new[] { "mouse1", "leftalt" } },
-			{ "submit", new[] { "return" } }, { "cancel", new[] { "escape" } }, { "menu", new[] { "escape" } },
+			{ "submit", new[] { "return" } }, { "cancel", new[] { "escape" } }, { "menu", new[] { "escape" } }, { "inventory", new[] { "i", "e" } }, { "talents", new[] { "t", "c" } },
 		};
 
 		static string Norm(string name)
@@ -36,6 +36,11 @@ namespace UnityEngine
 				if (kind == 0) autoRelease.Add(n);
 			}
 			queue.Clear();
+		}
+		internal static void HostPoint(Vector3 at)
+		{
+			mouse = at;
+			if (held.Add("mouse0")) { down.Add("mouse0"); autoRelease.Add("mouse0"); }
 		}
 		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); autoRelease.Clear(); queue.Clear(); axes.Clear(); mouse = default; }
 

@@ -121,7 +121,7 @@ namespace UnityEngine
 		{
 			if (content == null) return null;
 			if (!string.IsNullOrEmpty(content.text)) { Text("[" + kind + "] ", content.text); return content.text; }
-			if (string.IsNullOrEmpty(content.tooltip)) return null;
+			if (string.IsNullOrEmpty(content.tooltip)) { if (!content.image) return null; Line("[icon " + kind + "] " + content.image.name); return content.image.name; }
 			string tip = content.tooltip.Split('\n')[0];
 			Line("[icon " + kind + "] " + tip);
 			return tip;
@@ -169,7 +169,14 @@ namespace UnityEngine
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }
 
 		public static bool Button(Rect position, string text) { Text("[button] ", text); return Clicked(text); }
-		public static bool Button(Rect position, GUIContent content) { Hover(position, content); return Clicked(Show("button", content)); }
+		// A host click on an image button also points the mouse at it and presses the left button (unless it is held: then it drags there).
+		public static bool Button(Rect position, GUIContent content)
+		{
+			bool clicked = Clicked(Show("button", content));
+			if (clicked) Input.HostPoint(new Vector3(OffsetX + position.center.x, Screen.height - OffsetY - position.center.y, 0));
+			Hover(position, content);
+			return clicked;
+		}
 
 		public static int SelectionGrid(Rect position, int selected, GUIContent[] contents, int xCount, GUIStyle style)
 		{

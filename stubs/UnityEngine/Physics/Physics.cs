@@ -154,7 +154,8 @@ namespace UnityEngine
 				moved.center[axis] += d;
 				foreach (Bounds s in solids)
 				{
-					if (!Overlap(moved, s, eps) || Overlap(b, s, eps)) continue;
+					// a body whose pivot stands on a floor still rests on it when tilted into it (a climber's box)
+					if (!Overlap(moved, s, eps) || (Overlap(b, s, eps) && !(axis == 1 && d < 0f && owner.position.y >= s.max.y - eps))) continue;
 					float lim = d > 0f ? Math.Max(0f, s.min[axis] - b.max[axis]) : Math.Min(0f, s.max[axis] - b.min[axis]);
 					if (Math.Abs(lim) < Math.Abs(d)) d = lim;
 					flags |= axis != 1 ? CollisionFlags.Sides : motion.y < 0f ? CollisionFlags.Below : CollisionFlags.Above;
@@ -210,6 +211,7 @@ namespace UnityEngine
 					if (a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform)) continue;
 					Rigidbody ra = a.attachedRigidbody;
 					if (ra && ra == b.attachedRigidbody) continue;
+					if (!ra && !(a is CharacterController) && !b.attachedRigidbody && !(b is CharacterController)) continue; // as in Unity: one side must be a body
 					if (nowSet.Add((a, b))) now.Add((a, b));
 				}
 			}

@@ -80,6 +80,8 @@ public class Buff : MonoBehaviour
 		CancelInvoke("Burn");
 		if (_manager && (Type == BuffEnum.Colorized || Type == BuffEnum.Converted))
 			_manager.SendMessage("ResetColor", SendMessageOptions.DontRequireReceiver);
+		if (_manager)
+			_manager.SendMessage("CheckAffixes", SendMessageOptions.DontRequireReceiver);
 		Destroy(this);
 	}
 }

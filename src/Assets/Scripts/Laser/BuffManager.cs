@@ -26,6 +26,7 @@ public class BuffManager : MonoBehaviour
 		if (!_active.TryGetValue(packet.Type, out buff) || !buff || !buff.enabled)
 			_active[packet.Type] = buff = (Buff)_buffs.gameObject.AddComponent(packet.Type == BuffEnum.Sprinting ? typeof(Sprinting) : typeof(Buff));
 		buff.Setup(this, packet);
+		SendMessage("CheckAffixes", SendMessageOptions.DontRequireReceiver); // the player's speed follows its slows and sprints
 		return buff;
 	}
 

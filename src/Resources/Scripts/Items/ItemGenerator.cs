@@ -97,7 +97,7 @@ public static class ItemGenerator
 			weapon = new Shotgun( rarity, result );
 			if ( rarity == RarityType.Unique )
 			{
-				if ( result is MissilePayload || result is FireballPayload )
+				if ( result.projectileType == PayloadIndex.Missile || result.projectileType == PayloadIndex.Fireball )
 				{
 					weapon = new Kokinator( itemLevel );
 				}

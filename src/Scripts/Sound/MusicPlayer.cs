@@ -241,7 +241,7 @@ public class MusicPlayer : MonoBehaviour
 
 	    var step = 1f/timer;
 	    while (i <= 1 && fade == _fades){   
-	      i += step * Time.deltaTime;
+	      i += step * Time.unscaledDeltaTime; // menus and game over stop the game clock, not the music
 	      _audioSource.volume = Mathf.Lerp(start, end, i) * level;
 	      yield return null;
 	    }

@@ -1,0 +1,195 @@
+// J12-J15, J18 in the world: the projectiles by PayloadIndex name, the mine, sparks and bullet holes, the enemies by
+// EnemyIndex name, the powerups, the damage flash and the game-over panel (Continue, DeathText). Blank art.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static partial void WorldCombat()
+	{
+		var pc = (PrefabContainer)GameObject.Find("PrefabContainer").GetComponent(typeof(PrefabContainer));
+
+		// the projectiles: the kind of LaserManager each PayloadIndex name flies with
+		foreach (var name in pc.Payloads)
+		{
+			var kind = typeof(LaserManager).Assembly.GetType(name == "Laser" ? "LaserManager" : name == "LasgunLaser" ? name : name + "Manager") ?? typeof(LaserManager);
+			var go = Obj(name, null, typeof(PhotonView), typeof(AudioSource), typeof(MeshRenderer));
+			go.layer = LayerMask.NameToLayer("Projectiles");
+			foreach (var child in new[] { "Body", "Quad", "Trail", "Capsule1", "Capsule2" })
+				Obj(child, go.transform, typeof(MeshRenderer));
+			if (kind == typeof(DodgeballManager) || kind == typeof(DiscManager))
+			{
+				((SphereCollider)go.AddComponent(typeof(SphereCollider))).isTrigger = true;
+				go.AddComponent(typeof(Rigidbody));
+				((Rigidbody)go.GetComponent(typeof(Rigidbody))).useGravity = false;
+			}
+			var laser = (LaserManager)go.AddComponent(kind);
+			laser.SpawnBulletHoles = true;
+			if (laser is DodgeballManager d)
+			{
+				d.DamageTrigger = Trigger("DamageTrigger", go.transform, 0.6f);
+				d.PickupTrigger = Trigger("PickupTrigger", go.transform, 1.5f);
+			}
+			Host.RegisterPrefab(name, go);
+		}
+
+		// the mine and the spider mine (AbilityContainer's third and fourth particles), with their explosion
+		foreach (var name in new[] { "Mine", "SpiderMine" })
+		{
+			var mine = Obj(name, null, typeof(PhotonView));
+			Obj("Cube", mine.transform, typeof(MeshRenderer), typeof(BoxCollider)).transform.localScale = Vector3.one * 0.4f;
+			Obj("Sphere", mine.transform, typeof(MeshRenderer));
+			((MineManager)mine.AddComponent(typeof(MineManager))).ExplosionParticle = Fx("Explosion");
+			Host.RegisterPrefab(name, mine);
+		}
+
+		pc.Particles = Array.ConvertAll(Enum.GetNames(typeof(ParticleIndex)), n => Fx(n));
+		pc.BulletHoles = new[] { Fx("BulletHole"), Fx("BulletHole"), Fx("PixelHole") };
+		pc.Sparks = pc.Particles[(int)ParticleIndex.Sparks];
+		pc.ExplosionWindzone = Fx("ExplosionWindzone");
+		pc.ShatterCubes = Fx("ShatterCubes");
+
+		// the enemies: one crawler body each, on the Enemies layer, its kind of EnemyAI and its sounds
+		var sounds = Array.ConvertAll(new[] { "Footstep1", "Footstep2", "Attack", "Damage", "Die", "Hop" }, n => new AudioClip(n, 1));
+		foreach (var name in Enum.GetNames(typeof(EnemyIndex)))
+		{
+			var enemy = name == "Shark" ? Host.GetPrefab("Shark") : Enemy(name, name == "Cat" ? typeof(CatEnemyAI) : name.StartsWith("Crab") ? typeof(CrabEnemyAI) : typeof(EnemyAI));
+			var ai = (EnemyAI)enemy.GetComponent(typeof(EnemyAI));
+			ai.Sounds = sounds;
+			ai.CanFly = name == "Probe";
+			ai.deathParticle = Fx("Gibs");
+		}
+		pc.SpiderEnemy = Host.GetPrefab("Spider");
+
+		// the powerups: [1] health, [2] full heal, [3] the loot cube the inventory drops
+		Pickup("HealthPowerup", typeof(HealthPowerup));
+		Pickup("FullHealthPowerup", typeof(FullHealthPowerup));
+		var cube = Pickup("NetworkLootCube", typeof(NetworkLootCubeManager));
+		Obj("Body", cube.transform, typeof(MeshRenderer));
+		Obj("Beam", cube.transform, typeof(ParticleSystem));
+		((Collider)Host.GetPrefab("LootCube").GetComponent(typeof(Collider))).isTrigger = true;
+
+		// the red flash when hurt, the blue one when short of RAM
+		var flash = Add<DamageFlashManager>(Obj("DamageFlash", GameObject.Find("HUD").transform));
+		flash.DamageFlash = (Image)Obj("Damage", flash.transform, typeof(Image)).GetComponent(typeof(Image));
+		flash.RamFlash = (Image)Obj("Ram", flash.transform, typeof(Image)).GetComponent(typeof(Image));
+
+		// game over: the placeholder becomes GameOverUGUI with its flavour text and Continue
+		var over = GameObject.Find("GUIMain").transform.Find("GameOver");
+		UnityEngine.Object.DestroyImmediate(over.Find("Respawn").gameObject);
+		Add<DeathText>(Label(over, "DeathText", "").gameObject);
+		var go2 = Add<GameOverUGUI>(over.gameObject);
+		go2.ContinueButton = Button(over, "Continue", () => GUISelector.instance.CloseCurrent(), go2.ContinueGame).gameObject;
+
+		Add<CombatDebug>(Obj("Debug", null));
+	}
+
+	static GameObject Fx(string name)
+	{
+		var go = Obj(name, null, typeof(ParticleSystem));
+		Host.RegisterPrefab(name, go);
+		return go;
+	}
+
+	static PassOnTriggerEnter Trigger(string name, Transform parent, float radius)
+	{
+		var go = Obj(name, parent, typeof(SphereCollider), typeof(PassOnTriggerEnter));
+		go.layer = LayerMask.NameToLayer("Projectiles");
+		var c = (SphereCollider)go.GetComponent(typeof(SphereCollider));
+		c.isTrigger = true;
+		c.radius = radius;
+		return (PassOnTriggerEnter)go.GetComponent(typeof(PassOnTriggerEnter));
+	}
+
+	static GameObject Enemy(string name, Type ai)
+	{
+		var go = Obj(name, null, typeof(PhotonView), typeof(CapsuleCollider), typeof(Rigidbody), typeof(AudioSource), typeof(BuffManager), typeof(AnimationHelper), typeof(NetworkSyncPosition), typeof(ShatterIntoCubes));
+		go.tag = "Enemy";
+		go.layer = LayerMask.NameToLayer("Enemies");
+		((CapsuleCollider)go.GetComponent(typeof(CapsuleCollider))).center = Vector3.up;
+		Obj("Buffs", go.transform);
+		var body = (Renderer)Obj("Body", go.transform, typeof(MeshRenderer)).GetComponent(typeof(Renderer));
+		body.sharedMaterial = new Material { name = name };
+		((EnemyAI)go.AddComponent(ai)).bodyRenderer = body;
+		Host.RegisterPrefab(name, go);
+		return go;
+	}
+
+	static GameObject Pickup(string name, Type kind)
+	{
+		var go = Obj(name, null, typeof(PhotonView), typeof(BoxCollider), typeof(MeshRenderer));
+		((Collider)go.GetComponent(typeof(Collider))).isTrigger = true;
+		go.AddComponent(kind);
+		Host.RegisterPrefab(name, go);
+		return go;
+	}
+
+	/// For `show`: the player's health, RAM and XP, and the nearest enemy with its health.
+	static string CombatLine(InventoryControl inv, Vector3 at)
+	{
+		var line = "\n[player] health " + inv.GetHealth() + "/" + inv.GetMaxHealth() + ", RAM " + inv.GetRAM().ToString("0") + "/" + inv.GetMaxRAM() + ", XP " + inv.GetXP();
+		EnemyAI near = null;
+		foreach (EnemyAI e in UnityEngine.Object.FindObjectsOfType(typeof(EnemyAI)))
+			if (e.gameObject.activeInHierarchy && e.HasSetup() && (!near || Vector3.Distance(e.transform.position, at) < Vector3.Distance(near.transform.position, at))) near = e;
+		if (near)
+			line += "\n[enemy] " + near.GetName() + " health " + near.GetCurrentHealth() + "/" + near.GetMaxHealth() + ", " + Vector3.Distance(near.transform.position, at).ToString("0.0") + " m at " + near.transform.position + ", " + near.GetState();
+		return line;
+	}
+}
+
+/// The host's debug hand (`send Debug ...`): an enemy ("Kind:metres:level") ahead through the game's own spawner, an item into a slot.
+public class CombatDebug : MonoBehaviour
+{
+	public void Spawn(string what)
+	{
+		var parts = what.Split(':');
+		var player = GameStateMachine.instance.GetPlayer();
+		var at = player.position + player.forward * (parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 8);
+		at.y = 0;
+		int level = parts.Length > 2 ? int.Parse(parts[2]) : 6; // the server nearest that level sends it
+		BuildingManager building = null;
+		foreach (BuildingManager b in GameObject.FindObjectsOfType(typeof(BuildingManager)))
+			if (!building || Math.Abs(b.getLootLevel() - level) < Math.Abs(building.getLootLevel() - level)) building = b;
+		EnemySpawner.instance.SpawnThisEnemy(building ? building.transform : GameStateMachine.instance.GetBuildingsCategory(), at, new EnemySpawn((EnemyIndex)Enum.Parse(typeof(EnemyIndex), parts[0]), 1), null);
+	}
+
+	/// A powerup ("Health", "FullHeal", or a Powerups index: 0 the loot cube, 3 the networked one) N m ahead, as a kill drops it.
+	public void Drop(string what)
+	{
+		var parts = what.Split(':');
+		var player = GameStateMachine.instance.GetPlayer();
+		var at = player.position + player.forward * (parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 4);
+		int index;
+		if (!int.TryParse(parts[0], out index)) index = (int)Enum.Parse(typeof(PowerupIndex), parts[0]);
+		if (index == 0) SpawnManager.LocalSpawn(PrefabContainer.instance.getPowerup(index), at, Quaternion.identity);
+		else SpawnManager.NetworkSpawn(PrefabContainer.instance.getPowerup(index), at, Quaternion.identity);
+	}
+
+	/// "Kind[:slot]": Weapon.PAYLOAD, Shotgun.PAYLOAD, Lasgun, Mine, Disc, Dodgeball, Minion ... into L-Click (or the slot given).
+	public void Give(string what)
+	{
+		var parts = what.Split(':');
+		var kind = parts[0].Split('.');
+		var inv = GameStateMachine.instance.GetInventory();
+		var payload = new Payload(RarityType.Common);
+		if (kind.Length > 1) payload.projectileType = (PayloadIndex)Enum.Parse(typeof(PayloadIndex), kind[1]);
+		Item item;
+		switch (kind[0])
+		{
+			case "Weapon": item = new Weapon(RarityType.Common, payload); break;
+			case "Shotgun": item = new Shotgun(RarityType.Common, payload); break;
+			case "Sniper": item = new Sniper(RarityType.Common, payload); break;
+			case "Lasgun": item = new Lasgun(RarityType.Common, 1); break;
+			case "Mine": item = new Mine(RarityType.Common, 1); break;
+			case "Disc": item = new Disc(RarityType.Common, 1); break;
+			case "Dodgeball": item = new Dodgeball(1); break;
+			case "Minion": item = new Minion(RarityType.Common, 1); break;
+			default: item = (Item)Activator.CreateInstance(typeof(Item).Assembly.GetType(kind[0]), 1); break;
+		}
+		int slot = parts.Length > 1 ? (int)Enum.Parse(typeof(EquipmentSlot), parts[1]) : 0;
+		inv.Equipment[slot] = item;
+		item.Equip(inv.transform);
+		Debug.Log("[debug] " + slot + ": " + item.getName());
+	}
+}

@@ -1,0 +1,121 @@
+// J16 leveling and J17 abilities: the Talents panel (a row per talent with - and +, the points counters, a frame per
+// perk) and the perk confirmation popup; the objects abilities spawn (heal aura, instant heal burst, EMP blast, blink
+// flash, level-up burst); and a host hand, "Leveling", that grants XP or an ability at will and reads the player back.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static readonly Affix[] TalentRows = { Affix.HackSpeed, Affix.WeaponDamagePercentage, Affix.AttackSpeed, Affix.WeaponRange, Affix.CritChance,
+		Affix.CritMultiplier, Affix.LootFind, Affix.MaxHealthPercentage, Affix.PercentRAM, Affix.RAMPerSecondPercentage };
+
+	static partial void WorldLeveling()
+	{
+		var sel = GUISelector.instance ? GUISelector.instance : (GUISelector)UnityEngine.Object.FindObjectOfType(typeof(GUISelector));
+		// the talents screen (TalentsUGUI's order of talents)
+		var t = sel.TalentsGUI.transform;
+		var talents = Add<TalentsUGUI>(t.gameObject);
+		Add<TempTalentPointsController>(Label(t, "TalentPoints", "").gameObject).TalentsController = talents;
+		Add<TempPerkPointsController>(Label(t, "PerkPoints", "").gameObject);
+		for (int i = 0; i < TalentRows.Length; i++)
+		{
+			int k = i;
+			var row = Add<TalentFrameController>(Obj(TalentRows[i].ToString(), t, typeof(RectTransform)));
+			row.index = i;
+			row.TalentsController = talents;
+			row.DescriptionText = Label(row.transform, "Description", "");
+			Button(row.transform, "-", () => talents.TryDecrementTalent(k));
+			row.CurrentPointsText = Label(row.transform, "Points", "");
+			Button(row.transform, "+", () => talents.TryIncrementTalent(k));
+			row.AllocatedText = Label(row.transform, "Spent", "");
+		}
+		var perks = Obj("Perks", t, typeof(RectTransform)).transform;
+		foreach (Affix a in Enum.GetValues(typeof(Affix)))
+		{
+			if (!a.ToString().StartsWith("Perk")) continue;
+			var go = Obj(a.ToString(), perks, typeof(RectTransform), typeof(Image));
+			var frame = Add<PerkFrameController>(go);
+			frame.ThisPerk = a;
+			frame.NameText = Label(go.transform, "Name", "");
+			frame.DescriptionText = Label(go.transform, "Description", "");
+			frame.ActiveFrame = Label(go.transform, "Active", "[owned]").gameObject;
+			Button(go.transform, "Buy", () => frame.TryBuyPerk());
+		}
+		Button(t, "Confirm Talents", () => talents.ConfirmTalents());
+		Button(t, "Back", () => talents.LeaveScreenAndRun());
+
+		// the perk confirmation popup
+		var p = sel.PerkConfirmationGUI.transform;
+		var confirm = Add<PerkConfirmationUGUI>(p.gameObject);
+		confirm.NameText = Label(p, "Name", "");
+		confirm.DescriptionText = Label(p, "Description", "");
+		Button(p, "Buy Perk", () => confirm.Confirm());
+		Button(p, "Cancel", () => confirm.Cancel());
+
+		// shared XP goes to the friendly players under "Players"
+		var players = GameObject.Find("Players");
+		if (!players.GetComponent(typeof(PlayerListManager))) Add<PlayerListManager>(players);
+
+		// what abilities and levelling spawn
+		var pc = (PrefabContainer)UnityEngine.Object.FindObjectOfType(typeof(PrefabContainer));
+		if (!pc.LevelUpParticle) pc.LevelUpParticle = Prefab("LevelUpParticle", typeof(ParticleSystem));
+		if (!pc.EndGameExplosionEffect) pc.EndGameExplosionEffect = Prefab("EndGameExplosion", typeof(ParticleSystem));
+		pc.Heal = Prefab("HealObject", typeof(ParticleSystem), typeof(HealObject));
+		var holder = GameObject.Find("AbilityContainer") ?? Obj("AbilityContainer", null);
+		var ac = (AbilityContainer)holder.GetComponent(typeof(AbilityContainer)) ?? Add<AbilityContainer>(holder);
+		var names = ac.AbilityParticles ?? new string[0];
+		if (names.Length < 6) Array.Resize(ref names, 6);
+		names[4] = names[4] ?? "InstantHeal";
+		names[5] = names[5] ?? "EMP";
+		ac.AbilityParticles = names;
+		if (ac.AbilityIcons == null) ac.AbilityIcons = new[] { new Texture2D(64, 64) };
+		if (Host.GetPrefab(names[4]) == null) Prefab(names[4], typeof(ParticleSystem));
+		if (Host.GetPrefab(names[5]) == null)
+		{
+			var emp = Prefab(names[5], typeof(PhotonView), typeof(LineRenderer), typeof(Light), typeof(AudioSource), typeof(EMPManager));
+			foreach (var d in new[] { "DistortionHorizontal", "DistortionVerticalForward", "DistortionVerticalRight", "DistortionSphere" })
+				Obj(d, emp.transform, typeof(MeshRenderer));
+		}
+
+		Add<LevelingHost>(Obj("Leveling", null));
+	}
+}
+
+/// The host's hand for levelling and abilities: XP or an ability item at will (through InventoryControl), and a line
+/// with the player's numbers the screen doesn't print (RAM, speed, height, field of view, stunned enemies).
+public class LevelingHost : MonoBehaviour
+{
+	static InventoryControl Inventory() { return GameStateMachine.instance.GetInventory(); }
+
+	public void XP(int amount) { Inventory().AddXP(new XPPacket(amount, false)); }
+
+	public void Hurt(int amount) { Inventory().TakeDamage(new DamagePacket(amount, -1)); }
+
+	/// "Blink Slot1": a common (or unique) level 1 item of that class, put in the inventory and equipped from there to the slot.
+	public void Give(string what)
+	{
+		var p = what.Split(' ');
+		var inv = Inventory();
+		var type = typeof(Item).Assembly.GetType(p[0]);
+		var item = (Item)(type.GetConstructor(new[] { typeof(RarityType), typeof(int) }) != null ? Activator.CreateInstance(type, RarityType.Common, 1) : Activator.CreateInstance(type, 1));
+		if (!inv.AddItem(item)) return;
+		int at = Array.IndexOf(inv.MainInventory, item);
+		var slot = (EquipmentSlot)Enum.Parse(typeof(EquipmentSlot), p[1]);
+		bool empty = inv.Equipment[(int)slot] == null;
+		if (inv.EquipItem(item, slot, new ItemPosition(ItemOrigin.Inventory, at)) && empty) inv.RemoveItemAtIndex(at);
+	}
+
+	public void Report()
+	{
+		var inv = Inventory();
+		var fps = (UnityStandardAssets.Characters.FirstPerson.FirstPersonController)inv.GetComponent(typeof(UnityStandardAssets.Characters.FirstPerson.FirstPersonController));
+		int stunned = 0, near = 0;
+		foreach (BuffManager b in FindObjectsOfType(typeof(BuffManager)))
+			if (b.CompareTag("Enemy") && Vector3.Distance(b.transform.position, inv.transform.position) < 15) { near++; if (b.IsStunned()) stunned++; }
+		Debug.Log(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+			"[player] level {0}, XP {1}/{2}, talent points {3}, perk points {4}, RAM {5}/{6}, health {7}/{8}, speed {9:0.#}, height {10:0.##}, fov {11:0}, enemies stunned {12}/{13}",
+			inv.GetLevel(), inv.GetXP(), inv.GetNextLevelXP(), inv.GetTalentPoints(), inv.GetPerkPoints(), inv.GetRAM(), inv.GetMaxRAM(),
+			inv.GetHealth(), inv.GetMaxHealth(), fps.m_WalkSpeed, inv.transform.position.y, Camera.main.fieldOfView, stunned, near));
+	}
+}

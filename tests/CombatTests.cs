@@ -1,0 +1,79 @@
+// J12 weapons, J13 enemies, J14 minions, J15 player life, J18 powerups, driven through the example in the city.
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class CombatTests
+{
+	static readonly string[] City = { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30" };
+
+	static string[] Run(string machine, params string[] then)
+	{
+		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
+		try { return Play.Shows(Play.Run(machine, City.Concat(then).ToArray())); }
+		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
+	}
+
+	static int Health(string show, string who) { var m = Regex.Match(show, "\\[" + who + "\\].* health (\\d+)/"); return m.Success ? int.Parse(m.Groups[1].Value) : -1; }
+
+	[Fact]
+	public void EachWeaponFamilyHurtsTheEnemyInFrontAndAShotAwayHitsNothing()
+	{
+		var weapons = new[] { "Weapon.Fireball", "Shotgun.Laser", "BouncyFireball", "Mine", "Disc", "Dodgeball", "Lasgun" }; // the lasgun sways the aim: last
+		var s = Run(Play.NewMachine(), weapons.SelectMany(w => new[] { "send Debug Give " + w, "send Debug Spawn Spider:6:6", "frames 20", "show", "hold Mouse0", "frames 40", "release Mouse0", "frames 30", "show", "hold Mouse0", "frames 300", "release Mouse0" }).ToArray());
+		for (int i = 0; i < weapons.Length; i++) // hurt, or killed (then the far shark is the nearest)
+			Assert.True(Health(s[2 * i + 1], "enemy") < Health(s[2 * i], "enemy") || Regex.IsMatch(s[2 * i + 1], "\\[enemy\\].* 16\\d\\.\\d m"), weapons[i]);
+		var away = Run(Play.NewMachine(), "send Debug Spawn Spider:-10:8", "show", "hold Mouse0", "frames 10", "release Mouse0", "show");
+		Assert.Equal(Health(away[0], "enemy"), Health(away[1], "enemy"));
+	}
+
+	[Fact]
+	public void AnEnemyComesAndHurtsThePlayerWhoKillsItForXP()
+	{
+		var s = Run(Play.NewMachine(), "send Debug Spawn Spider:8:3", "frames 30", "show", "frames 230", "show", "hold Mouse0", "frames 120", "release Mouse0", "show");
+		Assert.Contains("Aggroed", s[0]);
+		Assert.True(Health(s[1], "player") < 100);
+		Assert.Matches("\\[player\\].*XP [1-9]", s[2]);
+		Assert.Matches("\\[enemy\\].* 16\\d\\.\\d m", s[2]); // only the far shark is left
+	}
+
+	[Fact]
+	public void AMinionFightsForThePlayerAndIsRetracted()
+	{
+		var s = Run(Play.NewMachine(), "send Debug Give Minion:RightClick", "key Mouse1", "frames 30", "show", "send Debug Spawn Spider:12:4", "frames 400", "show", "key Mouse1", "frames 30", "show");
+		Assert.Contains("[enemy] Webcrawler health", s[0]);
+		Assert.Matches("\\[player\\].*XP [1-9]", s[1]); // the minion's kill
+		Assert.DoesNotContain("[enemy] Webcrawler", s[2]);
+	}
+
+	[Fact]
+	public void ThePlayerDiesContinuesAndInHardcoreLosesTheSave()
+	{
+		var s = Run(Play.NewMachine(), "send Debug Spawn Spider:4:20", "frames 600", "show", "click Continue", "frames 10", "show");
+		Assert.Contains("[world] GameOver: ", s[0]);
+		Assert.Contains("[button] Continue", s[0]);
+		Assert.Contains("[world] Running: ", s[1]);
+		Assert.DoesNotContain("[panel] GUIMain/GameOver", s[1]);
+
+		var machine = Play.NewMachine();
+		Play.Run(machine, "key Space", "click Options", "click Hardcore Mode / Permadeath / YOLO", "click Return");
+		var h = Run(machine, "send Debug Spawn Spider:4:20", "frames 600", "show");
+		Assert.Contains("[panel] GUIMain/GameOver", h[0]);
+		Assert.DoesNotContain("Continue", h[0]);
+		Assert.Matches("(?m)^s\tSave0\t\r?$", System.IO.File.ReadAllText(System.IO.Path.Combine(machine, "prefs.txt")));
+	}
+
+	[Fact]
+	public void APowerupHealsAndALootCubeGivesAnItemOrCredits()
+	{
+		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
+		var output = Play.Run(Play.NewMachine(), City.Concat(new[] { "send Debug Spawn Spider:8:3", "frames 250", "hold Mouse0", "frames 120", "release Mouse0",
+			"send Debug Drop Health:3", "send Debug Drop 0:6", "frames 60", "show", "hold W", "frames 60", "release W", "show" }).ToArray());
+		Environment.SetEnvironmentVariable("BLACKICE_SEED", null);
+		var s = Play.Shows(output);
+		Assert.True(Health(s[0], "player") < 100);
+		Assert.Equal(100, Health(s[1], "player"));
+		Assert.Contains("Picked up", output.Substring(output.LastIndexOf("> hold W")));
+	}
+}
