@@ -166,7 +166,16 @@ public class CombatDebug : MonoBehaviour
 		else SpawnManager.NetworkSpawn(PrefabContainer.instance.getPowerup(index), at, Quaternion.identity);
 	}
 
-	/// "Kind[:slot]": Weapon.PAYLOAD, Shotgun.PAYLOAD, Lasgun, Mine, Disc, Dodgeball, Minion ... into L-Click (or the slot given).
+	/// Every enemy within the metres given takes a hit from the player as large as its health (through the game's damage).
+	public void Kill(string metres)
+	{
+		var inv = GameStateMachine.instance.GetInventory();
+		foreach (EnemyAI e in FindObjectsOfType(typeof(EnemyAI)))
+			if (Vector3.Distance(e.transform.position, inv.transform.position) <= float.Parse(metres, System.Globalization.CultureInfo.InvariantCulture))
+				e.TakeDamage(new DamagePacket(e.GetCurrentHealth(), inv.GetViewID(), false, inv.GetLevel()));
+	}
+
+	/// "Kind[:slot[:damage]]": Weapon.PAYLOAD, Shotgun.PAYLOAD, Lasgun, Mine, Disc, Dodgeball, Minion ... into L-Click (or the slot given); a payload weapon given a damage hits for about that much.
 	public void Give(string what)
 	{
 		var parts = what.Split(':');
@@ -174,6 +183,7 @@ public class CombatDebug : MonoBehaviour
 		var inv = GameStateMachine.instance.GetInventory();
 		var payload = new Payload(RarityType.Common);
 		if (kind.Length > 1) payload.projectileType = (PayloadIndex)Enum.Parse(typeof(PayloadIndex), kind[1]);
+		if (parts.Length > 2) payload.minDamage = payload.maxDamage = int.Parse(parts[2]);
 		Item item;
 		switch (kind[0])
 		{

@@ -41,6 +41,12 @@ public static partial class Scenes
 			((BuildingManager)Host.GetPrefab(name).GetComponent(typeof(BuildingManager))).AmbientSounds = new[] { new AudioClip("ServerHum", 1) };
 		Host.GetPrefab("EndBuilding").transform.Find("AchievementTrigger").gameObject.AddComponent(typeof(AchievementTriggerZone)); // Finality's roof
 
+		// the game won: a view the scripts' EnableChildIfGameState shows while Finality's fall holds the game in GameWon
+		var won = Add<EnableChildIfGameState>(Obj("GameWon", GameObject.Find("GUIMain").transform, typeof(RectTransform)));
+		won.State = GameState.GameWon;
+		won.Child = Obj("Won", won.transform, typeof(RectTransform)).transform;
+		Label(won.Child, "Title", "Finality, Incorporated has fallen. You won!");
+
 		// the tutorial: its hint window, a loot cube by the spawn, and the spawn platform that jacks in once it is done
 		var tutorial = Obj("Tutorial", null, typeof(TutorialGUI));
 		Obj("State1", tutorial.transform, typeof(MeshRenderer)).SetActive(false);

@@ -92,13 +92,13 @@ public class LevelingHost : MonoBehaviour
 
 	public void Hurt(int amount) { Inventory().TakeDamage(new DamagePacket(amount, -1)); }
 
-	/// "Blink Slot1": a common (or unique) level 1 item of that class, put in the inventory and equipped from there to the slot.
+	/// "Blink Slot1 [LEVEL]": a common (or unique) level 1 (or LEVEL) item of that class, put in the inventory and equipped from there to the slot.
 	public void Give(string what)
 	{
 		var p = what.Split(' ');
 		var inv = Inventory();
 		var type = typeof(Item).Assembly.GetType(p[0]);
-		var item = (Item)(type.GetConstructor(new[] { typeof(RarityType), typeof(int) }) != null ? Activator.CreateInstance(type, RarityType.Common, 1) : Activator.CreateInstance(type, 1));
+		var item = (Item)(type.GetConstructor(new[] { typeof(RarityType), typeof(int) }) != null ? Activator.CreateInstance(type, RarityType.Common, p.Length > 2 ? int.Parse(p[2]) : 1) : Activator.CreateInstance(type, 1));
 		if (!inv.AddItem(item)) return;
 		int at = Array.IndexOf(inv.MainInventory, item);
 		var slot = (EquipmentSlot)Enum.Parse(typeof(EquipmentSlot), p[1]);

@@ -136,6 +136,11 @@ public static class Shell
 			Out.WriteLine("[panel] " + Path(a.transform));
 			Widgets(a.transform, "  ");
 		}
+		foreach (var e in Live<EnableChildIfGameState>().Where(e => e.Child.gameObject.activeSelf))
+		{
+			Out.WriteLine("[shown] " + Path(e.Child));
+			Widgets(e.Child, "  ");
+		}
 	}
 
 	static void Widgets(Transform t, string indent)

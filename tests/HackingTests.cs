@@ -44,6 +44,23 @@ public class HackingTests
 	}
 
 	[Fact]
+	public void HackingFinalityToItsFallWinsTheGame()
+	{
+		// a level 31 character with a level 30 icebreaker (a 60 s hack) walks up to Finality; the host's hand fells each wave
+		var walk = new[] { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30",
+			"send Leveling XP 1000000", "send Leveling Give Icebreaker Slot1 30", "hold W", "frames 680", "release W", "axis Mouse X -4.5", "axis Mouse X 0",
+			"hold W", "frames 755", "release W", "key Q", "frames 30", "show" };
+		var fight = Enumerable.Repeat(new[] { "frames 60", "send Debug Kill 150" }, 62).SelectMany(s => s);
+		var output = Run(Play.NewMachine(), walk.Concat(fight).Concat(new[] { "frames 10", "show" }).ToArray());
+		var shows = Play.Shows(output);
+		Assert.Contains("[box] Finality, Incorporated\nHack Difficulty: 100", shows[0]);
+		Assert.Contains("[box] Hack Progress: 1%\n00:59", shows[0]);
+		Assert.Contains("Achieved Fin\n", output);
+		Assert.Contains("[world] GameWon: ", shows[1]);
+		Assert.Contains("[shown] GUIMain/GameWon/Won\n  Finality, Incorporated has fallen. You won!", shows[1]);
+	}
+
+	[Fact]
 	public void AHackLeftOutOfRangePastTheGraceTimeIsCancelledAndItsRAMReturned()
 	{
 		var shows = Play.Shows(Run(Play.NewMachine(), "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30",

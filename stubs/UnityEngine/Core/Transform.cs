@@ -12,20 +12,25 @@ namespace UnityEngine
 		Quaternion lRot = Quaternion.identity;
 		Vector3 lScale = Vector3.one;
 
-		public Vector3 localPosition { get { return lPos; } set { lPos = value; } }
-		public Quaternion localRotation { get { return lRot; } set { lRot = value; } }
-		public Vector3 localScale { get { return lScale; } set { lScale = value; } }
-		public Vector3 localEulerAngles { get { return lRot.eulerAngles; } set { lRot = Quaternion.Euler(value); } }
+		// stamp: the count of transform changes when this one last moved (colliders keep their bounds while their chain hasn't)
+		internal static int changes;
+		internal int stamp;
+		internal int ChainStamp() { int s = 0; for (var t = this; t != null; t = t.parentTr) if (t.stamp > s) s = t.stamp; return s; }
+
+		public Vector3 localPosition { get { return lPos; } set { lPos = value; stamp = ++changes; } }
+		public Quaternion localRotation { get { return lRot; } set { lRot = value; stamp = ++changes; } }
+		public Vector3 localScale { get { return lScale; } set { lScale = value; stamp = ++changes; } }
+		public Vector3 localEulerAngles { get { return lRot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
 			get { return parentTr == null ? lPos : parentTr.TransformPoint(lPos); }
-			set { lPos = parentTr == null ? value : parentTr.InverseTransformPoint(value); }
+			set { localPosition = parentTr == null ? value : parentTr.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation
 		{
 			get { return parentTr == null ? lRot : parentTr.rotation * lRot; }
-			set { lRot = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value; }
+			set { localRotation = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTr == null ? lScale : Vector3.Scale(parentTr.lossyScale, lScale); } }
@@ -50,7 +55,7 @@ namespace UnityEngine
 
 		public void Translate(Vector3 v) { position = position + TransformDirection(v); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 eulerAngles) { lRot = lRot * Quaternion.Euler(eulerAngles); }
+		public void Rotate(Vector3 eulerAngles) { localRotation = lRot * Quaternion.Euler(eulerAngles); }
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
@@ -77,12 +82,13 @@ namespace UnityEngine
 			Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
 			parentTr?.children.Remove(this);
 			parentTr = p;
+			stamp = ++changes;
 			p?.children.Add(this);
 			if (worldPositionStays)
 			{
 				position = wp; rotation = wr;
 				var ps = p == null ? Vector3.one : p.lossyScale;
-				lScale = new Vector3(ps.x == 0 ? ws.x : ws.x / ps.x, ps.y == 0 ? ws.y : ws.y / ps.y, ps.z == 0 ? ws.z : ws.z / ps.z);
+				localScale = new Vector3(ps.x == 0 ? ws.x : ws.x / ps.x, ps.y == 0 ? ws.y : ws.y / ps.y, ps.z == 0 ? ws.z : ws.z / ps.z);
 			}
 			Engine.ActiveChanged(before);
 		}

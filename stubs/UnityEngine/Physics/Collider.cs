@@ -13,7 +13,18 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 
-		public Bounds bounds => ComputeBounds();
+		public Bounds bounds
+		{
+			get
+			{
+				if (!(this is BoxCollider)) return ComputeBounds();
+				int s = transform.ChainStamp();
+				if (s != boundsStamp) { cached = ComputeBounds(); boundsStamp = s; }
+				return cached;
+			}
+		}
+		Bounds cached;
+		internal int boundsStamp = -1;
 
 		internal virtual Bounds ComputeBounds() => new Bounds(transform.position, Vector3.zero);
 
@@ -53,8 +64,9 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
+		Vector3 c, sz = Vector3.one;
+		public Vector3 center { get { return c; } set { c = value; boundsStamp = -1; } }
+		public Vector3 size { get { return sz; } set { sz = value; boundsStamp = -1; } }
 		internal override Bounds ComputeBounds() => BoxBounds(transform, center, size);
 	}
 

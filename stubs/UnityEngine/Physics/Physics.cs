@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Physics (Unity engine, not shipped here): plain geometry over the bounds of active, enabled colliders; HostStep moves rigidbodies and sends trigger messages.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -199,11 +200,28 @@ namespace UnityEngine
 			for (int i = 0; i < live.Count; i++) bounds[i] = live[i].bounds;
 			List<(Collider, Collider)> now = new List<(Collider, Collider)>();
 			HashSet<(Collider, Collider)> nowSet = new HashSet<(Collider, Collider)>(PairComparer.Instance);
+			// the colliders each 16 m cell of the ground plan touches (a vast one is near everything), so a trigger is tested only against those near it
+			var cells = new Dictionary<(int, int), List<int>>();
+			var everywhere = new List<int>();
+			for (int j = 0; j < live.Count; j++)
+			{
+				var inCells = Cells(bounds[j]);
+				if (inCells == null) everywhere.Add(j);
+				else foreach (var cell in inCells)
+				{
+					if (!cells.TryGetValue(cell, out var list)) cells[cell] = list = new List<int>();
+					list.Add(j);
+				}
+			}
 			for (int i = 0; i < live.Count; i++)
 			{
 				Collider a = live[i];
 				if (!a.isTrigger) continue;
-				for (int j = 0; j < live.Count; j++)
+				var inCells = Cells(bounds[i]);
+				var near = new SortedSet<int>(everywhere);
+				if (inCells == null) near.UnionWith(Enumerable.Range(0, live.Count));
+				else foreach (var cell in inCells) if (cells.TryGetValue(cell, out var list)) near.UnionWith(list);
+				foreach (int j in near)
 				{
 					Collider b = live[j];
 					if (j == i || (b.isTrigger && j < i)) continue;
@@ -222,6 +240,15 @@ namespace UnityEngine
 				if (!before.Contains(p)) Send("OnTriggerEnter", p.Item1, p.Item2);
 			foreach (var p in was)
 				if (!nowSet.Contains(p) && IsLive(p.Item1) && IsLive(p.Item2)) Send("OnTriggerExit", p.Item1, p.Item2);
+		}
+
+		static List<(int, int)> Cells(Bounds b)
+		{
+			double x0 = Math.Floor(b.min.x / 16.0), x1 = Math.Floor(b.max.x / 16.0), z0 = Math.Floor(b.min.z / 16.0), z1 = Math.Floor(b.max.z / 16.0);
+			if (!((x1 - x0 + 1) * (z1 - z0 + 1) <= 256)) return null;
+			var list = new List<(int, int)>();
+			for (int x = (int)x0; x <= x1; x++) for (int z = (int)z0; z <= z1; z++) list.Add((x, z));
+			return list;
 		}
 
 		static void Send(string message, Collider a, Collider b)

@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Camera, Light, Canvas and CanvasGroup (Unity engine, not shipped here): values kept; camera rays are plain perspective math.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,17 +11,16 @@ namespace UnityEngine
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 
-		// The first enabled camera, in an active object, tagged "MainCamera".
+		// Every camera made; main is the first enabled one, in an active object, tagged "MainCamera" (first in the objects' order).
+		static readonly List<Camera> all = new List<Camera>();
+		public Camera() { all.Add(this); }
 		public static Camera main
 		{
 			get
 			{
-				foreach (Object o in FindObjectsOfType(typeof(Camera)))
-				{
-					var c = o as Camera;
-					if (c && c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
-				}
-				return null;
+				all.RemoveAll(c => c.destroyed);
+				var found = all.Where(c => c.isActiveAndEnabled && c.CompareTag("MainCamera")).ToList();
+				return found.Count < 2 ? found.FirstOrDefault() : found.OrderBy(c => Engine.objects.IndexOf(c.gameObject)).ThenBy(c => c.gameObject.components.IndexOf(c)).First();
 			}
 		}
 
