@@ -175,7 +175,7 @@ public class CombatDebug : MonoBehaviour
 				e.TakeDamage(new DamagePacket(e.GetCurrentHealth(), inv.GetViewID(), false, inv.GetLevel()));
 	}
 
-	/// "Kind[:slot[:damage]]": Weapon.PAYLOAD, Shotgun.PAYLOAD, Lasgun, Mine, Disc, Dodgeball, Minion ... into L-Click (or the slot given); a payload weapon given a damage hits for about that much.
+	/// "Kind[:slot]": Weapon.PAYLOAD, Shotgun.PAYLOAD, Lasgun, Mine, Disc, Dodgeball, Minion ... into L-Click (or the slot given).
 	public void Give(string what)
 	{
 		var parts = what.Split(':');
@@ -183,7 +183,6 @@ public class CombatDebug : MonoBehaviour
 		var inv = GameStateMachine.instance.GetInventory();
 		var payload = new Payload(RarityType.Common);
 		if (kind.Length > 1) payload.projectileType = (PayloadIndex)Enum.Parse(typeof(PayloadIndex), kind[1]);
-		if (parts.Length > 2) payload.minDamage = payload.maxDamage = int.Parse(parts[2]);
 		Item item;
 		switch (kind[0])
 		{
