@@ -333,7 +333,7 @@ public class InventoryControl : Photon.MonoBehaviour
             {
                 SoundManager.Play(PrefabContainer.instance.getPlayerDamagedSound());
                 DamageFlashManager.instance.FlashDamage(originator);
-                transform.SendMessage("ShortRollShake", 0.05f, SendMessageOptions.DontRequireReceiver);
+                transform.BroadcastMessage("ShortRollShake", 0.05f, SendMessageOptions.DontRequireReceiver);
             }
         }
         else
@@ -1543,7 +1543,7 @@ public class InventoryControl : Photon.MonoBehaviour
         if (shake)
         {
             float amount = 0.1f * impactness / _mass;
-            transform.SendMessage("RollShake", amount, SendMessageOptions.DontRequireReceiver);
+            transform.BroadcastMessage("RollShake", amount, SendMessageOptions.DontRequireReceiver);
         }
     }
     protected virtual void ApplyImpact()

@@ -35,7 +35,7 @@ public class MissileManager : LaserManager {
         Collider[] hits = Physics.OverlapSphere(transform.position, cameraExplosionRadius, layerMask);
         for (int i = 0; i < hits.Length; i++) {
             float ratio = 1 - Vector3.Distance(transform.position, hits[i].transform.position) / cameraExplosionRadius;
-            hits[i].transform.SendMessage("RollShake", 2 * ratio, SendMessageOptions.DontRequireReceiver);
+            hits[i].transform.BroadcastMessage("RollShake", 2 * ratio, SendMessageOptions.DontRequireReceiver);
             
         }
         

@@ -234,7 +234,7 @@ public class MineManager : Effect
 		LayerMask layerMask = 1 << (LayerMask.NameToLayer("Players")); 
 		Collider[] hitColliders = Physics.OverlapSphere(transform.position, _explosionRadius * 3, layerMask);
 		for(int i = 0; i < hitColliders.Length; i++)
-			hitColliders[i].transform.SendMessage("RollShake", 5, SendMessageOptions.DontRequireReceiver);
+			hitColliders[i].transform.BroadcastMessage("RollShake", 5, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	override public void Die()
