@@ -171,7 +171,7 @@ public static partial class Scenes
 		Obj("Buffs", shark.transform);
 		var body = (Renderer)Obj("Body", shark.transform, typeof(MeshRenderer)).GetComponent(typeof(Renderer));
 		body.sharedMaterial = new Material { name = "Shark" };
-		((EnemyAI)shark.AddComponent(typeof(EnemyAI))).bodyRenderer = body;
+		((EnemyAI)shark.AddComponent(typeof(SharkEnemyAI))).bodyRenderer = body;
 		Host.RegisterPrefab("Shark", shark);
 	}
 

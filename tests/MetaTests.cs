@@ -50,4 +50,14 @@ public class MetaTests
 		Assert.Equal("Head", head.name);
 		Assert.Equal(0.5f, head.lastOneShotVolume, 3);
 	}
+
+	[Fact]
+	public void TheSharkHuntingThePlayerHasItsOwnTrackUntilItIsGone()
+	{
+		var s = Play.Shows(Play.Run(Play.NewMachine(), "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start",
+			"frames 30", "send Debug Spawn Shark:8", "frames 150", "show", "send Debug Kill 20", "frames 150", "show"));
+		Assert.Contains("[enemy] TF-147/J S.H.A.R.K. health", s[0]);
+		Assert.Contains("[music] Shark ", s[0]);
+		Assert.Contains("[music] Standard ", s[1]);
+	}
 }
