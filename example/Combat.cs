@@ -170,8 +170,9 @@ public class CombatDebug : MonoBehaviour
 	public void Kill(string metres)
 	{
 		var inv = GameStateMachine.instance.GetInventory();
+		float range = float.Parse(metres, System.Globalization.CultureInfo.InvariantCulture);
 		foreach (EnemyAI e in FindObjectsOfType(typeof(EnemyAI)))
-			if (Vector3.Distance(e.transform.position, inv.transform.position) <= float.Parse(metres, System.Globalization.CultureInfo.InvariantCulture))
+			if (Vector3.Distance(e.transform.position, inv.transform.position) <= range)
 				e.TakeDamage(new DamagePacket(e.GetCurrentHealth(), inv.GetViewID(), false, inv.GetLevel()));
 	}
 

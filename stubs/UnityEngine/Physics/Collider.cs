@@ -13,18 +13,7 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 
-		public Bounds bounds
-		{
-			get
-			{
-				if (!(this is BoxCollider)) return ComputeBounds();
-				int s = transform.ChainStamp();
-				if (s != boundsStamp) { cached = ComputeBounds(); boundsStamp = s; }
-				return cached;
-			}
-		}
-		Bounds cached;
-		internal int boundsStamp = -1;
+		public Bounds bounds => ComputeBounds();
 
 		internal virtual Bounds ComputeBounds() => new Bounds(transform.position, Vector3.zero);
 
@@ -64,10 +53,18 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
+		// the bounds are kept until the box or a transform in its chain changes
 		Vector3 c, sz = Vector3.one;
+		Bounds cached;
+		int boundsStamp = -1;
 		public Vector3 center { get { return c; } set { c = value; boundsStamp = -1; } }
 		public Vector3 size { get { return sz; } set { sz = value; boundsStamp = -1; } }
-		internal override Bounds ComputeBounds() => BoxBounds(transform, center, size);
+		internal override Bounds ComputeBounds()
+		{
+			int s = transform.ChainStamp();
+			if (s != boundsStamp) { cached = BoxBounds(transform, center, size); boundsStamp = s; }
+			return cached;
+		}
 	}
 
 	public class SphereCollider : Collider

@@ -203,9 +203,10 @@ namespace UnityEngine
 			// the colliders each 16 m cell of the ground plan touches (a vast one is near everything), so a trigger is tested only against those near it
 			var cells = new Dictionary<(int, int), List<int>>();
 			var everywhere = new List<int>();
+			var cellsOf = new List<(int, int)>[live.Count];
 			for (int j = 0; j < live.Count; j++)
 			{
-				var inCells = Cells(bounds[j]);
+				var inCells = cellsOf[j] = Cells(bounds[j]);
 				if (inCells == null) everywhere.Add(j);
 				else foreach (var cell in inCells)
 				{
@@ -217,7 +218,7 @@ namespace UnityEngine
 			{
 				Collider a = live[i];
 				if (!a.isTrigger) continue;
-				var inCells = Cells(bounds[i]);
+				var inCells = cellsOf[i];
 				var near = new SortedSet<int>(everywhere);
 				if (inCells == null) near.UnionWith(Enumerable.Range(0, live.Count));
 				else foreach (var cell in inCells) if (cells.TryGetValue(cell, out var list)) near.UnionWith(list);
