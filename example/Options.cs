@@ -34,6 +34,15 @@ public static partial class Scenes
 		var options = Add<OptionsUGUI>(p.gameObject);
 		Label(p, "Title", "Settings");
 
+		SettingsRows(p);
+		Button(p, "Back", options.ReturnToRunning);
+
+		KeyBindingRows();
+	}
+
+	/// The settings' rows, in the menu's Settings panel and the world's Options panel.
+	static void SettingsRows(Transform p)
+	{
 		var quality = Add<SetQuality>(Obj("Quality", p, typeof(RectTransform)));
 		Label(quality.transform, "Label", "Quality");
 		quality.ListText = Label(quality.transform, "Value", "");
@@ -79,9 +88,6 @@ public static partial class Scenes
 		mouse.onValueChanged.AddListener(_ => mouseLink.SetMouseOptions());
 		var invert = PrefToggle(p, "Invert Mouse Vertical", "Invert Mouse Vertical");
 		invert.onValueChanged.AddListener(_ => mouseLink.SetMouseOptions());
-		Button(p, "Back", options.ReturnToRunning);
-
-		KeyBindingRows();
 	}
 
 	/// A slider whose value a UIPlayerPrefsLink keeps in PlayerPrefs, with a label showing its value.

@@ -146,7 +146,19 @@ public static partial class Scenes
 		var select = Add<SelectCharacterUGUI>(sc.gameObject);
 		select.MainMenuGUI = menu;
 		select.TitleText = Label(sc, "Title", "");
-		select.AdvancedOptionsButton = Button(sc, "Advanced Options").gameObject;
+		var advanced = Panel("AdvancedOptions", selector.LeftPanels.transform);
+		select.AdvancedOptionsButton = Button(sc, "Advanced Options", () => selector.LeftPanels.OpenPanel(advanced)).gameObject;
+		// beside it: the city's size in tiles of buildings (TerrainManager's "City Size"), "Infinite" at the top
+		Label(advanced.transform, "Title", "City Size");
+		var city = (Slider)Obj("CitySize", advanced.transform, typeof(RectTransform), typeof(Slider)).GetComponent(typeof(Slider));
+		city.minValue = 1; city.maxValue = 25; city.value = 9;
+		var cityLink = Add<UIPlayerPrefsLink>(city.gameObject);
+		cityLink.PrefsString = "City Size";
+		cityLink.PrefsType = ValueType.Int;
+		var citySize = Add<LabelCitySize>(Label(advanced.transform, "City Size Value", "").gameObject);
+		citySize.slider = city;
+		city.onValueChanged.AddListener(_ => cityLink.UpdateValue());
+		city.onValueChanged.AddListener(_ => citySize.UpdateValue());
 		Button(sc, "Back", () => select.GoBack());
 
 		// multiplayer

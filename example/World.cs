@@ -47,9 +47,14 @@ public static partial class Scenes
 		tm.MainMenuObjectsToInstantiate = Persistent();
 
 		// the HUD's windows and the in-game panels
-		var hud = Obj("HUD", null, typeof(InfoGUI), typeof(HintGUI), typeof(FloatingTextManager), typeof(ChatGUI), typeof(InventoryGUI), typeof(LevelingGUI), typeof(AchievementsGUI));
+		var hud = Obj("HUD", null, typeof(PhotonView), typeof(InfoGUI), typeof(HintGUI), typeof(FloatingTextManager), typeof(ChatGUI), typeof(InventoryGUI), typeof(LevelingGUI), typeof(AchievementsGUI));
 		Add<MouseoverGUI>(hud).CrosshairTexture = Array.ConvertAll(Enum.GetNames(typeof(CrosshairType)), n => new Texture2D(64, 64) { name = n });
 		InGamePanels();
+		// the chat's line, shown while chatting: the line typed is sent to every player
+		var chat = Add<EnableChildIfGameState>(Obj("Chat", GameObject.Find("GUIMain").transform, typeof(RectTransform)));
+		chat.State = GameState.Chat;
+		chat.Child = Obj("Line", chat.transform, typeof(RectTransform)).transform;
+		Field(chat.Child, "ChatInput", ((ChatGUI)hud.GetComponent(typeof(ChatGUI))).SubmitChat);
 		WorldItems();
 		WorldCombat();
 		WorldHacking();
@@ -238,11 +243,13 @@ public static partial class Scenes
 		sel.OptionsMenuGUI = Panel("Options", t);
 		var o = Add<OptionsUGUI>(sel.OptionsMenuGUI.gameObject);
 		Label(o.transform, "Title", "Options");
+		SettingsRows(o.transform);
 		Button(o.transform, "Back", () => o.ReturnToRunning());
 
 		sel.GameOverGUI = Panel("GameOver", t);
 		Label(sel.GameOverGUI.transform, "Title", "Flatlined");
 		Button(sel.GameOverGUI.transform, "Respawn", resume);
+		Button(sel.GameOverGUI.transform, "Main Menu", () => r.ReturnToMainMenu());
 
 		sel.TalentsGUI = Panel("Talents", t);
 		sel.AchievementsGUI = Panel("Achievements", t);

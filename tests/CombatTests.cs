@@ -58,9 +58,10 @@ public class CombatTests
 
 		var machine = Play.NewMachine();
 		Play.Run(machine, "key Space", "click Options", "click Hardcore Mode / Permadeath / YOLO", "click Return");
-		var h = Run(machine, "send Debug Spawn Spider:4:20", "frames 600", "show");
+		var h = Run(machine, "send Debug Spawn Spider:4:20", "frames 600", "show", "click Main Menu", "frames 10", "show");
 		Assert.Contains("[panel] GUIMain/GameOver", h[0]);
 		Assert.DoesNotContain("Continue", h[0]);
+		Assert.Contains("[panel] GUIMain/MainPanels/Main", h[1]);
 		Assert.Matches("(?m)^s\tSave0\t\r?$", System.IO.File.ReadAllText(System.IO.Path.Combine(machine, "prefs.txt")));
 	}
 

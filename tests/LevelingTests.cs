@@ -13,7 +13,8 @@ public class LevelingTests
 		var machine = Play.NewMachine();
 		var s = Play.Shows(Play.Run(machine, "key Space", "click Quick Start", "frames 30", "send Leveling XP 60000", "frames 5",
 			"key T", "frames 5", "show", "click GUIMain/Talents/MaxHealthPercentage/+", "click GUIMain/Talents/MaxHealthPercentage/+",
-			"click Confirm Talents", "show", "click GUIMain/Talents/Perks/PerkThornsPower/Buy", "show", "click Buy Perk", "show"));
+			"click Confirm Talents", "show", "click GUIMain/Talents/Perks/PerkThornsPower/Buy", "show", "click Buy Perk", "show",
+			"click Return", "frames 15", "show", "key T", "frames 5", "show"));
 		var name = Regex.Match(s[0], @"\[world\] Leveling: ([^,]*), level 11,").Groups[1].Value;
 		Assert.NotEqual("", name);
 		Assert.Contains("Talent Points:\n<color=lime>11</color>", s[0]);
@@ -24,6 +25,10 @@ public class LevelingTests
 		Assert.Contains("[panel] GUIMain/PerkConfirmation\n  PerkConfirmation\n  <color=orange>Neural Feedback</color>", s[2]);
 		Assert.Contains("Neural Feedback</color>\n  <color=orange>Your Damage Returned is increased to 500%</color>\n  [owned]", s[3]);
 		Assert.DoesNotContain("Perk Points:", s[3]);
+		Assert.Contains("[world] Running: ", s[4]); // the shortcuts' Return closes the talents
+		Assert.DoesNotContain("[panel] GUIMain/Talents", s[4]);
+		Assert.Contains("[world] Leveling: ", s[5]);
+		Assert.Contains("[panel] GUIMain/Talents", s[5]);
 
 		var after = Play.Shows(Play.Run(machine, "key Space", "click Single Player", "click " + name, "frames 30", "key T", "frames 5", "show"))[0];
 		Assert.Contains("[world] Leveling: " + name + ", level 11,", after);

@@ -38,5 +38,13 @@ public class LobbyTests
 		Assert.Contains("MainPanels/Main\n", s[4]);
 		Assert.Equal("Disconnected", Scenes.DisconnectPopup.ConnectionText.text);
 		Assert.Contains("LAN Mode", Play.Shows(Play.Run(machine, "key Space", "click Multiplayer", "show"))[0]);
+
+		// back on the cloud, a second player joins and plays: its RAM comes back, and the chat greets it and sends its line
+		var joined = Play.Run(machine, "key Space", "click Multiplayer", "click CloudLAN", "click Join", pw + "hunter2", join, "type " + cc + "Handle One",
+			"click " + cc + "Create", "frames 30", "hold LeftShift", "frames 30", "release LeftShift", "send Leveling Report", "frames 120", "send Leveling Report",
+			"key Return", "type GUIMain/Chat/Line/ChatInput glhf", "show");
+		var ram = System.Text.RegularExpressions.Regex.Matches(joined, @"\[player\] level.*RAM (\d+)/30");
+		Assert.Equal(("25", "30"), (ram[0].Groups[1].Value, ram[1].Groups[1].Value));
+		Assert.Contains("One jacked in. The Ice strengthens.\nOne: glhf\n", Play.Shows(joined)[0]);
 	}
 }

@@ -29,6 +29,14 @@ public class OptionsTests
 		Assert.Equal(70f, Camera.main.fieldOfView);
 		Assert.Equal(0.5f, Field(typeof(SoundManager), "_soundVolume"));
 		Assert.Equal(0.6f, Field(typeof(MusicPlayer), "_musicVolume", Object.FindObjectOfType(typeof(MusicPlayer))), 3);
+
+		// in a game, the escape menu's Options has the same rows, and they act on the player's camera and mouse
+		var w = Play.Shows(Play.Run(machine, "key Space", "click Quick Start", "frames 30", "key Escape", "click Options", "show",
+			"type CameraFieldOfView 95", "type MouseSensitivityX 20", "click Back"));
+		Assert.Contains("[slider CameraFieldOfView] 70\n", w[0]);
+		Assert.Contains("[slider MusicVolume] 60\n", w[0]);
+		Assert.Equal(95f, Camera.main.fieldOfView);
+		Assert.Equal(20f, ((MouseLook)((Component)Object.FindObjectOfType(typeof(MouseOptions))).GetComponent(typeof(MouseLook))).sensitivityX);
 	}
 
 	[Fact]

@@ -6,10 +6,13 @@ using Xunit;
 
 public class WorldTests
 {
-	static string[] Enter(params string[] then)
+	static string[] Enter(params string[] then) { return EnterAfter(new string[0], then); }
+
+	// `menu`: what the player does in the main menu before Quick Start
+	static string[] EnterAfter(string[] menu, params string[] then)
 	{
 		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		try { return Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30", "show" }.Concat(then).ToArray())); }
+		try { return Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Options", "click Skip Tutorial", "click Return" }.Concat(menu).Concat(new[] { "click Quick Start", "frames 30", "show" }).Concat(then).ToArray())); }
 		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
 	}
 
@@ -26,6 +29,14 @@ public class WorldTests
 		Assert.Equal(city(shows[0]), city(Enter()[0])); // same seed, same city
 		Assert.Contains("[world] Info: ", shows[1]);
 		Assert.Contains("[window] Information\nThe Weylandcloud Mechanics Entity specializes in ", shows[1]);
+
+		// a smaller city, set by the single player's Advanced Options (the top of the slider is an infinite city)
+		const string size = "type GUIMain/LeftPanels/AdvancedOptions/CitySize ";
+		var small = EnterAfter(new[] { "click Single Player", "click Advanced Options", "show", size + "25", "show", size + "1", "click Back" });
+		Func<string, int> buildings = s => int.Parse(Regex.Match(s, @"\[buildings\] (\d+) nearest").Groups[1].Value);
+		Assert.Contains("[panel] GUIMain/LeftPanels/AdvancedOptions\n  City Size\n  [slider CitySize] 9\n  9", small[0]);
+		Assert.Contains("[slider CitySize] 25\n  Infinite", small[1]);
+		Assert.True(buildings(small[2]) < buildings(shows[0]) / 4, small[2]);
 	}
 
 	[Fact]
@@ -33,7 +44,8 @@ public class WorldTests
 	{
 		var machine = Play.NewMachine();
 		var output = Play.Run(machine, "key Space", "click Quick Start", "frames 30", "key Escape", "show", "click Options", "show",
-			"click Back", "show", "frames 15", "key Escape", "click Main Menu", "click Return to Main Menu", "frames 5", "show");
+			"click Back", "show", "frames 15", "hold Tab", "frames 5", "show", "release Tab", "frames 15", "show", "key Escape", "click Main Menu", "key Backspace", "show",
+			"click Main Menu", "click Return to Main Menu", "frames 5", "show");
 		var shows = Play.Shows(output);
 		var name = Regex.Match(shows[0], @"EscapeMenu: ([^,]*),").Groups[1].Value;
 		Assert.Contains("[panel] GUIMain/EscapeMenu", shows[0]);
@@ -41,7 +53,12 @@ public class WorldTests
 		Assert.Contains("[panel] GUIMain/Options", shows[1]);
 		Assert.Contains("[world] Running: ", shows[2]);
 		Assert.DoesNotContain("[panel]", shows[2]);
-		Assert.Contains("[panel] GUIMain/MainPanels/Main", shows[3]);
+		Assert.Contains("[box] Players\n" + name + "\n[world] PlayerList: ", shows[3]); // while Tab is held
+		Assert.Contains("[world] Running: ", shows[4]);
+		Assert.DoesNotContain("[box] Players", shows[4]);
+		Assert.Contains("[world] EscapeMenu: ", shows[5]); // Back in the confirmation returns to the escape menu
+		Assert.Contains("[panel] GUIMain/EscapeMenu", shows[5]);
+		Assert.Contains("[panel] GUIMain/MainPanels/Main", shows[6]);
 
 		var again = Play.Shows(Play.Run(machine, "key Space", "click Single Player", "click " + name, "frames 30", "show",
 			"frames 15", "key Escape", "click Quit", "click Quit Game", "show"));

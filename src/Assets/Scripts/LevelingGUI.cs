@@ -143,6 +143,7 @@ public class LevelingGUI : MonoBehaviour {
 
 	private void LeaveScreen() {
 		ExitGracefully();
+		GUISelector.instance.CloseCurrent();
 		GameStateMachine.instance.setstate_running();
 	}
 

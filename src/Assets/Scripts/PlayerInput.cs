@@ -9,6 +9,7 @@ public class PlayerInput : Photon.MonoBehaviour
 	public float ClickDistance = 5; // as MouseoverGUI's store and info crosshairs
 	private static KeyCode[] SlotKeys = { KeyCode.Mouse0, KeyCode.Mouse1, KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4, KeyCode.Alpha5, KeyCode.LeftShift, KeyCode.Space };
 	private InventoryControl _inventory;
+	private bool _escapeMenuOpen; // as last seen: a confirmation's Back reopens the escape menu in the same frame
 
 	public virtual void Awake()
 	{
@@ -20,16 +21,22 @@ public class PlayerInput : Photon.MonoBehaviour
 	{
 		GameStateMachine game = GameStateMachine.instance;
 		BlackIceCharacterActions actions = ControlManager.instance.actions;
-		if (game.getstate() == GameState.EscapeMenu && (actions.Menu.WasPressed || actions.Back.WasPressed))
+		bool escapeMenuWasOpen = _escapeMenuOpen;
+		_escapeMenuOpen = GUISelector.instance.EscapeMenuGUI.gameObject.activeSelf;
+		if (escapeMenuWasOpen && game.getstate() == GameState.EscapeMenu && (actions.Menu.WasPressed || actions.Back.WasPressed))
 		{
 			GUISelector.instance.CloseCurrent();
 			game.setstate_running();
 		}
+		if (game.getstate() == GameState.PlayerList && !Input.GetKey(KeyCode.Tab))
+			game.setstate_running();
 		if (game.getstate() != GameState.Running || Time.time < game.NextInputTime)
 			return;
 
 		if (actions.Menu.WasPressed)
 			game.setstate_escapemenu();
+		else if (Input.GetKey(KeyCode.Tab))
+			game.setstate_playerlist();
 		else if (actions.Inventory.WasPressed)
 			game.setstate_inventory();
 		else if (actions.Talents.WasPressed)
@@ -46,6 +53,17 @@ public class PlayerInput : Photon.MonoBehaviour
 				else if (Input.GetKeyUp(SlotKeys[i]))
 					_inventory.TryButtonUp((EquipmentSlot)i);
 		}
+	}
+
+	// while Tab is held: the players (PlayerListManager holds them as its children)
+	public virtual void OnGUI()
+	{
+		if (GameStateMachine.instance.getstate() != GameState.PlayerList)
+			return;
+		float y = 100;
+		GUI.Box(new Rect(Screen.width / 2 - 150, y, 300, 30), "Players");
+		foreach (Transform player in PlayerListManager.instance.transform)
+			GUI.Label(new Rect(Screen.width / 2 - 140, y += 25, 280, 20), player.name);
 	}
 
 	// "Left click to shop!": the store, or the info terminal, the crosshair rests on
