@@ -167,7 +167,6 @@ namespace InControl
 	public class BindingListenOptions
 	{
 		public bool IncludeControllers = true;
-		public bool IncludeUnknownControllers;
 		public bool IncludeKeys = true;
 		public bool IncludeMouseButtons;
 		public uint MaxAllowedBindings;

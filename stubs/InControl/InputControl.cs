@@ -7,12 +7,11 @@ namespace InControl
 	public abstract class InputControlBase
 	{
 		internal const float Threshold = 0.5f;
-		float _value, _lastValue;
+		float _value;
 		bool _state, _lastState;
 		int _frame = -1;
 
 		public float Value { get { Refresh(); return _value; } }
-		public float LastValue { get { Refresh(); return _lastValue; } }
 		public bool IsPressed { get { Refresh(); return _state; } }
 		public bool WasPressed { get { Refresh(); return _state && !_lastState; } }
 		public bool WasReleased { get { Refresh(); return !_state && _lastState; } }
@@ -25,7 +24,6 @@ namespace InControl
 			int frame = InputManager.Frame;
 			if (frame == _frame) return;
 			_frame = frame;
-			_lastValue = _value;
 			_lastState = _state;
 			_value = ReadRaw();
 			_state = Math.Abs(_value) >= Threshold;

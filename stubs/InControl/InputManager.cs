@@ -43,8 +43,6 @@ namespace InControl
 			_pulses[control] = -1;
 		}
 
-		// The controller's name (InputSwitcher tells XBox from PlayStation by it).
-		public static string HostControllerName { get { return _controller.Name; } set { _controller.Name = value; } }
 
 		// Unplugs the controller: its controls go to rest and ActiveDevice is InputDevice.Null again.
 		public static void HostDetachController()
@@ -88,8 +86,6 @@ namespace InControl
 			}
 			_sets.Add(set);
 		}
-
-		internal static void Unregister(PlayerActionSet set) { _sets.Remove(set); }
 
 		internal static void UpdateSets()
 		{

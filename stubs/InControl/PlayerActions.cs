@@ -18,7 +18,6 @@ namespace InControl
 		public PlayerActionSet Owner { get; private set; }
 		public BindingListenOptions ListenOptions;
 		public ReadOnlyCollection<BindingSource> Bindings { get { return _bindings.AsReadOnly(); } }
-		public bool IsListeningForBinding { get { return Owner.Listening == this; } }
 
 		public PlayerAction(string name, PlayerActionSet owner)
 		{
@@ -93,7 +92,6 @@ namespace InControl
 
 		public float X { get { return _posX.Value - _negX.Value; } }
 		public float Y { get { return _posY.Value - _negY.Value; } }
-		public Vector2 Value { get { return new Vector2(X, Y); } }
 	}
 
 	public abstract class PlayerActionSet
@@ -108,7 +106,6 @@ namespace InControl
 		public BindingListenOptions ListenOptions = new BindingListenOptions();
 		public BindingSourceType LastInputType { get; internal set; }
 		public ReadOnlyCollection<PlayerAction> Actions { get { return _actions.AsReadOnly(); } }
-		public bool IsListeningForBinding { get { return Listening != null; } }
 
 		protected PlayerActionSet() { InputManager.Register(this); }
 
@@ -124,8 +121,6 @@ namespace InControl
 		public PlayerAction this[string actionName] { get { return _actions.FirstOrDefault(a => a.Name == actionName); } }
 
 		public void Reset() { foreach (PlayerAction action in _actions) action.ResetBindings(); }
-
-		public void Destroy() { InputManager.Unregister(this); }
 
 		// One line per action: its name, then its bindings, separated by tabs.
 		public string Save()

@@ -53,7 +53,6 @@ public class PhotonView : Photon.MonoBehaviour
 
 	public PhotonPlayer owner { get { return ownerId == 0 ? PhotonNetwork.masterClient : PhotonNetwork.FindPlayer(ownerId); } }
 	public bool isMine { get { return ownerId == 0 ? PhotonNetwork.isMasterClient : ownerId == PhotonNetwork.player.ID; } }
-	public bool isSceneView { get { return ownerId == 0; } }
 
 	public static PhotonView Find(int viewID)
 	{

@@ -13,7 +13,6 @@ public class RoomInfo
 	public virtual int playerCount { get { return count; } }
 	public byte maxPlayers { get { return (byte)max; } }
 	public bool open { get { return isOpen; } }
-	public bool visible { get { return isVisible; } }
 	public Hashtable customProperties { get { return props; } }
 }
 
@@ -47,7 +46,6 @@ public class PhotonPlayer
 
 	public int ID { get; internal set; }
 	public bool isLocal { get; private set; }
-	public bool isMasterClient { get { return PhotonNetwork.masterClient == this; } }
 	public Hashtable customProperties { get { return props; } }
 
 	public string name

@@ -39,7 +39,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> _listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { _listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
 		public void RemoveAllListeners() { _listeners.Clear(); }
 		public void Invoke() { foreach (var l in _listeners.ToArray()) l(); InvokePersistent(new object[0]); }
 		protected override void CopyListeners() { _listeners = new List<UnityAction>(_listeners); }
@@ -49,8 +48,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { _listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { _listeners.Remove(call); }
-		public void RemoveAllListeners() { _listeners.Clear(); }
 		public void Invoke(T0 arg0) { foreach (var l in _listeners.ToArray()) l(arg0); InvokePersistent(new object[] { arg0 }); }
 		protected override void CopyListeners() { _listeners = new List<UnityAction<T0>>(_listeners); }
 	}

@@ -30,12 +30,6 @@ namespace UnityEngine.UI
 			}
 			return true;
 		}
-
-		public virtual void Select()
-		{
-			var es = EventSystem.current;
-			if (es) es.SetSelectedGameObject(gameObject);
-		}
 	}
 
 	public class Button : Selectable

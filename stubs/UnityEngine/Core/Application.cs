@@ -7,12 +7,9 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
 		public static string dataPath { get { return Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.FilePath)); } }
-		public static string persistentDataPath { get { return dataPath; } }
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
 		public static void Quit() { Engine.RequestQuit(); }
@@ -35,8 +32,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; internal set; }
 		internal static void Reset()
 		{
@@ -49,44 +44,30 @@ namespace UnityEngine
 	{
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { Host.Log(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Host.Log(Text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Host.Log(Text(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Engine.LogException(exception, null); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-		public static void Break() { }
 	}
 
 	// Editor drawing: nothing is drawn here.
 	public static class Gizmos
 	{
 		public static Color color { get; set; }
-		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
 	// Resources.Load answers from the prefabs the host registered by name.
 	public static class Resources
 	{
-		public static Object Load(string path) { return Host.GetPrefab(path); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			var p = Host.GetPrefab(path);
 			if (p == null || systemTypeInstance.IsInstanceOfType(p)) return p;
 			return typeof(Component).IsAssignableFrom(systemTypeInstance) ? p.GetComponent(systemTypeInstance) : null;
 		}
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 	}
 
 	public struct Resolution

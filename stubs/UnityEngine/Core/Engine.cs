@@ -125,8 +125,7 @@ namespace UnityEngine
 				return nt;
 			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+				if (r.m_Type0 != null && go.GetComponent(r.m_Type0) == null) AddComponent(go, r.m_Type0);
 			var c = Construct(type, go);
 			go.components.Add(c);
 			if (c is MonoBehaviour mb)

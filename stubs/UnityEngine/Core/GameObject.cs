@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;   // DontDestroyOnLoad
 		string goTag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, typeof(Transform)) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -41,7 +40,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -77,7 +75,6 @@ namespace UnityEngine
 			list.CopyTo(arr);
 			return arr;
 		}
-		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in components) if (c is T t && !c.destroyed) l.Add(t); return l.ToArray(); }
 
 		internal void Collect<T>(Type type, bool includeInactive, List<T> into, bool first)
 		{
@@ -95,11 +92,6 @@ namespace UnityEngine
 			var l = new List<Component>(); Collect(t, false, l, true);
 			return l.Count > 0 ? l[0] : null;
 		}
-		public T GetComponentInChildren<T>()
-		{
-			var l = new List<T>(); Collect(typeof(T), false, l, true);
-			return l.Count > 0 ? l[0] : default;
-		}
 		public Component[] GetComponentsInChildren(Type t) { return GetComponentsInChildren(t, false); }
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive)
 		{
@@ -107,20 +99,6 @@ namespace UnityEngine
 			var arr = (Component[])Array.CreateInstance(t, l.Count);
 			l.CopyTo(arr);
 			return arr;
-		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			var l = new List<T>(); Collect(typeof(T), includeInactive, l, false);
-			return l.ToArray();
-		}
-		public Component GetComponentInParent(Type t)
-		{
-			for (var x = tr; x != null; x = x.parentTr)
-			{
-				var c = x.go.GetComponent(t);
-				if (c) return c;
-			}
-			return null;
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -156,16 +134,6 @@ namespace UnityEngine
 			}
 			foreach (var g in Engine.objects) if (g.name == name && g.activeInHierarchy) return g;
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (var g in Engine.objects) if (g.goTag == tag && g.activeInHierarchy) return g;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.objects.FindAll(g => g.goTag == tag && g.activeInHierarchy).ToArray();
 		}
 	}
 }

@@ -18,8 +18,6 @@ namespace UnityEngine
 			int slash = name.LastIndexOf('/');
 			return slash >= 0 && Engine.prefabs.TryGetValue(name.Substring(slash + 1), out p) ? p : null;
 		}
-		/// Runs build with Awake/OnEnable held back until it returns, as when Unity loads a scene (scene builders run this way).
-		public static void Build(Action build) { Engine.Build(build); }
 
 		public static void Step() { Engine.Step(FrameTime); }
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Step(); }
@@ -28,7 +26,6 @@ namespace UnityEngine
 		public static void Hold(string name) { Input.Press(name, false); }
 		public static void Release(string name) { Input.Release(name); }
 		public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
-		public static Vector3 MousePosition { get { return Input.mouse; } set { Input.mouse = value; } }
 
 		public static bool QuitRequested { get; internal set; }
 		/// The player closes the game: OnApplicationQuit to the scripts, PlayerPrefs saved.

@@ -52,20 +52,13 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool GetKey(string name) { return In(held, name); }
-		public static bool GetKeyDown(string name) { return In(down, name); }
-		public static bool GetKeyUp(string name) { return In(up, name); }
 		public static bool GetKey(KeyCode key) { return In(held, key.ToString()); }
 		public static bool GetKeyDown(KeyCode key) { return In(down, key.ToString()); }
 		public static bool GetKeyUp(KeyCode key) { return In(up, key.ToString()); }
-		public static bool GetButton(string buttonName) { return In(held, buttonName); }
 		public static bool GetButtonDown(string buttonName) { return In(down, buttonName); }
-		public static bool GetButtonUp(string buttonName) { return In(up, buttonName); }
 		public static bool GetMouseButton(int button) { return held.Contains("mouse" + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains("mouse" + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains("mouse" + button); }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool eatKeyPressOnTextFieldFocus { get; set; } = true;
 
@@ -79,7 +72,6 @@ namespace UnityEngine
 			}
 			return 0;
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static void ResetInputAxes() { axes.Clear(); down.Clear(); }
 	}
 

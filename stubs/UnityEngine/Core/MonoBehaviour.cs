@@ -10,8 +10,6 @@ namespace UnityEngine
 		internal List<Coroutine> routines = new List<Coroutine>();
 		internal List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			var c = new Coroutine(this, routine);
@@ -19,17 +17,12 @@ namespace UnityEngine
 			Engine.Resume(c);
 			return c;
 		}
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in routines.ToArray()) if (c.stack.Contains(routine)) c.Stop(); }
-		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 		public void StopAllCoroutines() { foreach (var c in routines.ToArray()) c.Stop(); }
 
 		public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation { name = methodName, due = Time.time + time, rate = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Engine.Invocation { name = methodName, due = Time.time + time, rate = repeatRate }); }
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.name == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.name == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -41,7 +34,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	// A running coroutine: a stack of iterators (a yielded IEnumerator runs nested); resumes on scaled time.
 	public sealed class Coroutine : YieldInstruction

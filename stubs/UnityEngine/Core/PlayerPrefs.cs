@@ -53,15 +53,12 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return All.ContainsKey(key); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return All.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return All.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return All.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { All[key] = value; Save(); }
 		public static void SetFloat(string key, float value) { All[key] = value; Save(); }
 		public static void SetString(string key, string value) { All[key] = value ?? ""; Save(); }
-		public static void DeleteKey(string key) { if (All.Remove(key)) Save(); }
-		public static void DeleteAll() { All.Clear(); Save(); }
 
 		public static void Save()
 		{

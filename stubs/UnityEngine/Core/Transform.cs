@@ -20,7 +20,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lPos; } set { lPos = value; stamp = ++changes; } }
 		public Quaternion localRotation { get { return lRot; } set { lRot = value; stamp = ++changes; } }
 		public Vector3 localScale { get { return lScale; } set { lScale = value; stamp = ++changes; } }
-		public Vector3 localEulerAngles { get { return lRot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -51,29 +50,18 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate(Vector3 v) { position = position + TransformDirection(v); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eulerAngles) { localRotation = lRot * Quaternion.Euler(eulerAngles); }
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			var d = worldPosition - position;
 			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
-		public void LookAt(Transform target) { if (target) LookAt(target.position); }
 
 		public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
 		public Transform root { get { var t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parentTr) return;
@@ -96,11 +84,9 @@ namespace UnityEngine
 		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTr) if (t == p) return true; return false; }
 
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public int GetSiblingIndex() { return parentTr == null ? 0 : parentTr.children.IndexOf(this); }
 		public void SetSiblingIndex(int i) { if (parentTr == null) return; parentTr.children.Remove(this); parentTr.children.Insert(System.Math.Clamp(i, 0, parentTr.children.Count), this); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// Find by name among the children (inactive ones too); "a/b" goes down a path.
@@ -132,8 +118,6 @@ namespace UnityEngine
 		public Vector2 anchorMin, anchorMax = new Vector2(1, 1), pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 offsetMin { get; set; }
 		public Vector2 offsetMax { get; set; }
-		public Vector2 anchoredPosition { get { return (Vector2)localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Vector2 sizeDelta { get { return new Vector2(offsetMax.x - offsetMin.x, offsetMax.y - offsetMin.y); } set { offsetMax = new Vector2(offsetMin.x + value.x, offsetMin.y + value.y); } }
 
 		// The rectangle in local space: the parent's rect between the anchors, widened by the offsets (the screen at the top).
 		public Rect rect

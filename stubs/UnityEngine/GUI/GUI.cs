@@ -53,7 +53,7 @@ namespace UnityEngine
 		// The text lines of the last finished pass, in drawing order.
 		public static IReadOnlyList<string> ScreenLines => _last;
 
-		// On the next pass, the first button/toggle/grid entry whose text is `label` (after skipping `nth` earlier matches) is clicked.
+		// On the next pass, the first button/toggle whose text is `label` (after skipping `nth` earlier matches) is clicked.
 		public static void HostClick(string label, int nth = 0) { _queued.Add(new Click { label = label, skip = nth }); }
 
 		// On the next pass, the slider whose index among the pass's sliders is `fieldIndexOrLabel`, or which follows a label
@@ -176,19 +176,6 @@ namespace UnityEngine
 			if (clicked) Input.HostPoint(new Vector3(OffsetX + position.center.x, Screen.height - OffsetY - position.center.y, 0));
 			Hover(position, content);
 			return clicked;
-		}
-
-		public static int SelectionGrid(Rect position, int selected, GUIContent[] contents, int xCount, GUIStyle style)
-		{
-			int r = selected;
-			for (int i = 0; i < contents.Length; i++)
-			{
-				string t = contents[i] == null ? null : contents[i].text;
-				if (string.IsNullOrEmpty(t)) continue;
-				Line((i == selected ? "[grid x] " : "[grid ] ") + t);
-				if (Clicked(t)) r = i;
-			}
-			return r;
 		}
 	}
 

@@ -39,7 +39,6 @@ namespace UnityEngine
 		public Texture image { get; set; }
 		public string tooltip { get; set; } = "";
 
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
 		public GUIContent(Texture image) { this.image = image; }

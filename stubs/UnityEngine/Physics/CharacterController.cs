@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Vector3 velocity { get; private set; }
 		public CollisionFlags collisionFlags { get; private set; }
 		bool _moved;
-		float _fallSpeed;
 
 		// Grounded after a Move that ended on something; before any Move, when something is just below.
 		public bool isGrounded
@@ -46,15 +45,6 @@ namespace UnityEngine
 			collisionFlags = f;
 			_moved = true;
 			return f;
-		}
-
-		// Moves at speed (y ignored) with gravity; true when grounded.
-		public bool SimpleMove(Vector3 speed)
-		{
-			float dt = Time.deltaTime;
-			_fallSpeed = isGrounded ? 0f : _fallSpeed + Physics.gravity.y * dt;
-			Move(new Vector3(speed.x, _fallSpeed, speed.z) * dt);
-			return isGrounded;
 		}
 	}
 }

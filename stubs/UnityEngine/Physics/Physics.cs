@@ -68,8 +68,6 @@ namespace UnityEngine
 			else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
 		}
 
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignoredLayers[layer1] & (1 << layer2)) != 0;
-
 		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
 		{
 			if (!collider1 || !collider2) return;

@@ -7,7 +7,6 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
 		// As in Unity: the rigidbody's transform when the collider has one, else the collider's.
 		public Transform transform
 		{

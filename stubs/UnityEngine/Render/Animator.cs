@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<int, object> _params = new Dictionary<int, object>();
 
-		public float speed { get; set; } = 1f;
 		// The state last asked for with Play (stand-in only).
 		public string currentState { get; private set; }
 
@@ -18,17 +17,7 @@ namespace UnityEngine
 		static int Id(string name) { return StringToHash(name); }
 
 		public bool GetBool(string name) { return Get<bool>(Id(name)); }
-		public bool GetBool(int id) { return Get<bool>(id); }
 		public void SetBool(string name, bool value) { Set(Id(name), value); }
-		public void SetBool(int id, bool value) { Set(id, value); }
-		public float GetFloat(string name) { return Get<float>(Id(name)); }
-		public void SetFloat(string name, float value) { Set(Id(name), value); }
-		public int GetInteger(string name) { return Get<int>(Id(name)); }
-		public void SetInteger(string name, int value) { Set(Id(name), value); }
-		public void SetTrigger(string name) { Set(Id(name), true); }
-		public void SetTrigger(int id) { Set(id, true); }
-		public void ResetTrigger(string name) { Set(Id(name), false); }
-		public void ResetTrigger(int id) { Set(id, false); }
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { currentState = stateName; }
 	}

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public AudioClip() { }
 		public AudioClip(string name, float length) { this.name = name; this.length = length; }
 		public float length { get; set; }
 	}

@@ -49,8 +49,6 @@ namespace UnityEngine
 
 	public class CanvasGroup : Component
 	{
-		public float alpha { get; set; } = 1f;
 		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 }

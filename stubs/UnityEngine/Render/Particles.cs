@@ -23,7 +23,6 @@ namespace UnityEngine
 		}
 
 		readonly List<Particle> _particles = new List<Particle>();
-		bool _playing;
 
 		public Color startColor { get; set; } = Color.white;
 		public float startSize { get; set; } = 1f;
@@ -32,10 +31,9 @@ namespace UnityEngine
 		public float gravityModifier { get; set; }
 		public int maxParticles { get; set; } = 1000;
 		public int particleCount => _particles.Count;
-		public bool isPlaying => _playing;
 
-		public void Play() { _playing = true; }
-		public void Stop() { _playing = false; }
+		public void Play() { }
+		public void Stop() { }
 
 		public void Emit(int count)
 		{

@@ -34,11 +34,9 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		Vector3[] _positions = new Vector3[0];
-		public int positionCount => _positions.Length;
 
 		public void SetVertexCount(int count) { System.Array.Resize(ref _positions, count); }
 		public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
-		public Vector3 GetPosition(int index) { return _positions[index]; }
 	}
 
 	public class Shader : Object

@@ -9,10 +9,8 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		Color[] _pixels;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; _pixels = new Color[width * height]; }
-		public void SetPixels(Color[] colors) { _pixels = (Color[])colors.Clone(); }
-		public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public void SetPixels(Color[] colors) { }
 		public void Apply() { }
 	}
 
@@ -43,7 +41,6 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; private set; } = "";
 	}
