@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Newtonsoft.Json.Serialization;
 using UnityEngine;
 
 // Character saves: each slot ("Save0".."Save99") is a PlayerPrefs string holding a PlayerSaveProxy as JSON,
@@ -12,19 +10,9 @@ public static class SaveToFile {
 	public const int NUM_SAVE_SLOTS = 100;
 	public const string SLOT_PREFIX = "Save";
 
-	private class GameTypesBinder : DefaultSerializationBinder {
-		public override Type BindToType (string assemblyName, string typeName) {
-			Type t = base.BindToType(assemblyName, typeName);
-			if (t.Assembly != typeof(SaveToFile).Assembly)
-				throw new JsonSerializationException("Type not allowed in a save: " + typeName);
-			return t;
-		}
-	}
-
 	private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings {
 		TypeNameHandling = TypeNameHandling.Auto,
-		ObjectCreationHandling = ObjectCreationHandling.Replace,
-		SerializationBinder = new GameTypesBinder()
+		ObjectCreationHandling = ObjectCreationHandling.Replace
 	};
 
 	public static string CurrentSlot () {
