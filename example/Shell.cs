@@ -95,7 +95,7 @@ public static class Shell
 		bool called = false;
 		foreach (var c in go.GetComponents(typeof(MonoBehaviour)))
 		{
-			var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+			var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 				.FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == (parts.Length > 2 ? 1 : 0));
 			if (m == null) continue;
 			var p = m.GetParameters();
