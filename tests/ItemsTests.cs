@@ -98,6 +98,7 @@ public class ItemsTests
 	{
 		var machine = Play.NewMachine();
 		int price = 0, before = 0;
+		string bought = null;
 		var shows = Drive(machine, Enter[0], Enter[1], Enter[2], (Action)(() =>
 			{
 				// stand against the store's south wall, facing it
@@ -112,7 +113,7 @@ public class ItemsTests
 			"click Click here to buy back", "click n00b Cannon", "key Mouse1", "show", "click Click here to buy from store",
 			"click Basic Sprint", "key Mouse1", "click Basic Jump", "key Mouse1", "click Basic Icebreaker", "key Mouse1",
 			"click Sell All Inventory Items", "show",
-			(Action)(() => { var i = StoreBuilding.CurrentShop.getInventory().First(x => x != null); price = i.getBuyValue();
+			(Action)(() => { var i = StoreBuilding.CurrentShop.getInventory().First(x => x != null); price = i.getBuyValue(); bought = i.getName();
 				var inv = GameStateMachine.instance.GetInventory(); inv.AddCredits(price); before = inv.GetCredits(); }), // the dearest item: a gift to afford it
 			"pad Action1", "show", "pad Action1", "show", // the first control switches to the controller's shop; Confirm buys the first item
 			(Action)(() => { for (int i = 0; i < 24; i++) StoreBuilding.CurrentShop.RemoveItemAtIndex(i); }),
@@ -127,8 +128,10 @@ public class ItemsTests
 		int all = credits(shows[3]);
 		Assert.True(all > 200, shows[3]);
 		Assert.Contains("[panel] GUIMain/Shop", shows[4]);
+		Assert.Contains("Shop Inventory (Buying)\n  >\n  " + bought, shows[4]);
 		Assert.Equal(before - price, credits(shows[5]));
 		Assert.Equal(before - price, credits(shows[6]));
+		Assert.Contains("Shop Inventory (Buying)", shows[6]);
 		Assert.DoesNotContain("IndexOutOfRangeException", Printed);
 	}
 }
