@@ -1,5 +1,6 @@
 // J12 weapons, J13 enemies, J14 minions, J15 player life, J18 powerups, driven through the example in the city.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -8,7 +9,7 @@ public class CombatTests
 {
 	static readonly string[] City = { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30" };
 
-	static string[] Run(string machine, params string[] then)
+	static string[] Run(string machine, params object[] then)
 	{
 		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
 		try { return Play.Shows(Play.Run(machine, City.Concat(then).ToArray())); }
@@ -21,9 +22,13 @@ public class CombatTests
 	public void EachWeaponFamilyHurtsTheEnemyInFrontAndAShotAwayHitsNothing()
 	{
 		var weapons = new[] { "Weapon.Fireball", "Dodgeball", "Shotgun.Laser", "BouncyFireball", "Mine", "Disc", "Lasgun" }; // the lasgun sways the aim: last
-		var s = Run(Play.NewMachine(), weapons.SelectMany(w => new[] { "send Debug Give " + w, "send Debug Spawn Spider:6:6", "frames 20", "show", "hold Mouse0", "frames 40", "release Mouse0", "frames 30", "show", "hold Mouse0", "frames 300", "release Mouse0" }).ToArray());
-		for (int i = 0; i < weapons.Length; i++) // hurt, or killed (then the far shark is the nearest)
-			Assert.True(Health(s[2 * i + 1], "enemy") < Health(s[2 * i], "enemy") || Regex.IsMatch(s[2 * i + 1], "\\[enemy\\].* 16\\d\\.\\d m"), weapons[i]);
+		var spiders = new List<EnemyAI>();
+		var health = new List<int>(); // the placed spider's, before and after each weapon's shots (killed or not)
+		Action placed = () => spiders.Add(UnityEngine.Object.FindObjectsOfType(typeof(EnemyAI)).Cast<EnemyAI>().Single(e => e.name == "Cyberweb Crawler" && !spiders.Contains(e)));
+		Action look = () => health.Add(spiders.Last().GetCurrentHealth());
+		Run(Play.NewMachine(), weapons.SelectMany(w => new object[] { "send Debug Give " + w, "send Debug Spawn Spider:6:6", placed, "frames 20", look, "hold Mouse0", "frames 40", "release Mouse0", "frames 30", look, "hold Mouse0", "frames 300", "release Mouse0" }).ToArray());
+		for (int i = 0; i < weapons.Length; i++)
+			Assert.True(health[2 * i + 1] < health[2 * i], weapons[i] + ": " + health[2 * i] + " -> " + health[2 * i + 1]);
 		var away = Run(Play.NewMachine(), "send Debug Spawn Spider:-10:8", "show", "hold Mouse0", "frames 10", "release Mouse0", "show");
 		Assert.Equal(Health(away[0], "enemy"), Health(away[1], "enemy"));
 	}

@@ -16,7 +16,8 @@ public static class Play
 		return dir;
 	}
 
-	public static string Run(string machine, params string[] commands)
+	/// Runs the commands; an Action among them looks at the world at that point.
+	public static string Run(string machine, params object[] commands)
 	{
 		Environment.SetEnvironmentVariable("BLACKICE_PREFS", Path.Combine(machine, "prefs.txt"));
 		var output = new StringWriter();
@@ -26,8 +27,9 @@ public static class Play
 		Shell.Boot();
 		foreach (var c in commands)
 		{
+			if (c is Action a) { a(); continue; }
 			output.WriteLine("> " + c);
-			if (!Shell.Run(c)) break;
+			if (!Shell.Run((string)c)) break;
 		}
 		if (!Host.QuitRequested) Host.Quit();
 		return output.ToString();
