@@ -77,7 +77,6 @@ public static partial class Scenes
 
 		// game over: the placeholder becomes GameOverUGUI with its flavour text and Continue
 		var over = GameObject.Find("GUIMain").transform.Find("GameOver");
-		UnityEngine.Object.DestroyImmediate(over.Find("Respawn").gameObject);
 		Add<DeathText>(Label(over, "DeathText", "").gameObject);
 		var go2 = Add<GameOverUGUI>(over.gameObject);
 		go2.ContinueButton = Button(over, "Continue", () => GUISelector.instance.CloseCurrent(), go2.ContinueGame).gameObject;

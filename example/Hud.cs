@@ -57,7 +57,7 @@ public static partial class Scenes
 		cubes.AddComponent(typeof(ShatterCubes));
 		((TimedObjectDestructor)cubes.AddComponent(typeof(TimedObjectDestructor))).timeOut = 3;
 		foreach (var p in new[] { "Player", "Shark" })
-			if (!Host.GetPrefab(p).GetComponent(typeof(ShatterIntoCubes))) Host.GetPrefab(p).AddComponent(typeof(ShatterIntoCubes));
+			Host.GetPrefab(p).AddComponent(typeof(ShatterIntoCubes));
 		pc.Particles[(int)ParticleIndex.Teleparticles].AddComponent(typeof(Teleparticles));
 		((TimedRecycle)pc.ExplosionWindzone.AddComponent(typeof(TimedRecycle))).timeOut = 0.25f;
 		foreach (var h in pc.Holograms) h.AddComponent(typeof(HoloWobble));

@@ -54,29 +54,17 @@ public static partial class Scenes
 		Button(p, "Cancel", () => confirm.Cancel());
 
 		// shared XP goes to the friendly players under "Players"
-		var players = GameObject.Find("Players");
-		if (!players.GetComponent(typeof(PlayerListManager))) Add<PlayerListManager>(players);
+		Add<PlayerListManager>(GameObject.Find("Players"));
 
 		// what abilities and levelling spawn
 		var pc = (PrefabContainer)UnityEngine.Object.FindObjectOfType(typeof(PrefabContainer));
-		if (!pc.LevelUpParticle) pc.LevelUpParticle = Prefab("LevelUpParticle", typeof(ParticleSystem));
-		if (!pc.EndGameExplosionEffect) pc.EndGameExplosionEffect = Prefab("EndGameExplosion", typeof(ParticleSystem));
+		pc.LevelUpParticle = Prefab("LevelUpParticle", typeof(ParticleSystem));
+		pc.EndGameExplosionEffect = Prefab("EndGameExplosion", typeof(ParticleSystem));
 		pc.Heal = Prefab("HealObject", typeof(ParticleSystem), typeof(HealObject));
-		var holder = GameObject.Find("AbilityContainer") ?? Obj("AbilityContainer", null);
-		var ac = (AbilityContainer)holder.GetComponent(typeof(AbilityContainer)) ?? Add<AbilityContainer>(holder);
-		var names = ac.AbilityParticles ?? new string[0];
-		if (names.Length < 6) Array.Resize(ref names, 6);
-		names[4] = names[4] ?? "InstantHeal";
-		names[5] = names[5] ?? "EMP";
-		ac.AbilityParticles = names;
-		if (ac.AbilityIcons == null) ac.AbilityIcons = new[] { new Texture2D(64, 64) };
-		if (Host.GetPrefab(names[4]) == null) Prefab(names[4], typeof(ParticleSystem));
-		if (Host.GetPrefab(names[5]) == null)
-		{
-			var emp = Prefab(names[5], typeof(PhotonView), typeof(LineRenderer), typeof(Light), typeof(AudioSource), typeof(EMPManager));
-			foreach (var d in new[] { "DistortionHorizontal", "DistortionVerticalForward", "DistortionVerticalRight", "DistortionSphere" })
-				Obj(d, emp.transform, typeof(MeshRenderer));
-		}
+		Prefab("InstantHeal", typeof(ParticleSystem));
+		var emp = Prefab("EMP", typeof(PhotonView), typeof(LineRenderer), typeof(Light), typeof(AudioSource), typeof(EMPManager));
+		foreach (var d in new[] { "DistortionHorizontal", "DistortionVerticalForward", "DistortionVerticalRight", "DistortionSphere" })
+			Obj(d, emp.transform, typeof(MeshRenderer));
 
 		Add<LevelingHost>(Obj("Leveling", null));
 	}

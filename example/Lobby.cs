@@ -30,19 +30,10 @@ public static partial class Scenes
 		var randomize = Add<RandomizeServerNameText>(name.gameObject);
 		Button(cs, "Randomize", randomize.RandomizeServerName);
 		Field(cs, "Password", null).onValueChanged.AddListener(custom.UpdateServerPassword);
-		var pvp = (Toggle)Obj("PVP", cs, typeof(RectTransform), typeof(Toggle)).GetComponent(typeof(Toggle));
-		Label(pvp.transform, "Label", "PVP");
-		pvp.isOn = false;
-		var difficulty = (Slider)Obj("Difficulty", cs, typeof(RectTransform), typeof(Slider)).GetComponent(typeof(Slider));
-		difficulty.maxValue = 10;
-		var size = (Slider)Obj("RoomSize", cs, typeof(RectTransform), typeof(Slider)).GetComponent(typeof(Slider));
-		size.minValue = 2; size.maxValue = 8; size.value = 5;
-		Button(cs, "Create", () =>
-		{
-			PlayerPrefsX.SetBool("PVP", pvp.isOn);
-			PlayerPrefs.SetInt("HackDifficultyIncrease", (int)difficulty.value);
-			PlayerPrefs.SetInt("RoomSize", (int)size.value);
-		}, () => MainMenuUGUI.instance.SetMultiplayer(true), () => MainMenuGUISelector.instance.setstate_selectcharacter());
+		PrefToggle(cs, "PVP", "PVP", false);
+		PrefSlider(cs, "Difficulty", "HackDifficultyIncrease", 0, 10, 1, ValueType.Int);
+		PrefSlider(cs, "Room Size", "RoomSize", 2, 8, 1, ValueType.Int, 5);
+		Button(cs, "Create", () => MainMenuUGUI.instance.SetMultiplayer(true), () => MainMenuGUISelector.instance.setstate_selectcharacter());
 
 		// the rooms, listed again when they change: one row a room (a prefab, so its Join is wired to the copy's script)
 		var slot = Obj("ServerSlot", null, typeof(RectTransform));
@@ -60,9 +51,6 @@ public static partial class Scenes
 		Label(popup.transform, "Title", "Disconnecting");
 		DisconnectPopup = Add<DisconnectingPopupUGUI>(popup.gameObject);
 		DisconnectPopup.ConnectionText = Label(popup.transform, "State", "");
-		var back = (Button)mp.Find("Back").GetComponent(typeof(Button));
-		back.onClick.RemoveAllListeners();
-		back.onClick.AddListener(() => { Selector.MainPanels.CloseCurrent(); Selector.PopupPanels.OpenPanel(popup); servers.Disconnect(); });
-		back.transform.SetAsLastSibling();
+		Button(mp, "Back", () => { Selector.MainPanels.CloseCurrent(); Selector.PopupPanels.OpenPanel(popup); servers.Disconnect(); });
 	}
 }

@@ -91,12 +91,13 @@ public static partial class Scenes
 	}
 
 	/// A slider whose value a UIPlayerPrefsLink keeps in PlayerPrefs, with a label showing its value.
-	static Slider PrefSlider(Transform parent, string label, string pref, float min, float max, float multiplier, ValueType type)
+	static Slider PrefSlider(Transform parent, string label, string pref, float min, float max, float multiplier, ValueType type, float? start = null)
 	{
 		Label(parent, label + " Label", label);
 		var slider = (Slider)Obj(pref.Replace(" ", ""), parent, typeof(RectTransform), typeof(Slider)).GetComponent(typeof(Slider));
 		slider.minValue = min;
 		slider.maxValue = max;
+		if (start.HasValue) slider.value = start.Value; // shown until a value is saved
 		var link = Add<UIPlayerPrefsLink>(slider.gameObject);
 		link.PrefsString = pref;
 		link.PrefsType = type;
@@ -108,7 +109,7 @@ public static partial class Scenes
 		return slider;
 	}
 
-	static Toggle PrefToggle(Transform parent, string label, string pref)
+	static Toggle PrefToggle(Transform parent, string label, string pref, bool on = true)
 	{
 		var go = Obj(label, parent, typeof(RectTransform), typeof(Toggle));
 		Label(go.transform, "Label", label);
@@ -116,6 +117,7 @@ public static partial class Scenes
 		link.PrefsString = pref;
 		link.PrefsType = ValueType.Bool;
 		var toggle = (Toggle)go.GetComponent(typeof(Toggle));
+		toggle.isOn = on; // shown until a value is saved
 		toggle.onValueChanged.AddListener(_ => link.UpdateValue());
 		return toggle;
 	}

@@ -165,7 +165,6 @@ public static partial class Scenes
 		selector.Multiplayer = Panel("Multiplayer", mains);
 		var mp = selector.Multiplayer.transform;
 		Label(mp, "Title", "Multiplayer");
-		Button(mp, "Back", main);
 
 		// key bindings, with a keyboard and a controller tab switched by TabLeft/TabRight
 		selector.KeyBindings = Panel("KeyBindings", mains);

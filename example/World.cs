@@ -43,12 +43,11 @@ public static partial class Scenes
 		var terrain = Obj("TerrainManager", null, typeof(PhotonView), typeof(TileManager), typeof(TerrainManager), typeof(AStar), typeof(SpawnManager));
 		var tm = (TerrainManager)terrain.GetComponent(typeof(TerrainManager));
 		tm.StartingTerrain = Tile();
-		tm.Buildings = new[] { "Building" };
 		tm.MainMenuObjectsToInstantiate = Persistent();
 
 		// the HUD's windows and the in-game panels
 		var hud = Obj("HUD", null, typeof(PhotonView), typeof(InfoGUI), typeof(HintGUI), typeof(FloatingTextManager), typeof(ChatGUI), typeof(InventoryGUI), typeof(LevelingGUI), typeof(AchievementsGUI));
-		Add<MouseoverGUI>(hud).CrosshairTexture = Array.ConvertAll(Enum.GetNames(typeof(CrosshairType)), n => new Texture2D(64, 64) { name = n });
+		Add<MouseoverGUI>(hud);
 		InGamePanels();
 		// the chat's line, shown while chatting: the line typed is sent to every player
 		var chat = Add<EnableChildIfGameState>(Obj("Chat", GameObject.Find("GUIMain").transform, typeof(RectTransform)));
@@ -248,7 +247,6 @@ public static partial class Scenes
 
 		sel.GameOverGUI = Panel("GameOver", t);
 		Label(sel.GameOverGUI.transform, "Title", "Flatlined");
-		Button(sel.GameOverGUI.transform, "Respawn", resume);
 		Button(sel.GameOverGUI.transform, "Main Menu", () => r.ReturnToMainMenu());
 
 		sel.TalentsGUI = Panel("Talents", t);

@@ -15,7 +15,7 @@ public class LobbyTests
 		Shell.Boot();
 		const string cs = "GUIMain/MainPanels/Multiplayer/CustomServer/", cc = "GUIMain/MainPanels/SelectCharacter/CharacterCreator/";
 		foreach (var c in new[] { "key Space", "click Multiplayer", "type " + cs + "ServerName Neon Den", "type " + cs + "Password hunter2", "click PVP",
-			"type " + cs + "Difficulty 3", "click Create", "type " + cc + "Handle Zero", "click " + cc + "Create", "frames 30" })
+			"type " + cs + "HackDifficultyIncrease 3", "click Create", "type " + cc + "Handle Zero", "click " + cc + "Create", "frames 30" })
 			Shell.Run(c);
 		Assert.Equal("Neon Den", PhotonNetwork.room.name);
 		// that run goes on elsewhere: its room stays in the file the second run reads

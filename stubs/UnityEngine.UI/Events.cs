@@ -39,7 +39,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> _listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { _listeners.Add(call); }
-		public void RemoveAllListeners() { _listeners.Clear(); }
 		public void Invoke() { foreach (var l in _listeners.ToArray()) l(); InvokePersistent(new object[0]); }
 		protected override void CopyListeners() { _listeners = new List<UnityAction>(_listeners); }
 	}
