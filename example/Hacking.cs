@@ -47,7 +47,11 @@ public static partial class Scenes
 		won.Child = Obj("Won", won.transform, typeof(RectTransform)).transform;
 		Label(won.Child, "Title", "Finality, Incorporated has fallen. You won!");
 
-		// the tutorial: its hint window, a loot cube by the spawn, and the spawn platform that jacks in once it is done
+		// the tutorial: a loot cube by the spawn (first, so that a skipped tutorial clears it away), its hint window, and the
+		// spawn platform that jacks in once it is done
+		var cube = (GameObject)UnityEngine.Object.Instantiate(Host.GetPrefab("LootCube"), new Vector3(1, 1, 8), Quaternion.identity);
+		cube.name = "LootCube";
+		cube.transform.parent = GameObject.Find("Temporary Objects").transform;
 		var tutorial = Obj("Tutorial", null, typeof(TutorialGUI));
 		Obj("State1", tutorial.transform, typeof(MeshRenderer)).SetActive(false);
 		var jackIn = Obj("JackIn", tutorial.transform, typeof(BoxCollider), typeof(SendMessageOnTrigger));
@@ -58,8 +62,5 @@ public static partial class Scenes
 		send.ObjectToCallOn = tutorial;
 		send.FunctionToCall = "FinishTutorial";
 		jackIn.SetActive(false);
-		var cube = (GameObject)UnityEngine.Object.Instantiate(Host.GetPrefab("LootCube"), new Vector3(1, 1, 8), Quaternion.identity);
-		cube.name = "LootCube";
-		cube.transform.parent = GameObject.Find("Temporary Objects").transform;
 	}
 }

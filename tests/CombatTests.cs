@@ -20,8 +20,9 @@ public class CombatTests
 	[Fact]
 	public void EachWeaponFamilyHurtsTheEnemyInFrontAndAShotAwayHitsNothing()
 	{
+		// the blasts' kicks tilt the view up: before each, look down as far as the view goes, then level again
 		var weapons = new[] { "Weapon.Fireball", "Dodgeball", "Shotgun.Laser", "BouncyFireball", "Mine", "Disc", "Lasgun" }; // the lasgun sways the aim: last
-		var s = Run(Play.NewMachine(), weapons.SelectMany(w => new[] { "send Debug Give " + w, "send Debug Spawn Spider:6:6", "frames 20", "show", "hold Mouse0", "frames 40", "release Mouse0", "frames 30", "show", "hold Mouse0", "frames 300", "release Mouse0" }).ToArray());
+		var s = Run(Play.NewMachine(), weapons.SelectMany(w => new[] { "axis Mouse Y -10", "axis Mouse Y 3", "axis Mouse Y 0", "send Debug Give " + w, "send Debug Spawn Spider:6:6", "frames 20", "show", "hold Mouse0", "frames 40", "release Mouse0", "frames 30", "show", "hold Mouse0", "frames 300", "release Mouse0" }).ToArray());
 		for (int i = 0; i < weapons.Length; i++) // hurt, or killed (then the far shark is the nearest)
 			Assert.True(Health(s[2 * i + 1], "enemy") < Health(s[2 * i], "enemy") || Regex.IsMatch(s[2 * i + 1], "\\[enemy\\].* 16\\d\\.\\d m"), weapons[i]);
 		var away = Run(Play.NewMachine(), "send Debug Spawn Spider:-10:8", "show", "hold Mouse0", "frames 10", "release Mouse0", "show");

@@ -46,11 +46,12 @@ public class HackingTests
 	[Fact]
 	public void HackingFinalityToItsFallWinsTheGame()
 	{
-		// a level 31 character with a level 30 icebreaker (a 60 s hack) walks up to Finality; the host's hand fells each wave
+		// a level 31 character with a level 30 icebreaker (a 60 s hack) walks up to Finality and hacks it with the controller's X;
+		// the host's hand fells each wave that comes down from the roof within the player's weapon range
 		var walk = new[] { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30",
 			"send Leveling XP 1000000", "send Leveling Give Icebreaker Slot1 30", "hold W", "frames 680", "release W", "axis Mouse X -4.5", "axis Mouse X 0",
-			"hold W", "frames 755", "release W", "key Q", "frames 30", "show" };
-		var fight = Enumerable.Repeat(new[] { "frames 60", "send Debug Kill 150" }, 62).SelectMany(s => s);
+			"hold W", "frames 755", "release W", "pad Action3", "frames 30", "show" };
+		var fight = Enumerable.Repeat(new[] { "frames 60", "send Debug Kill 30" }, 68).SelectMany(s => s);
 		var output = Run(Play.NewMachine(), walk.Concat(fight).Concat(new[] { "frames 10", "show" }).ToArray());
 		var shows = Play.Shows(output);
 		Assert.Contains("[box] Finality, Incorporated\nHack Difficulty: 100", shows[0]);
@@ -64,7 +65,7 @@ public class HackingTests
 	public void AHackLeftOutOfRangePastTheGraceTimeIsCancelledAndItsRAMReturned()
 	{
 		var shows = Play.Shows(Run(Play.NewMachine(), "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30",
-			"hold D", "frames 20", "release D", "hold W", "frames 60", "release W", "key Q", "frames 10", "show", "hold S", "frames 60", "release S", "frames 400", "show"));
+			"hold D", "frames 20", "release D", "hold W", "frames 60", "release W", "key H", "frames 10", "show", "hold S", "frames 60", "release S", "frames 400", "show"));
 		Assert.Contains("RAM 28/30", shows[0]);
 		Assert.Contains("Hack Canceled!", shows[1]);
 		Assert.Contains("RAM 30/30", shows[1]);
@@ -92,8 +93,11 @@ public class HackingTests
 		Assert.DoesNotContain("<size=16>", shows[5]);
 		Assert.Contains("[buildings] 265 nearest", shows[5]);
 
-		var again = Play.Shows(Run(machine, "key Space", "click Quick Start", "frames 30", "show"));
+		// the next character finds no tutorial loot cube ahead of the spawn
+		var again = Play.Shows(Run(machine, "key Space", "click Quick Start", "frames 30", "show", "hold W", "frames 60", "release W", "frames 10", "show"));
 		Assert.DoesNotContain("<size=16>", again[0]);
 		Assert.Contains("[buildings] 266 nearest", again[0]);
+		Assert.Matches(@", level 0, 5 credits, at \(1\.0, 1\.0, 9\.\d\)", again[1]);
+		Assert.DoesNotContain("Picked up", again[1]);
 	}
 }

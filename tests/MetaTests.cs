@@ -17,13 +17,17 @@ public class MetaTests
 		Assert.Contains("Achievement Unlocked: Jacking In", first[1]);
 		// God Mode (offline only) makes the character a cheater, whose unlocks are refused
 		var again = Play.Run(machine, "key Space", "click Options", "click God Mode (Invulnerability)", "click Return", "click Quick Start",
-			"frames 60", "send AchievementManager Achieve Boosh", "key J", "frames 2", "show", "key Escape", "frames 2", "show");
+			"frames 60", "send AchievementManager Achieve Boosh", "key J", "frames 2", "show", "key J", "frames 2", "show",
+			"frames 15", "key J", "frames 2", "show", "key Escape", "frames 2", "show");
 		var s = Play.Shows(again);
 		Assert.DoesNotContain("Achieved Boosh", again);
 		Assert.Contains("Unlocked</color> - Jacking In", s[0]);
 		Assert.Contains("Locked</color> - Boosh", s[0]);
-		Assert.Contains("[world] Running: ", s[1]);
+		Assert.Contains("[world] Running: ", s[1]); // J closes the list it opened
 		Assert.DoesNotContain("[panel]", s[1]);
+		Assert.Contains("[panel] GUIMain/Achievements", s[2]);
+		Assert.Contains("[world] Running: ", s[3]);
+		Assert.DoesNotContain("[panel]", s[3]);
 	}
 
 	[Fact]

@@ -6,24 +6,29 @@ using Xunit;
 
 public class WorldTests
 {
-	static string[] Enter(params string[] then)
+	static string[] Enter(string[] settings, params string[] then)
 	{
 		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		try { return Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30", "show" }.Concat(then).ToArray())); }
+		try { return Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Options", "click Skip Tutorial", "click Return" }.Concat(settings)
+			.Concat(new[] { "click Quick Start", "frames 30", "show" }).Concat(then).ToArray())); }
 		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
 	}
 
 	[Fact]
 	public void QuickStartEntersANamedCityAndAnInfoTerminalOpensOnAClick()
 	{
-		// three steps right and on up to the first building's wall, where its info terminal is
-		var shows = Enter("hold D", "frames 20", "release D", "hold W", "frames 200", "release W", "key Mouse0", "show");
+		// at the shortest View Distance; three steps right and on up to the first building's wall, where its info terminal is
+		var shows = Enter(new[] { "click Settings", "type CameraFarClipPlane 100", "click Back" },
+			"hold D", "frames 20", "release D", "hold W", "frames 200", "release W", "key Mouse0", "show");
 		Assert.Contains("[world] Running: ", shows[0]);
 		Assert.Contains("Weylandcloud Mechanics Entity (4, 0, 20)", shows[0]);
 		Assert.Contains("[store] Hiro's Hardware Exchange (17, 0, 17)", shows[0]);
 		Assert.Contains("[end] Finality, Incorporated (-123, 0, 102)", shows[0]);
 		Func<string, string> city = s => s.Substring(s.IndexOf("[buildings]"), s.IndexOf("[end]") - s.IndexOf("[buildings]"));
-		Assert.Equal(city(shows[0]), city(Enter()[0])); // same seed, same city
+		var all = Enter(new string[0]);
+		Assert.Equal(city(shows[0]), city(all[0])); // same seed, same city
+		Assert.Contains("[buildings] 266 nearest", all[0]);
+		Assert.Contains("[buildings] 88 nearest", shows[1]); // the blocks beyond 100 m are hidden
 		Assert.Contains("[world] Info: ", shows[1]);
 		Assert.Contains("[window] Information\nThe Weylandcloud Mechanics Entity specializes in ", shows[1]);
 	}

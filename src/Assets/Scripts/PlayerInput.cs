@@ -1,8 +1,9 @@
 using System;
 using UnityEngine;
+using InControl;
 
 // The local player's hands while jacked in: from Running the menus open by their actions, the equipped items work by
-// their slot's key (L-Click, R-Click, 1-5, Shift, Space), Q hacks, and a click on a store or an info terminal in reach opens it.
+// their slot's key (L-Click, R-Click, 1-5, Shift, Space), Q, H or X hacks, and a click on a store or an info terminal in reach opens it.
 [Serializable]
 public class PlayerInput : Photon.MonoBehaviour
 {
@@ -38,7 +39,7 @@ public class PlayerInput : Photon.MonoBehaviour
 			game.setstate_achievements();
 		else if (!(Input.GetKeyDown(KeyCode.Mouse0) && OpenUnderCrosshair()))
 		{
-			if (Input.GetKeyDown(KeyCode.Q))
+			if (Input.GetKeyDown(KeyCode.Q) || Input.GetKeyDown(KeyCode.H) || InputManager.ActiveDevice.GetControl(InputControlType.Action3).WasPressed)
 				_inventory.TryHack();
 			for (int i = 0; i < SlotKeys.Length; i++)
 				if (Input.GetKey(SlotKeys[i]))

@@ -9,5 +9,6 @@ public partial class TerrainManager
 	{
 		Player = SpawnManager.NetworkSpawn(PlayerPrefab, new Vector3(1, 1.5f, 1), Quaternion.identity).transform;
 		GameStateMachine.instance.SetPlayer(Player);
+		((ChunkManager)StartingTerrain.GetComponent(typeof(ChunkManager))).SetPlayer(Player);
 	}
 }

@@ -103,13 +103,14 @@ public class TileManager : Photon.MonoBehaviour
 		CustomRandom rng = new CustomRandom(GetSeed() * 1000003L + terrainX * 7919L + terrainZ * 104729L);
 		float half = TerrainManager.TileSize * 0.5f;
 		UnityScript.Lang.Array lots = LotCreator.CreateLots(corner + new Vector3(half, 0, half), rng);
+		ChunkManager chunk = (ChunkManager)terrain.GetComponent(typeof(ChunkManager));
 		if (useCoroutine)
-			StartCoroutine(SpawnLots(lots, rng, terrainX, terrainZ, true));
+			StartCoroutine(SpawnLots(lots, rng, terrainX, terrainZ, chunk, true));
 		else
-			for (IEnumerator e = SpawnLots(lots, rng, terrainX, terrainZ, false); e.MoveNext(); ) { }
+			for (IEnumerator e = SpawnLots(lots, rng, terrainX, terrainZ, chunk, false); e.MoveNext(); ) { }
 	}
 
-	protected virtual IEnumerator SpawnLots(UnityScript.Lang.Array lots, CustomRandom rng, int terrainX, int terrainZ, bool wait)
+	protected virtual IEnumerator SpawnLots(UnityScript.Lang.Array lots, CustomRandom rng, int terrainX, int terrainZ, ChunkManager chunk, bool wait)
 	{
 		string[] buildings = TerrainManager.instance.Buildings;
 		float[] chances = new float[buildings.Length];
@@ -124,7 +125,7 @@ public class TileManager : Photon.MonoBehaviour
 				blocked |= r.x < lot.x + lot.width && lot.x < r.x + r.width && r.y < lot.y + lot.height && lot.y < r.y + r.height;
 			if (blocked)
 				continue;
-			SpawnBuilding(buildings[choice], lot, rng, terrainX, terrainZ, i + 1);
+			chunk.AddBuilding(SpawnBuilding(buildings[choice], lot, rng, terrainX, terrainZ, i + 1));
 			if (wait)
 				yield return null;
 		}

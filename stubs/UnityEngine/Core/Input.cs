@@ -14,7 +14,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, string[]> buttons = new Dictionary<string, string[]>
 		{
 			{ "jump", new[] { "space" } }, { "fire1", new[] { "mouse0", "leftcontrol" } }, { "fire2", new[] { "mouse1", "leftalt" } },
-			{ "submit", new[] { "return" } }, { "cancel", new[] { "escape" } }, { "menu", new[] { "escape" } }, { "inventory", new[] { "i", "e" } }, { "talents", new[] { "t", "c" } },
+			{ "submit", new[] { "return" } }, { "cancel", new[] { "escape" } }, { "menu", new[] { "escape" } }, { "inventory", new[] { "i", "e" } }, { "talents", new[] { "t", "c" } }, { "achievements", new[] { "j" } },
 		};
 
 		static string Norm(string name)

@@ -138,8 +138,9 @@ namespace UnityEngine
 		}
 
 		// Moves box b by motion axis by axis (x, z, then y), stopping at the bounds of solid colliders outside owner's hierarchy
-		// that it did not already overlap, and at the ground plane y=0; returns the motion done.
-		internal static Vector3 Sweep(Collider self, Transform owner, Bounds b, Vector3 motion, out CollisionFlags flags)
+		// that it did not already overlap, and at the ground plane y=0; returns the motion done. A round body (a rigidbody's) is
+		// held up only by a collider under its centre, so one hanging over a ledge falls.
+		internal static Vector3 Sweep(Collider self, Transform owner, Bounds b, Vector3 motion, out CollisionFlags flags, bool round = false)
 		{
 			flags = CollisionFlags.None;
 			List<Bounds> solids = new List<Bounds>();
@@ -157,6 +158,7 @@ namespace UnityEngine
 				{
 					// a body whose pivot stands on a floor still rests on it when tilted into it (a climber's box)
 					if (!Overlap(moved, s, eps) || (Overlap(b, s, eps) && !(axis == 1 && d < 0f && owner.position.y >= s.max.y - eps))) continue;
+					if (round && axis == 1 && d < 0f && (b.center.x < s.min.x || b.center.x > s.max.x || b.center.z < s.min.z || b.center.z > s.max.z)) continue;
 					float lim = d > 0f ? Math.Max(0f, s.min[axis] - b.max[axis]) : Math.Min(0f, s.max[axis] - b.min[axis]);
 					if (Math.Abs(lim) < Math.Abs(d)) d = lim;
 					flags |= axis != 1 ? CollisionFlags.Sides : motion.y < 0f ? CollisionFlags.Below : CollisionFlags.Above;
@@ -183,7 +185,7 @@ namespace UnityEngine
 				if (motion != Vector3.zero && IsLive(c) && !c.isTrigger)
 				{
 					CollisionFlags f;
-					Vector3 done = Sweep(c, rb.transform, c.bounds, motion, out f);
+					Vector3 done = Sweep(c, rb.transform, c.bounds, motion, out f, true);
 					for (int i = 0; i < 3; i++) if (Math.Abs(done[i]) < Math.Abs(motion[i]) - 1e-6f) v[i] = 0f;
 					motion = done;
 				}
