@@ -21,12 +21,13 @@ public class CombatTests
 	[Fact]
 	public void EachWeaponFamilyHurtsTheEnemyInFrontAndAShotAwayHitsNothing()
 	{
+		// the blasts' kicks tilt the view up: before each, look down as far as the view goes, then level again
 		var weapons = new[] { "Weapon.Fireball", "Dodgeball", "Shotgun.Laser", "BouncyFireball", "Mine", "Disc", "Lasgun" }; // the lasgun sways the aim: last
 		var spiders = new List<EnemyAI>();
 		var health = new List<int>(); // the placed spider's, before and after each weapon's shots (killed or not)
 		Action placed = () => spiders.Add(UnityEngine.Object.FindObjectsOfType(typeof(EnemyAI)).Cast<EnemyAI>().Single(e => e.name == "Cyberweb Crawler" && !spiders.Contains(e)));
 		Action look = () => health.Add(spiders.Last().GetCurrentHealth());
-		Run(Play.NewMachine(), weapons.SelectMany(w => new object[] { "send Debug Give " + w, "send Debug Spawn Spider:6:6", placed, "frames 20", look, "hold Mouse0", "frames 40", "release Mouse0", "frames 30", look, "hold Mouse0", "frames 300", "release Mouse0" }).ToArray());
+		Run(Play.NewMachine(), weapons.SelectMany(w => new object[] { "axis Mouse Y -10", "axis Mouse Y 3", "axis Mouse Y 0", "send Debug Give " + w, "send Debug Spawn Spider:6:6", placed, "frames 20", look, "hold Mouse0", "frames 40", "release Mouse0", "frames 30", look, "hold Mouse0", "frames 300", "release Mouse0" }).ToArray());
 		for (int i = 0; i < weapons.Length; i++)
 			Assert.True(health[2 * i + 1] < health[2 * i], weapons[i] + ": " + health[2 * i] + " -> " + health[2 * i + 1]);
 		var away = Run(Play.NewMachine(), "send Debug Spawn Spider:-10:8", "show", "hold Mouse0", "frames 10", "release Mouse0", "show");
