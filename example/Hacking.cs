@@ -39,7 +39,6 @@ public static partial class Scenes
 		// the hum of a server under attack
 		foreach (var name in new[] { "Building", "StoreBuilding", "EndBuilding", "TutorialBuilding", "DarkBuilding", "SwarmBuilding", "JumpBuilding" })
 			((BuildingManager)Host.GetPrefab(name).GetComponent(typeof(BuildingManager))).AmbientSounds = new[] { new AudioClip("ServerHum", 1) };
-		Host.GetPrefab("EndBuilding").transform.Find("AchievementTrigger").gameObject.AddComponent(typeof(AchievementTriggerZone)); // Finality's roof
 
 		// the game won: a view the scripts' EnableChildIfGameState shows while Finality's fall holds the game in GameWon
 		var won = Add<EnableChildIfGameState>(Obj("GameWon", GameObject.Find("GUIMain").transform, typeof(RectTransform)));
