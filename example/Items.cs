@@ -23,7 +23,7 @@ public static partial class Scenes
 			Host.RegisterPrefab("NetworkLootCube", cube);
 		}
 
-		var sel = GUISelector.instance ?? (GUISelector)UnityEngine.Object.FindObjectOfType(typeof(GUISelector));
+		var sel = GUISelector.instance ? GUISelector.instance : (GUISelector)UnityEngine.Object.FindObjectOfType(typeof(GUISelector)); // not the last world's, gone
 		// the controller's inventory: the item list on the left, the equipment wheel, the selected and equipped item, stats
 		var inv = sel.ControllerInventory.transform;
 		var gui = Add<ControllerInventoryGUI>(inv.gameObject);

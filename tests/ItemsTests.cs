@@ -69,11 +69,14 @@ public class ItemsTests
 			"click n00b Cannon", "hold Mouse0", "click 1:empty", "release Mouse0", "show", // equip by dragging to L-Click
 			"click Basic Sprint", "hold Mouse0", "click n00b Cannon", "release Mouse0", // swap
 			"click Basic Jump", "key Mouse1", "click Basic Icebreaker", "key Mouse1", "click Sort Inventory", "show",
+			"click Basic Jump", "hold LeftShift", "show", "release LeftShift", // the screen's "Hold shift to grab a tooltip"
 			"click Delete Items", "click Basic Jump", "click Deleting! Click to return",
 			"click Basic Icebreaker", "hold Mouse0", "click Drag item here to drop it", "release Mouse0", "show",
 			(Action)(() => cube = typeof(LootCubeManager).GetField("_item", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.GetValue(UnityEngine.Object.FindObjectOfType(typeof(NetworkLootCubeManager)))),
-			"key I", "frames 15", "key Escape", "click Main Menu", "click Return to Main Menu", "frames 5");
+			"key I", "frames 15", "pad DPadLeft", "frames 15", "show", "pad Action2", "frames 15", "show", // the controller's inventory: B leaves it
+			"pad DPadLeft", "frames 15", "pad DPadLeft", "frames 15", "show", // and so does the Inventory action
+			"key Escape", "click Main Menu", "click Return to Main Menu", "frames 5");
 		Func<string, string> deck = s => s.Substring(0, s.IndexOf("Bitcreds"));
 		Func<string, string> bag = s => s.Substring(s.IndexOf("Drag item here"), s.IndexOf("[window] Equipped") - s.IndexOf("Drag item here"));
 		Assert.Contains("Equip an Item to Left Click to see stats here!", shows[0]);
@@ -83,9 +86,16 @@ public class ItemsTests
 		Assert.Contains("[icon button] Basic Sprint\nL-Click", deck(shows[2]));
 		Assert.Contains("[icon button] n00b Cannon\nShift", deck(shows[2]));
 		Assert.Matches("Basic Jump\n(.*empty\n)*.*Basic Icebreaker", bag(shows[2])); // sorted
-		Assert.DoesNotContain("Basic Jump", shows[3]);
-		Assert.DoesNotContain("Basic Icebreaker", bag(shows[3]));
+		Assert.Contains("[box] Grabbed:\nBasic Jump\n", shows[3]);
+		Assert.DoesNotContain("Basic Jump", shows[4]);
+		Assert.DoesNotContain("Basic Icebreaker", bag(shows[4]));
 		Assert.Equal("Basic Icebreaker", ((Item)cube).getName());
+		Assert.Contains("[panel] GUIMain/ControllerInventory", shows[5]);
+		foreach (var s in new[] { shows[6], shows[7] })
+		{
+			Assert.Contains("[world] Running: ", s);
+			Assert.DoesNotContain("[panel]", s);
+		}
 
 		var name = Regex.Match(File.ReadAllText(Path.Combine(machine, "prefs.txt")), "\"Name\":\"([^\"]*)\"").Groups[1].Value;
 		var again = Drive(machine, "key Space", "click Single Player", "click " + name, "frames 30", "key I", "frames 3", "show");
@@ -108,6 +118,7 @@ public class ItemsTests
 				var player = GameStateMachine.instance.GetPlayer();
 				((NetworkSyncPosition)player.GetComponent(typeof(NetworkSyncPosition))).TeleportImmediately(new Vector3(box.center.x, 1, box.min.z - 0.55f));
 			}), "frames 5", "key Mouse0", "frames 3", "show",
+			"click Basic Sprint", "hold LeftShift", "show", "release LeftShift", // the tooltips of the deck's eighth slot, its own and the grabbed one
 			"click n00b Cannon", "key Mouse1", "click n00b Cannon", "key Mouse1", "show", // unequip, sell
 			"click Click here to buy back", "click n00b Cannon", "key Mouse1", "show", "click Click here to buy from store",
 			"click Basic Sprint", "key Mouse1", "click Basic Jump", "key Mouse1", "click Basic Icebreaker", "key Mouse1",
@@ -116,19 +127,24 @@ public class ItemsTests
 				var inv = GameStateMachine.instance.GetInventory(); inv.AddCredits(price); before = inv.GetCredits(); }), // the dearest item: a gift to afford it
 			"pad Action1", "show", "pad Action1", "show", // the first control switches to the controller's shop; Confirm buys the first item
 			(Action)(() => { for (int i = 0; i < 24; i++) StoreBuilding.CurrentShop.RemoveItemAtIndex(i); }),
-			"pad RightTrigger", "pad LeftTrigger", "pad Action1", "show"); // nothing to buy: nothing happens (GAPS §4 #4)
+			"pad RightTrigger", "pad LeftTrigger", "pad Action1", "show", // nothing to buy: nothing happens (GAPS §4 #4)
+			"pad Action2", "frames 15", "show"); // B leaves the controller's shop
 		Func<string, int> credits = s => int.Parse(Regex.Match(s, @"(\d+) credits").Groups[1].Value);
 		Assert.Contains("[world] Shopping: ", shows[0]);
 		Assert.Contains("[window] Hiro's Hardware Exchange", shows[0]);
 		Assert.Equal(5, credits(shows[0]));
-		Assert.True(credits(shows[1]) > 5, shows[1]);
-		Assert.Equal(5, credits(shows[2])); // bought back at the price it sold for
-		Assert.Contains("n00b Cannon", shows[2]);
-		int all = credits(shows[3]);
-		Assert.True(all > 200, shows[3]);
-		Assert.Contains("[panel] GUIMain/Shop", shows[4]);
-		Assert.Equal(before - price, credits(shows[5]));
+		Assert.Contains("[box] Grabbed:\nBasic Sprint\n", shows[1]);
+		Assert.Contains("[box] Basic Sprint\n", shows[1]);
+		Assert.True(credits(shows[2]) > 5, shows[2]);
+		Assert.Equal(5, credits(shows[3])); // bought back at the price it sold for
+		Assert.Contains("n00b Cannon", shows[3]);
+		int all = credits(shows[4]);
+		Assert.True(all > 200, shows[4]);
+		Assert.Contains("[panel] GUIMain/Shop", shows[5]);
 		Assert.Equal(before - price, credits(shows[6]));
+		Assert.Equal(before - price, credits(shows[7]));
+		Assert.Contains("[world] Running: ", shows[8]);
+		Assert.DoesNotContain("[panel]", shows[8]);
 		Assert.DoesNotContain("IndexOutOfRangeException", Printed);
 	}
 }

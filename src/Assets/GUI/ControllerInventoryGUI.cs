@@ -42,6 +42,11 @@ public class ControllerInventoryGUI : MonoBehaviour
 		}
 		else if (actions.Back.WasPressed && _choosingSlot)
 			SetState(ControllerInventoryGUIState.ItemSelect);
+		else if (actions.Back.WasPressed || actions.Inventory.WasPressed)
+		{
+			GUISelector.instance.CloseCurrent();
+			GameStateMachine.instance.setstate_running();
+		}
 	}
 
 	// Browse the item list; the wheel holds its last slot

@@ -150,6 +150,7 @@ namespace UnityEngine
 		{
 			Text("[window] ", text);
 			Push(rect);
+			OffsetX = rect.x; OffsetY = rect.y; // a window is placed on the screen, not inside the group it is called in
 			try { if (func != null) func(id); }
 			finally { Pop(); }
 			return rect;

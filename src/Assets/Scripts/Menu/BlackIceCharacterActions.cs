@@ -50,7 +50,7 @@ public class BlackIceCharacterActions : PlayerActionSet
 		actions.Achievements.AddDefaultBinding(InputControlType.DPadRight);
 		actions.Back.AddDefaultBinding(Key.Backspace);
 		actions.Back.AddDefaultBinding(InputControlType.Action2);
-		actions.Compare.AddDefaultBinding(Key.LeftControl);
+		actions.Compare.AddDefaultBinding(Key.LeftShift);
 		actions.Compare.AddDefaultBinding(Mouse.MiddleButton);
 		actions.Compare.AddDefaultBinding(InputControlType.LeftBumper);
 		actions.Confirm.AddDefaultBinding(Key.Return);
