@@ -13,7 +13,7 @@ public static partial class Scenes
 		// the projectiles: the kind of LaserManager each PayloadIndex name flies with
 		foreach (var name in pc.Payloads)
 		{
-			var kind = typeof(LaserManager).Assembly.GetType(name == "Laser" ? "LaserManager" : name == "LasgunLaser" ? name : name + "Manager") ?? typeof(LaserManager);
+			var kind = typeof(LaserManager).Assembly.GetType(name == "Laser" ? "LaserManager" : name.EndsWith("LasgunLaser") ? name : name + "Manager") ?? typeof(LaserManager);
 			var go = Obj(name, null, typeof(PhotonView), typeof(AudioSource), typeof(MeshRenderer));
 			go.layer = LayerMask.NameToLayer("Projectiles");
 			foreach (var child in new[] { "Body", "Quad", "Trail", "Capsule1", "Capsule2" })
@@ -59,6 +59,7 @@ public static partial class Scenes
 			ai.Sounds = sounds;
 			ai.CanFly = name == "Probe";
 			ai.deathParticle = Fx("Gibs");
+			if (name == "Probe") enemy.AddComponent(typeof(ShieldManager)); // the probe flies behind a shield
 		}
 		pc.SpiderEnemy = Host.GetPrefab("Spider");
 
@@ -166,14 +167,17 @@ public class CombatDebug : MonoBehaviour
 		else SpawnManager.NetworkSpawn(PrefabContainer.instance.getPowerup(index), at, Quaternion.identity);
 	}
 
-	/// Every enemy within the metres given takes a hit from the player as large as its health (through the game's damage).
+	/// Every enemy within the metres given takes a hit from the player larger than its health and shield (through the game's damage).
 	public void Kill(string metres)
 	{
 		var inv = GameStateMachine.instance.GetInventory();
 		float range = float.Parse(metres, System.Globalization.CultureInfo.InvariantCulture);
 		foreach (EnemyAI e in FindObjectsOfType(typeof(EnemyAI)))
+		{
+			var shield = (ShieldManager)e.GetComponent(typeof(ShieldManager));
 			if (Vector3.Distance(e.transform.position, inv.transform.position) <= range)
-				e.TakeDamage(new DamagePacket(e.GetCurrentHealth(), inv.GetViewID(), false, inv.GetLevel()));
+				e.TakeDamage(new DamagePacket(e.GetCurrentHealth() + 1 + (shield ? shield.getMaxShield() : 0), inv.GetViewID(), false, inv.GetLevel()));
+		}
 	}
 
 	/// "Kind[:slot]": Weapon.PAYLOAD, Shotgun.PAYLOAD, Lasgun, Mine, Disc, Dodgeball, Minion ... into L-Click (or the slot given).

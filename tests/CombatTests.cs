@@ -26,6 +26,13 @@ public class CombatTests
 			Assert.True(Health(s[2 * i + 1], "enemy") < Health(s[2 * i], "enemy") || Regex.IsMatch(s[2 * i + 1], "\\[enemy\\].* 16\\d\\.\\d m"), weapons[i]);
 		var away = Run(Play.NewMachine(), "send Debug Spawn Spider:-10:8", "show", "hold Mouse0", "frames 10", "release Mouse0", "show");
 		Assert.Equal(Health(away[0], "enemy"), Health(away[1], "enemy"));
+		// the unique beams: Torvivan's Love Beam burns on after the beam stops, Frostbiter slows the crawler coming at the player
+		var beams = new[] { "Lasgun", "TorvivansLoveBeam", "Frostbiter" }.Select(w => Run(Play.NewMachine(), "send Debug Give " + w, "send Debug Spawn Spider:6:6", "frames 20",
+			"hold Mouse0", "frames 40", "release Mouse0", "show", "frames 30", "show")).ToArray();
+		Func<string, float> metres = show => float.Parse(Regex.Match(show, @"\[enemy\].* health \d+/\d+, ([\d.]+) m").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+		Assert.Equal(Health(beams[0][0], "enemy"), Health(beams[0][1], "enemy"));
+		Assert.True(Health(beams[1][1], "enemy") < Health(beams[1][0], "enemy"), beams[1][1]);
+		Assert.True(metres(beams[2][0]) > metres(beams[0][0]) + 1, beams[2][0]);
 	}
 
 	[Fact]
@@ -36,6 +43,15 @@ public class CombatTests
 		Assert.True(Health(s[1], "player") < 100);
 		Assert.Matches("\\[player\\].*XP [1-9]", s[2]);
 		Assert.Matches("\\[enemy\\].* 16\\d\\.\\d m", s[2]); // only the far shark is left
+		// the probe's shield (the crosshair's second box) takes the shots first; the host's fatal hit kills through it
+		var p = Run(Play.NewMachine(), "send Debug Spawn Probe:6:6", "frames 20", "show", "hold Mouse0", "frames 30", "release Mouse0", "show", "send Debug Kill 20", "frames 5", "show");
+		Assert.Contains("[box] 100 / 100\n", p[0]);
+		Assert.Equal(Health(p[0], "enemy"), Health(p[1], "enemy"));
+		Assert.Matches("\\[box\\] [1-9]\\d / 100\n", p[1]);
+		Assert.Contains(", Dying", p[2]);
+		// and kills an enemy the lasgun left with a fraction of its health
+		var f = Run(Play.NewMachine(), "send Debug Give Lasgun", "send Debug Spawn Spider:6:6", "frames 20", "hold Mouse0", "frames 40", "release Mouse0", "send Debug Kill 20", "frames 5", "show");
+		Assert.Contains(", Dying", f[0]);
 	}
 
 	[Fact]

@@ -14,5 +14,7 @@ public enum PayloadIndex
 	Railgun,
 	RainbowShot,
 	Slowbolt,
-	Disc
+	Disc,
+	FireLasgunLaser,
+	SlowingLasgunLaser
 }
