@@ -68,5 +68,18 @@ public class LevelingTests
 		Assert.True(num(10, "height") > 3 && num(10, "RAM") < 30);                      // jetpack
 		Assert.Equal(30, num(11, "RAM"));
 		Assert.Equal(1, num(11, "height"));
+
+		// the Porta Device's thorns throw an attacker ~10 m on, away from the player (not to the world's origin, 25 m behind)
+		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
+		string[] shows;
+		try
+		{
+			shows = Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Quick Start", "frames 30", "hold S", "frames 90", "release S",
+				"send Leveling Give PortaDevice Slot1", "send Debug Spawn Crab:3:1" }.Concat(Enumerable.Repeat(new[] { "frames 30", "show" }, 40).SelectMany(c => c)).ToArray()));
+		}
+		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
+		var metres = shows.Select(sh => float.Parse(Regex.Match(sh, @"\[enemy\] (?!TF-147).* health \d+/\d+, ([\d.]+) m").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		Assert.Contains(metres, m => m > 8 && m < 14);
+		Assert.All(metres, m => Assert.True(m < 20, string.Join(" ", metres)));
 	}
 }

@@ -324,7 +324,7 @@ public class InventoryControl : Photon.MonoBehaviour
                 Vector3 direction = originator.position - transform.position;
                 Vector3 impulse = force * direction.normalized;
                 impulse.y = Mathf.Max(impulse.y, 5);
-                originator.SendMessage("TryTeleport", impulse, SendMessageOptions.DontRequireReceiver);
+                originator.SendMessage("TryTeleport", originator.position + impulse, SendMessageOptions.DontRequireReceiver);
             }
 
             //Damage flash and shake.
