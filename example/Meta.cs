@@ -1,6 +1,6 @@
 // J19 achievements and J22 music: the persistent AchievementManager (names and descriptions by AchievementIndex) and
 // the main menu's "Achievements" button, which opens the IMGUI AchievementsGUI; in the world, the player's sound (SoundManager
-// on the camera, its AudioSource on the head), the one-shot sound prefab and Finality's roof trigger.
+// on the camera, its AudioSource on the head; the body's footsteps), the one-shot sound prefab and Finality's roof trigger.
 using UnityEngine;
 
 public static partial class Scenes
@@ -52,6 +52,9 @@ public static partial class Scenes
 		var head = Host.GetPrefab("Player").transform.Find("Head");
 		head.gameObject.AddComponent(typeof(AudioSource));
 		head.Find("Main Camera").gameObject.AddComponent(typeof(SoundManager));
+		var body = head.parent.Find("Graphics").gameObject; // the body, whose walk sends OnFootstep
+		body.AddComponent(typeof(AudioSource));
+		Add<FootstepHandler>(body).FootStepSounds = new[] { new AudioClip("Footstep1", 0.3f), new AudioClip("Footstep2", 0.3f) };
 		var oneShot = Prefab("OneShotAudio", typeof(AudioSource), typeof(DestroyWhenStopPlaying));
 		((PrefabContainer)GameObject.Find("PrefabContainer").GetComponent(typeof(PrefabContainer))).OneShotAudio = oneShot;
 		Host.GetPrefab("EndBuilding").transform.Find("AchievementTrigger").gameObject.AddComponent(typeof(AchievementTriggerZone));

@@ -33,18 +33,19 @@ public class MetaTests
 		string[] s;
 		try
 		{
-			s = Play.Shows(Play.Run(Play.NewMachine(), "key Space", "frames 120", "show",
-				"click Options", "type Music 0.4", "type Sound 0.5", "click Skip Tutorial", "click Return", "click Quick Start", "frames 200", "show",
-				"hold D", "frames 20", "release D", "hold W", "frames 200", "release W", "key Q", "show",
+			s = Play.Shows(Play.Run(Play.NewMachine(), "key Space", "click Options", "type Music 0.4", "type Sound 0.5", "click Return", "frames 120", "show", // set while the track fades in
+				"click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 200", "show",
+				"hold D", "frames 20", "release D", "hold W", "frames 200", "release W", "show", "key Q", "show",
 				"frames 1200", "show", "click Continue", "frames 200", "show"));
 		}
 		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
-		Assert.Contains("[music] Menu Theme 1\n", s[0] + "\n");
+		Assert.Contains("[music] Menu Theme 0.4\n", s[0] + "\n");
 		Assert.Contains("[music] Standard 0.4\n", s[1] + "\n");
-		Assert.Contains("[music] Hack ", s[2]);
-		Assert.Contains("[world] GameOver: ", s[3]); // the crawlers the hack called flatlined the player
-		Assert.Contains("[music] Game Over 0.26\n", s[3] + "\n");
-		Assert.Contains("[music] Standard 0.4\n", s[4] + "\n");
+		Assert.Matches("\\[sound\\] Footstep\\d 0.5\n", s[2] + "\n"); // the body's footsteps while walking
+		Assert.Contains("[music] Hack ", s[3]);
+		Assert.Contains("[world] GameOver: ", s[4]); // the crawlers the hack called flatlined the player
+		Assert.Contains("[music] Game Over 0.26\n", s[4] + "\n");
+		Assert.Contains("[music] Standard 0.4\n", s[5] + "\n");
 		// the player's sounds (the icebreaker's, the hints') play on the head at the sound volume
 		var head = (AudioSource)typeof(SoundManager).GetField("_playerAudio", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		Assert.Equal("Head", head.name);

@@ -29,6 +29,9 @@ public class OptionsTests
 		Assert.Equal(70f, Camera.main.fieldOfView);
 		Assert.Equal(0.5f, Field(typeof(SoundManager), "_soundVolume"));
 		Assert.Equal(0.6f, Field(typeof(MusicPlayer), "_musicVolume", Object.FindObjectOfType(typeof(MusicPlayer))), 3);
+		// the sound volume reaches the player's sounds: a footstep
+		var w = Play.Shows(Play.Run(machine, "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30", "hold W", "frames 30", "release W", "show"));
+		Assert.Matches("\\[sound\\] Footstep\\d 0.5\n", w[0] + "\n");
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Unity Standard Assets' FirstPersonController as the game modified it (PauseInput, JetpackThrust, public m_* fields): walks a CharacterController from the Input axes; it jumps only when an item sets m_Jump (the Space slot's Jump, ChargeJump or Jetpack), and JetpackThrust is an upward acceleration in m/s².
+// Stand-in for Unity Standard Assets' FirstPersonController as the game modified it (PauseInput, JetpackThrust, public m_* fields): walks a CharacterController from the Input axes, sending OnFootstep down the player once a stride (Unity's step cycle); it jumps only when an item sets m_Jump (the Space slot's Jump, ChargeJump or Jetpack), and JetpackThrust is an upward acceleration in m/s².
 using UnityEngine;
 
 namespace UnityStandardAssets.Characters.FirstPerson
@@ -15,6 +15,8 @@ namespace UnityStandardAssets.Characters.FirstPerson
 		public bool m_Jump;
 		public float m_GravityMultiplier = 2f;
 		public float m_StickToGroundForce = 10f;
+		public float m_StepInterval = 5f;
+		float m_StepCycle, m_NextStep;
 
 		CharacterController m_CharacterController;
 		Vector3 m_MoveDir;
@@ -49,6 +51,11 @@ namespace UnityStandardAssets.Characters.FirstPerson
 				m_MoveDir.y += -9.81f * m_GravityMultiplier * dt;
 			m_MoveDir.y += JetpackThrust * dt;
 			m_CharacterController.Move(m_MoveDir * dt);
+			if (desired.sqrMagnitude > 0 && m_CharacterController.velocity.sqrMagnitude > 0)
+				m_StepCycle += (m_CharacterController.velocity.magnitude + m_WalkSpeed) * dt;
+			if (m_StepCycle <= m_NextStep) return;
+			m_NextStep = m_StepCycle + m_StepInterval;
+			if (m_CharacterController.isGrounded) BroadcastMessage("OnFootstep", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

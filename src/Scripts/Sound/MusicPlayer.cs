@@ -236,13 +236,13 @@ public class MusicPlayer : MonoBehaviour
 	    float start = fadeType == Fade.In ? 0f : 1f;
 	    float end = fadeType == Fade.In ? 1f : 0;
 	    float i = 0;
-	    float level = _audioSource.volume; // the level the track was set to play at (PlayQuiet: 65 %)
+	    float level = _state == MusicState.GameOver ? .65f : 1f; // the share of the music volume the track plays at (PlayQuiet: 65 %)
 	    int fade = ++_fades;
 
 	    var step = 1f/timer;
 	    while (i <= 1 && fade == _fades){   
 	      i += step * Time.unscaledDeltaTime; // menus and game over stop the game clock, not the music
-	      _audioSource.volume = Mathf.Lerp(start, end, i) * level;
+	      _audioSource.volume = Mathf.Lerp(start, end, i) * level * _musicVolume;
 	      yield return null;
 	    }
 	}

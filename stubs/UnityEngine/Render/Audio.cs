@@ -18,8 +18,11 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		// Volume of the last one-shot asked for (stand-in only).
+		// Volume of the last one-shot asked for, its clip and its place in the order of all one-shots (stand-in only).
 		public float lastOneShotVolume { get; private set; }
+		public AudioClip lastOneShot { get; private set; }
+		public int lastOneShotOrder { get; private set; }
+		static int _oneShots;
 
 		public float pitch { get { return _pitch; } set { Advance(); _pitch = value; } }
 
@@ -61,6 +64,8 @@ namespace UnityEngine
 		{
 			if (clip == null) return;
 			lastOneShotVolume = volume * volumeScale;
+			lastOneShot = clip;
+			lastOneShotOrder = ++_oneShots;
 			float end = Time.time + (_pitch != 0 ? clip.length / Math.Abs(_pitch) : 0);
 			if (end > _oneShotEnd) _oneShotEnd = end;
 		}
