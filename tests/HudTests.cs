@@ -36,7 +36,7 @@ public class HudTests
 	[Fact]
 	public void WalkingBackOverThePuzzleSolvesItAndItsRewardDropsOnce()
 	{
-		var shows = Enter(Play.NewMachine(), "hold S", "frames 70", "release S", "frames 70", "show", "hold W", "frames 40", "release W", "frames 180");
+		var shows = Enter(Play.NewMachine(), "hold S", "frames 80", "release S", "frames 70", "show", "hold W", "frames 40", "release W", "frames 180");
 		Assert.DoesNotContain("Humble Beginnings", shows[0]);
 		Assert.Contains("Achievement Unlocked: Humble Beginnings", shows[1]);
 		Assert.Contains("[box] Loot Cube\n", shows[1]);
