@@ -37,6 +37,9 @@ public class OptionsTests
 		Assert.Contains("[slider MusicVolume] 60\n", w[0]);
 		Assert.Equal(95f, Camera.main.fieldOfView);
 		Assert.Equal(20f, ((MouseLook)((Component)Object.FindObjectOfType(typeof(MouseOptions))).GetComponent(typeof(MouseLook))).sensitivityX);
+		// the sound volume reaches the player's sounds: a footstep
+		var f = Play.Shows(Play.Run(machine, "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30", "hold W", "frames 30", "release W", "show"));
+		Assert.Matches("\\[sound\\] Footstep\\d 0.5\n", f[0] + "\n");
 	}
 
 	[Fact]
