@@ -132,7 +132,7 @@ public static class Shell
 		var mouseover = Object.FindObjectOfType(typeof(MouseoverGUI)); if (world != null && world.StartsWith("[world] Running") && mouseover) Out.WriteLine("[crosshair] " + typeof(MouseoverGUI).GetField("_crosshair", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mouseover));
 		var music = MusicPlayer.instance ? (AudioSource)MusicPlayer.instance.GetComponent(typeof(AudioSource)) : null; if (music && music.isPlaying) Out.WriteLine("[music] " + music.clip.name + " " + music.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 		var player = GameStateMachine.instance ? GameStateMachine.instance.GetPlayer() : null;
-		var sound = player ? player.GetComponentsInChildren<AudioSource>().Where(a => a.lastOneShot).OrderBy(a => a.lastOneShotOrder).LastOrDefault() : null; if (sound) Out.WriteLine("[sound] " + sound.lastOneShot.name + " " + sound.lastOneShotVolume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+		var sound = player ? player.GetComponentsInChildren(typeof(AudioSource)).Cast<AudioSource>().Where(a => a.lastOneShot).OrderBy(a => a.lastOneShotOrder).LastOrDefault() : null; if (sound) Out.WriteLine("[sound] " + sound.lastOneShot.name + " " + sound.lastOneShotVolume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 		foreach (var a in Live<Animator>().Where(a => a.GetBool("Open")))
 		{
 			Out.WriteLine("[panel] " + Path(a.transform));
