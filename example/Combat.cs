@@ -40,15 +40,15 @@ public static partial class Scenes
 			var mine = Obj(name, null, typeof(PhotonView));
 			Obj("Cube", mine.transform, typeof(MeshRenderer), typeof(BoxCollider)).transform.localScale = Vector3.one * 0.4f;
 			Obj("Sphere", mine.transform, typeof(MeshRenderer));
-			((MineManager)mine.AddComponent(typeof(MineManager))).ExplosionParticle = Fx("Explosion");
+			((MineManager)mine.AddComponent(typeof(MineManager))).ExplosionParticle = Prefab("Explosion", typeof(ParticleSystem));
 			Host.RegisterPrefab(name, mine);
 		}
 
-		pc.Particles = Array.ConvertAll(Enum.GetNames(typeof(ParticleIndex)), n => Fx(n));
-		pc.BulletHoles = new[] { Fx("BulletHole"), Fx("BulletHole"), Fx("PixelHole") };
+		pc.Particles = Array.ConvertAll(Enum.GetNames(typeof(ParticleIndex)), n => Prefab(n, typeof(ParticleSystem)));
+		pc.BulletHoles = new[] { Prefab("BulletHole", typeof(ParticleSystem)), Prefab("BulletHole", typeof(ParticleSystem)), Prefab("PixelHole", typeof(ParticleSystem)) };
 		pc.Sparks = pc.Particles[(int)ParticleIndex.Sparks];
-		pc.ExplosionWindzone = Fx("ExplosionWindzone");
-		pc.ShatterCubes = Fx("ShatterCubes");
+		pc.ExplosionWindzone = Prefab("ExplosionWindzone", typeof(ParticleSystem));
+		pc.ShatterCubes = Prefab("ShatterCubes", typeof(ParticleSystem));
 
 		// the enemies: one crawler body each, on the Enemies layer, its kind of EnemyAI and its sounds
 		var sounds = Array.ConvertAll(new[] { "Footstep1", "Footstep2", "Attack", "Damage", "Die", "Hop" }, n => new AudioClip(n, 1));
@@ -58,7 +58,7 @@ public static partial class Scenes
 			var ai = (EnemyAI)enemy.GetComponent(typeof(EnemyAI));
 			ai.Sounds = sounds;
 			ai.CanFly = name == "Probe";
-			ai.deathParticle = Fx("Gibs");
+			ai.deathParticle = Prefab("Gibs", typeof(ParticleSystem));
 			if (name == "Probe") enemy.AddComponent(typeof(ShieldManager)); // the probe flies behind a shield
 		}
 		pc.SpiderEnemy = Host.GetPrefab("Spider");
@@ -66,10 +66,12 @@ public static partial class Scenes
 		// the powerups: [1] health, [2] full heal, [3] the loot cube the inventory drops
 		Pickup("HealthPowerup", typeof(HealthPowerup));
 		Pickup("FullHealthPowerup", typeof(FullHealthPowerup));
-		var cube = Pickup("NetworkLootCube", typeof(NetworkLootCubeManager));
-		Obj("Body", cube.transform, typeof(MeshRenderer));
-		Obj("Beam", cube.transform, typeof(ParticleSystem));
-		((Collider)Host.GetPrefab("LootCube").GetComponent(typeof(Collider))).isTrigger = true;
+		foreach (var (name, kind) in new[] { ("LootCube", typeof(LootCubeManager)), ("NetworkLootCube", typeof(NetworkLootCubeManager)) })
+		{
+			var cube = Pickup(name, kind);
+			Obj("Body", cube.transform, typeof(MeshRenderer));
+			Obj("Beam", cube.transform, typeof(ParticleSystem));
+		}
 
 		// the red flash when hurt, the blue one when short of RAM
 		var flash = Add<DamageFlashManager>(Obj("DamageFlash", GameObject.Find("HUD").transform));
@@ -83,13 +85,6 @@ public static partial class Scenes
 		go2.ContinueButton = Button(over, "Continue", () => GUISelector.instance.CloseCurrent(), go2.ContinueGame).gameObject;
 
 		Add<CombatDebug>(Obj("Debug", null));
-	}
-
-	static GameObject Fx(string name)
-	{
-		var go = Obj(name, null, typeof(ParticleSystem));
-		Host.RegisterPrefab(name, go);
-		return go;
 	}
 
 	static PassOnTriggerEnter Trigger(string name, Transform parent, float radius)
@@ -179,30 +174,22 @@ public class CombatDebug : MonoBehaviour
 		}
 	}
 
-	/// "Kind[:slot]": Weapon.PAYLOAD, Shotgun.PAYLOAD, Lasgun, Mine, Disc, Dodgeball, Minion ... into L-Click (or the slot given).
+	/// "Kind[.PAYLOAD][:slot[:level]]": a common (or unique) item of that class, level 1 or the level given (Weapon.Fireball,
+	/// Shotgun.Laser: with that payload), put in the inventory and equipped from there to the slot (L-Click when none is given).
 	public void Give(string what)
 	{
 		var parts = what.Split(':');
 		var kind = parts[0].Split('.');
 		var inv = GameStateMachine.instance.GetInventory();
-		var payload = new Payload(RarityType.Common);
-		if (kind.Length > 1) payload.projectileType = (PayloadIndex)Enum.Parse(typeof(PayloadIndex), kind[1]);
-		Item item;
-		switch (kind[0])
-		{
-			case "Weapon": item = new Weapon(RarityType.Common, payload); break;
-			case "Shotgun": item = new Shotgun(RarityType.Common, payload); break;
-			case "Sniper": item = new Sniper(RarityType.Common, payload); break;
-			case "Lasgun": item = new Lasgun(RarityType.Common, 1); break;
-			case "Mine": item = new Mine(RarityType.Common, 1); break;
-			case "Disc": item = new Disc(RarityType.Common, 1); break;
-			case "Dodgeball": item = new Dodgeball(1); break;
-			case "Minion": item = new Minion(RarityType.Common, 1); break;
-			default: item = (Item)Activator.CreateInstance(typeof(Item).Assembly.GetType(kind[0]), 1); break;
-		}
-		int slot = parts.Length > 1 ? (int)Enum.Parse(typeof(EquipmentSlot), parts[1]) : 0;
-		inv.Equipment[slot] = item;
-		item.Equip(inv.transform);
+		var type = typeof(Item).Assembly.GetType(kind[0]);
+		int level = parts.Length > 2 ? int.Parse(parts[2]) : 1;
+		var item = (Item)(kind.Length > 1 ? Activator.CreateInstance(type, RarityType.Common, new Payload(RarityType.Common) { projectileType = (PayloadIndex)Enum.Parse(typeof(PayloadIndex), kind[1]) })
+			: type.GetConstructor(new[] { typeof(RarityType), typeof(int) }) != null ? Activator.CreateInstance(type, RarityType.Common, level) : Activator.CreateInstance(type, level));
+		if (!inv.AddItem(item)) return;
+		int at = Array.IndexOf(inv.MainInventory, item);
+		var slot = parts.Length > 1 ? (EquipmentSlot)Enum.Parse(typeof(EquipmentSlot), parts[1]) : 0;
+		bool empty = inv.Equipment[(int)slot] == null;
+		if (inv.EquipItem(item, slot, new ItemPosition(ItemOrigin.Inventory, at)) && empty) inv.RemoveItemAtIndex(at);
 		Debug.Log("[debug] " + slot + ": " + item.getName());
 	}
 }

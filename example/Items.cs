@@ -14,15 +14,6 @@ public static partial class Scenes
 		abilities.AbilityParticles = new[] { "HealParticles", "SprintParticles", "Mine", "SpiderMine", "InstantHeal", "EMP" };
 		Add<ShopGUI>(GameObject.Find("HUD"));
 		((PrefabContainer)UnityEngine.Object.FindObjectOfType(typeof(PrefabContainer))).Icons[0].name = "empty"; // the empty slot's frame
-		if (Host.GetPrefab("NetworkLootCube") == null)
-		{
-			var cube = Obj("NetworkLootCube", null, typeof(PhotonView), typeof(BoxCollider));
-			Obj("Body", cube.transform, typeof(MeshRenderer));
-			Obj("Beam", cube.transform, typeof(ParticleSystem));
-			cube.AddComponent(typeof(NetworkLootCubeManager));
-			Host.RegisterPrefab("NetworkLootCube", cube);
-		}
-
 		var sel = (GUISelector)UnityEngine.Object.FindObjectOfType(typeof(GUISelector)); // not GUISelector.instance: until the new one wakes, it is the last world's
 		// the controller's inventory: the item list on the left, the equipment wheel, the selected and equipped item, stats
 		var inv = sel.ControllerInventory.transform;

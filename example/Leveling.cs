@@ -1,6 +1,6 @@
 // J16 leveling and J17 abilities: the Talents panel (a row per talent with - and +, the points counters, a frame per
 // perk) and the perk confirmation popup; the objects abilities spawn (heal aura, instant heal burst, EMP blast, blink
-// flash, level-up burst); and a host hand, "Leveling", that grants XP or an ability at will and reads the player back.
+// flash, level-up burst); and a host hand, "Leveling", that grants XP or a hit at will and reads the player back.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -70,7 +70,7 @@ public static partial class Scenes
 	}
 }
 
-/// The host's hand for levelling and abilities: XP or an ability item at will (through InventoryControl), and a line
+/// The host's hand for levelling and abilities: XP or a hit at will (through InventoryControl), and a line
 /// with the player's numbers the screen doesn't print (RAM, speed, height, field of view, stunned enemies).
 public class LevelingHost : MonoBehaviour
 {
@@ -79,20 +79,6 @@ public class LevelingHost : MonoBehaviour
 	public void XP(int amount) { Inventory().AddXP(new XPPacket(amount, false)); }
 
 	public void Hurt(int amount) { Inventory().TakeDamage(new DamagePacket(amount, -1)); }
-
-	/// "Blink Slot1 [LEVEL]": a common (or unique) level 1 (or LEVEL) item of that class, put in the inventory and equipped from there to the slot.
-	public void Give(string what)
-	{
-		var p = what.Split(' ');
-		var inv = Inventory();
-		var type = typeof(Item).Assembly.GetType(p[0]);
-		var item = (Item)(type.GetConstructor(new[] { typeof(RarityType), typeof(int) }) != null ? Activator.CreateInstance(type, RarityType.Common, p.Length > 2 ? int.Parse(p[2]) : 1) : Activator.CreateInstance(type, 1));
-		if (!inv.AddItem(item)) return;
-		int at = Array.IndexOf(inv.MainInventory, item);
-		var slot = (EquipmentSlot)Enum.Parse(typeof(EquipmentSlot), p[1]);
-		bool empty = inv.Equipment[(int)slot] == null;
-		if (inv.EquipItem(item, slot, new ItemPosition(ItemOrigin.Inventory, at)) && empty) inv.RemoveItemAtIndex(at);
-	}
 
 	public void Report()
 	{

@@ -161,11 +161,6 @@ public static partial class Scenes
 		var end = Building("EndBuilding", typeof(EndBuildingManager), terminal);
 		((Collider)Obj("AchievementTrigger", end.transform, typeof(BoxCollider)).GetComponent(typeof(Collider))).isTrigger = true;
 
-		var cube = Obj("LootCube", null, typeof(BoxCollider));
-		Obj("Body", cube.transform, typeof(MeshRenderer));
-		Obj("Beam", cube.transform, typeof(ParticleSystem));
-		cube.AddComponent(typeof(LootCubeManager));
-		Host.RegisterPrefab("LootCube", cube);
 		Player();
 
 		// the shark that guards Finality (its name and AI are the enemies' part)

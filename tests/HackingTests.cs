@@ -49,7 +49,7 @@ public class HackingTests
 		// a level 31 character with a level 30 icebreaker (a 60 s hack) walks up to Finality and hacks it with the controller's X;
 		// the host's hand fells each wave that comes down from the roof within the player's weapon range
 		var walk = new[] { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30",
-			"send Leveling XP 1000000", "send Leveling Give Icebreaker Slot1 30", "hold W", "frames 680", "release W", "axis Mouse X -4.5", "axis Mouse X 0",
+			"send Leveling XP 1000000", "send Debug Give Icebreaker:Slot1:30", "hold W", "frames 680", "release W", "axis Mouse X -4.5", "axis Mouse X 0",
 			"hold W", "frames 755", "release W", "pad Action3", "frames 30", "show" };
 		var fight = Enumerable.Repeat(new[] { "frames 60", "send Debug Kill 30" }, 68).SelectMany(s => s);
 		var output = Run(Play.NewMachine(), walk.Concat(fight).Concat(new[] { "frames 10", "show" }).ToArray());

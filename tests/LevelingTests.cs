@@ -45,8 +45,8 @@ public class LevelingTests
 		try
 		{
 			output = Play.Run(Play.NewMachine(), "key Space", "click Quick Start", "frames 30",
-				"send Leveling Give Blink Slot1", "send Leveling Give Scope Slot2", "send Leveling Give InstantHeal Slot3",
-				"send Leveling Give Heal Slot4", "send Leveling Give EMP Slot5", "send Leveling Report",
+				"send Debug Give Blink:Slot1", "send Debug Give Scope:Slot2", "send Debug Give InstantHeal:Slot3",
+				"send Debug Give Heal:Slot4", "send Debug Give EMP:Slot5", "send Leveling Report",
 				"hold LeftShift", "frames 10", "send Leveling Report", "release LeftShift", "frames 200",            // sprint
 				"key Alpha1", "send Leveling Report", "frames 200", "show",                                         // blink
 				"hold Alpha2", "frames 30", "send Leveling Report", "release Alpha2", "frames 200",                 // scope
@@ -54,8 +54,8 @@ public class LevelingTests
 				"key Alpha4", "frames 120", "send Leveling Report", "key Alpha4", "frames 200",                     // heal aura
 				"send Debug Spawn Crab:3:1", "key Alpha5", "frames 10", "send Leveling Report", "frames 200",       // EMP
 				"key Space", "frames 10", "send Leveling Report", "frames 100",                                     // jump
-				"send Leveling Give ChargeJump Space", "hold Space", "frames 40", "send Leveling Report", "release Space", "frames 10", "send Leveling Report", "frames 200",
-				"send Leveling Give Jetpack Space", "hold Space", "frames 60", "send Leveling Report", "release Space", "frames 300", "send Leveling Report");
+				"send Debug Give ChargeJump:Space", "hold Space", "frames 40", "send Leveling Report", "release Space", "frames 10", "send Leveling Report", "frames 200",
+				"send Debug Give Jetpack:Space", "hold Space", "frames 60", "send Leveling Report", "release Space", "frames 300", "send Leveling Report");
 		}
 		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
 		var r = output.Split('\n').Where(l => l.StartsWith("[player] level")).ToArray();
@@ -80,7 +80,7 @@ public class LevelingTests
 		try
 		{
 			shows = Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Quick Start", "frames 30", "hold S", "frames 90", "release S",
-				"send Leveling Give PortaDevice Slot1", "send Debug Spawn Crab:3:1" }.Concat(Enumerable.Repeat(new[] { "frames 30", "show" }, 40).SelectMany(c => c)).ToArray()));
+				"send Debug Give PortaDevice:Slot1", "send Debug Spawn Crab:3:1" }.Concat(Enumerable.Repeat(new[] { "frames 30", "show" }, 40).SelectMany(c => c)).ToArray()));
 		}
 		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
 		var metres = shows.Select(sh => float.Parse(Regex.Match(sh, @"\[enemy\] (?!TF-147).* health \d+/\d+, ([\d.]+) m").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
