@@ -7,14 +7,7 @@ using Xunit;
 
 public class CombatTests
 {
-	static readonly string[] City = { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30" };
-
-	static string[] Run(string machine, params object[] then)
-	{
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		try { return Play.Shows(Play.Run(machine, City.Concat(then).ToArray())); }
-		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
-	}
+	static string[] Run(string machine, params object[] then) { return Play.Shows(Play.Seeded(machine, Play.City.Concat(then).ToArray())); }
 
 	static int Health(string show, string who) { var m = Regex.Match(show, "\\[" + who + "\\].* health (\\d+)/"); return m.Success ? int.Parse(m.Groups[1].Value) : -1; }
 
@@ -42,13 +35,18 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void AnEnemyComesAndHurtsThePlayerWhoKillsItForXP()
+	public void AnEnemyComesAndHurtsThePlayerWhoKillsItForXPThenAPowerupHealsAndALootCubeGivesItsLoot()
 	{
-		var s = Run(Play.NewMachine(), "send Debug Spawn Spider:8:3", "frames 30", "show", "frames 230", "show", "hold Mouse0", "frames 120", "release Mouse0", "show");
+		var output = Play.Seeded(Play.NewMachine(), Play.City.Concat(new[] { "send Debug Spawn Spider:8:3", "frames 30", "show", "frames 230", "show", "hold Mouse0", "frames 120", "release Mouse0", "show",
+			"send Debug Drop Health:3", "send Debug Drop 0:6", "frames 60", "show", "hold W", "frames 60", "release W", "show" }).ToArray());
+		var s = Play.Shows(output);
 		Assert.Contains("Aggroed", s[0]);
 		Assert.True(Health(s[1], "player") < 100);
 		Assert.Matches("\\[player\\].*XP [1-9]", s[2]);
 		Assert.Matches("\\[enemy\\].* 16\\d\\.\\d m", s[2]); // only the far shark is left
+		Assert.True(Health(s[3], "player") < 100);
+		Assert.Equal(100, Health(s[4], "player"));
+		Assert.Contains("Picked up", output.Substring(output.LastIndexOf("> hold W")));
 		// the probe's shield (the crosshair's second box) takes the shots first; the host's fatal hit kills through it
 		var p = Run(Play.NewMachine(), "send Debug Spawn Probe:6:6", "frames 20", "show", "hold Mouse0", "frames 30", "release Mouse0", "show", "send Debug Kill 20", "frames 5", "show");
 		Assert.Contains("[box] 100 / 100\n", p[0]);
@@ -85,18 +83,5 @@ public class CombatTests
 		Assert.DoesNotContain("Continue", h[0]);
 		Assert.Contains("[panel] GUIMain/MainPanels/Main", h[1]);
 		Assert.Matches("(?m)^s\tSave0\t\r?$", System.IO.File.ReadAllText(System.IO.Path.Combine(machine, "prefs.txt")));
-	}
-
-	[Fact]
-	public void APowerupHealsAndALootCubeGivesAnItemOrCredits()
-	{
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		var output = Play.Run(Play.NewMachine(), City.Concat(new[] { "send Debug Spawn Spider:8:3", "frames 250", "hold Mouse0", "frames 120", "release Mouse0",
-			"send Debug Drop Health:3", "send Debug Drop 0:6", "frames 60", "show", "hold W", "frames 60", "release W", "show" }).ToArray());
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", null);
-		var s = Play.Shows(output);
-		Assert.True(Health(s[0], "player") < 100);
-		Assert.Equal(100, Health(s[1], "player"));
-		Assert.Contains("Picked up", output.Substring(output.LastIndexOf("> hold W")));
 	}
 }

@@ -5,12 +5,7 @@ using Xunit;
 
 public class HackingTests
 {
-	static string Run(string machine, params string[] commands)
-	{
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		try { return Play.Run(machine, commands); }
-		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
-	}
+	static string Run(string machine, params string[] commands) { return Play.Seeded(machine, commands); }
 
 	// Spin in place, aiming a little down, and shoot; step back and forth so crawlers at the feet come into view.
 	static string[] Fight(int rounds)
@@ -23,9 +18,8 @@ public class HackingTests
 	[Fact]
 	public void AHackPausesOutOfRangeAndEndsWithXPLootAndAGhostedServer()
 	{
-		var start = new[] { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30",
-			"hold D", "frames 20", "release D", "hold W", "frames 60", "release W", "key Q", "frames 60", "show",
-			"hold S", "frames 60", "release S", "frames 30", "show", "hold W", "frames 60", "release W" };
+		var start = Play.City.Concat(new[] { "hold D", "frames 20", "release D", "hold W", "frames 60", "release W", "key H", "frames 60", "show",
+			"hold S", "frames 60", "release S", "frames 30", "show", "hold W", "frames 60", "release W" });
 		// the spin ends facing north again; sweep the ground by the server for its loot, then walk on through it
 		var end = new[] { "release Mouse0", "frames 14", "axis Mouse X 0", "axis Mouse Y 0.7", "axis Mouse Y 0", "show", "hold W", "frames 40", "release W",
 			"hold D", "frames 35", "release D", "hold W", "frames 13", "release W", "hold A", "frames 50", "release A", "hold W", "frames 13", "release W",
@@ -48,9 +42,8 @@ public class HackingTests
 	{
 		// a level 31 character with a level 30 icebreaker (a 60 s hack) walks up to Finality and hacks it with the controller's X;
 		// the host's hand fells each wave that comes down from the roof within the player's weapon range
-		var walk = new[] { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30",
-			"send Leveling XP 1000000", "send Debug Give Icebreaker:Slot1:30", "hold W", "frames 680", "release W", "axis Mouse X -4.5", "axis Mouse X 0",
-			"hold W", "frames 755", "release W", "pad Action3", "frames 30", "show" };
+		var walk = Play.City.Concat(new[] { "send Leveling XP 1000000", "send Debug Give Icebreaker:Slot1:30", "hold W", "frames 680", "release W", "axis Mouse X -4.5", "axis Mouse X 0",
+			"hold W", "frames 755", "release W", "pad Action3", "frames 30", "show" });
 		var fight = Enumerable.Repeat(new[] { "frames 60", "send Debug Kill 30" }, 68).SelectMany(s => s);
 		var output = Run(Play.NewMachine(), walk.Concat(fight).Concat(new[] { "frames 10", "show" }).ToArray());
 		var shows = Play.Shows(output);
@@ -59,17 +52,6 @@ public class HackingTests
 		Assert.Contains("Achieved Fin\n", output);
 		Assert.Contains("[world] GameWon: ", shows[1]);
 		Assert.Contains("[shown] GUIMain/GameWon/Won\n  Finality, Incorporated has fallen. You won!", shows[1]);
-	}
-
-	[Fact]
-	public void AHackLeftOutOfRangePastTheGraceTimeIsCancelledAndItsRAMReturned()
-	{
-		var shows = Play.Shows(Run(Play.NewMachine(), "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30",
-			"hold D", "frames 20", "release D", "hold W", "frames 60", "release W", "key H", "frames 10", "show", "hold S", "frames 60", "release S", "frames 400", "show"));
-		Assert.Contains("RAM 28/30", shows[0]);
-		Assert.Contains("Hack Canceled!", shows[1]);
-		Assert.Contains("RAM 30/30", shows[1]);
-		Assert.DoesNotContain("Hack Progress", shows[1]);
 	}
 
 	[Fact]

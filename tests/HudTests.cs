@@ -6,15 +6,7 @@ using Xunit;
 
 public class HudTests
 {
-	// past the tutorial: the main menu's options skip it
-	static readonly string[] Start = { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30" };
-
-	static string[] Enter(string machine, params string[] then)
-	{
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		try { return Play.Shows(Play.Run(machine, Start.Concat(new[] { "show" }).Concat(then).ToArray())); }
-		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
-	}
+	static string[] Enter(string machine, params string[] then) { return Play.Shows(Play.Seeded(machine, Play.City.Concat(new[] { "show" }).Concat(then).ToArray())); }
 
 	[Fact]
 	public void TheHudCountsRamAndHealthAndNamesWhatIsUnderTheCrosshairAndItsHintsClose()
@@ -48,30 +40,20 @@ public class HudTests
 	[Fact]
 	public void AKilledEnemyShattersForThreeSecondsAndPhotosensitiveModeChangesTheMaterials()
 	{
-		Environment.SetEnvironmentVariable("BLACKICE_PREFS", System.IO.Path.Combine(Play.NewMachine(), "prefs.txt"));
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		Shell.Out = System.IO.TextWriter.Null;
-		UnityEngine.Random.InitState(1);
-		Shell.Boot();
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", null);
-		foreach (var c in Start.Concat(new[] { "send Debug Spawn Crab:5", "frames 30", "hold Mouse0" })) Shell.Run(c);
 		Func<GameObject> cubes = () => GameObject.Find("ShatterCubes(Clone)");
-		for (int i = 0; i < 60 && !cubes(); i++) Shell.Run("frames 10");
-		Shell.Run("release Mouse0");
-		Assert.True(cubes());
-		Shell.Run("frames 150");
-		Assert.True(cubes());
-		Shell.Run("frames 40");
-		Assert.False(cubes());
-
 		Func<Renderer, float> width = r => r.material.GetFloat("_LineWidth");
-		var block = (Renderer)((Component)UnityEngine.Object.FindObjectOfType(typeof(PhotosensitiveModeTextureSwap))).GetComponent(typeof(Renderer));
-		var grid = (Renderer)GameObject.Find("Terrain/Grid").GetComponent(typeof(Renderer));
-		Assert.Equal(0.025f, width(block));
-		Assert.Equal("Grid", grid.material.name);
-		foreach (var c in new[] { "frames 15", "key Escape", "click Options", "click Photosensitive Mode" }) Shell.Run(c);
-		Assert.Equal(1f, width(block));
-		Assert.Equal("Plain Grid", grid.material.name);
-		Host.Quit();
+		Renderer block = null, grid = null;
+		Play.Seeded(Play.NewMachine(), Play.City.Concat(new object[] { "send Debug Spawn Crab:5", "frames 30", "hold Mouse0",
+			(Action)(() => { for (int i = 0; i < 60 && !cubes(); i++) Shell.Run("frames 10"); }), "release Mouse0",
+			(Action)(() => Assert.True(cubes())), "frames 150", (Action)(() => Assert.True(cubes())), "frames 40", (Action)(() => Assert.False(cubes())),
+			(Action)(() =>
+			{
+				block = (Renderer)((Component)UnityEngine.Object.FindObjectOfType(typeof(PhotosensitiveModeTextureSwap))).GetComponent(typeof(Renderer));
+				grid = (Renderer)GameObject.Find("Terrain/Grid").GetComponent(typeof(Renderer));
+				Assert.Equal(0.025f, width(block));
+				Assert.Equal("Grid", grid.material.name);
+			}),
+			"frames 15", "key Escape", "click Options", "click Photosensitive Mode",
+			(Action)(() => { Assert.Equal(1f, width(block)); Assert.Equal("Plain Grid", grid.material.name); }) }).ToArray());
 	}
 }

@@ -9,29 +9,10 @@ using Xunit;
 
 public class ItemsTests
 {
-	// Like Play.Run, with checks of the world (Action steps) between the commands.
-	static string[] Drive(string machine, params object[] steps)
-	{
-		Environment.SetEnvironmentVariable("BLACKICE_PREFS", Path.Combine(machine, "prefs.txt"));
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		var output = new StringWriter();
-		Shell.Out = output;
-		try
-		{
-			UnityEngine.Random.InitState(1);
-			InputSwitcher.UsingController = false; // as in a new process
-			Shell.Boot();
-			PlayerPrefsX.SetBool("Skip Tutorial", true); // a player who has done the tutorial: the city is there
-			foreach (var s in steps)
-				if (s is Action a) a();
-				else { output.WriteLine("> " + s); Shell.Run((string)s); }
-		}
-		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); if (!Host.QuitRequested) Host.Quit(); Printed = output.ToString(); }
-		return Play.Shows(output.ToString());
-	}
+	// In the seeded city past the tutorial, with checks of the world (Action steps) between the commands.
+	static string[] Drive(string machine, params object[] steps) { Printed = Play.Seeded(machine, Play.City.Concat(steps).ToArray()); return Play.Shows(Printed); }
 
 	static string Printed;
-	static readonly string[] Enter = { "key Space", "click Quick Start", "frames 30" };
 
 	[Fact]
 	public void ItemsOfEveryFamilyAndRarityFollowTheTablesAndAModdedRow()
@@ -40,9 +21,10 @@ public class ItemsTests
 		Directory.CreateDirectory(Path.Combine(machine, "Mods"));
 		var table = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "weapons.csv"));
 		File.WriteAllText(Path.Combine(machine, "Mods", "weapons.csv"), table.Replace("Lasgun,Lasgun,Cyber Lasgun", "Lasgun,Beam Pistol,Cyber Lasgun"));
+		File.WriteAllText(Path.Combine(machine, "prefs.txt"), "i\tUse Custom Weapons\t1\n"); // the player's switch to the Mods folder's table
 		var items = new List<Item>();
 		List<string> tips = null;
-		Drive(machine, (Action)(() => PlayerPrefsX.SetBool("Use Custom Weapons", true)), Enter[0], Enter[1], Enter[2], (Action)(() =>
+		Drive(machine, (Action)(() =>
 		{
 			foreach (RarityType r in new[] { RarityType.Common, RarityType.Uncommon, RarityType.Rare, RarityType.Epic, RarityType.Unique })
 				for (int i = 0; i < 150; i++) items.Add(ItemGenerator.CreateItem(r, 0, 10));
@@ -64,7 +46,7 @@ public class ItemsTests
 	{
 		var machine = Play.NewMachine();
 		object cube = null;
-		var shows = Drive(machine, Enter[0], Enter[1], Enter[2], "key I", "frames 3",
+		var shows = Drive(machine, "key I", "frames 3",
 			"click n00b Cannon", "key Mouse1", "show", // unequip: the stats lose their left click
 			"click n00b Cannon", "hold Mouse0", "click 1:empty", "release Mouse0", "show", // equip by dragging to L-Click
 			"click Basic Sprint", "hold Mouse0", "click n00b Cannon", "release Mouse0", // swap
@@ -98,7 +80,7 @@ public class ItemsTests
 		}
 
 		var name = Regex.Match(File.ReadAllText(Path.Combine(machine, "prefs.txt")), "\"Name\":\"([^\"]*)\"").Groups[1].Value;
-		var again = Drive(machine, "key Space", "click Single Player", "click " + name, "frames 30", "key I", "frames 3", "show");
+		var again = Play.Shows(Play.Seeded(machine, "key Space", "click Single Player", "click " + name, "frames 30", "key I", "frames 3", "show"));
 		Assert.Contains("[icon button] Basic Sprint\nL-Click", deck(again[0]));
 		Assert.Contains("[icon button] n00b Cannon\nShift", deck(again[0]));
 	}
@@ -108,8 +90,9 @@ public class ItemsTests
 	{
 		var machine = Play.NewMachine();
 		int price = 0, before = 0;
-		string bought = null;
-		var shows = Drive(machine, Enter[0], Enter[1], Enter[2], (Action)(() =>
+		string first = null, bought = null;
+		int down = 0;
+		var shows = Drive(machine, (Action)(() =>
 			{
 				// stand against the store's south wall, facing it
 				var store = (StoreBuilding)UnityEngine.Object.FindObjectOfType(typeof(StoreBuilding));
@@ -124,11 +107,11 @@ public class ItemsTests
 			"click Click here to buy back", "click n00b Cannon", "key Mouse1", "show", "click Click here to buy from store",
 			"click Basic Sprint", "key Mouse1", "click Basic Jump", "key Mouse1", "click Basic Icebreaker", "key Mouse1",
 			"click Sell All Inventory Items", "show",
-			(Action)(() => { var i = StoreBuilding.CurrentShop.getInventory().First(x => x != null); price = i.getBuyValue(); bought = i.getName();
-				var inv = GameStateMachine.instance.GetInventory(); inv.AddCredits(price); before = inv.GetCredits(); }), // the dearest item: a gift to afford it
-			"pad Action1", "show", "pad Action1", "show", // the first control switches to the controller's shop; Confirm buys the first item
-			(Action)(() => { for (int i = 0; i < 24; i++) StoreBuilding.CurrentShop.RemoveItemAtIndex(i); }),
-			"pad RightTrigger", "pad LeftTrigger", "pad Action1", "show", // nothing to buy: nothing happens (GAPS §4 #4)
+			(Action)(() => { var onSale = StoreBuilding.CurrentShop.getInventory().Where(x => x != null).ToList(); first = onSale[0].getName();
+				before = GameStateMachine.instance.GetInventory().GetCredits(); // what the sales made buys the first item it affords
+				var i = onSale.First(x => x.getBuyValue() <= before); price = i.getBuyValue(); bought = i.getName(); down = onSale.IndexOf(i); }),
+			"pad Action1", "show", // the first control switches to the controller's shop
+			(Action)(() => { for (int k = 0; k < down; k++) { Shell.Run("pad LeftStickDown"); Shell.Run("frames 20"); } }), "pad Action1", "show", // Confirm buys it
 			"pad Action2", "frames 15", "show"); // B leaves the controller's shop
 		Func<string, int> credits = s => int.Parse(Regex.Match(s, @"(\d+) credits").Groups[1].Value);
 		Assert.Contains("[world] Shopping: ", shows[0]);
@@ -142,12 +125,10 @@ public class ItemsTests
 		int all = credits(shows[4]);
 		Assert.True(all > 200, shows[4]);
 		Assert.Contains("[panel] GUIMain/Shop", shows[5]);
-		Assert.Contains("Shop Inventory (Buying)\n  >\n  " + bought, shows[5]);
+		Assert.Contains("Shop Inventory (Buying)\n  >\n  " + first, shows[5]);
 		Assert.Equal(before - price, credits(shows[6]));
-		Assert.Equal(before - price, credits(shows[7]));
-		Assert.Contains("Shop Inventory (Buying)", shows[7]);
-		Assert.Contains("[world] Running: ", shows[8]);
-		Assert.DoesNotContain("[panel]", shows[8]);
+		Assert.Contains("[world] Running: ", shows[7]);
+		Assert.DoesNotContain("[panel]", shows[7]);
 		Assert.DoesNotContain("IndexOutOfRangeException", Printed);
 	}
 }

@@ -40,24 +40,18 @@ public class LevelingTests
 	[Fact]
 	public void EachAbilitySpendsItsRAMDoesItsEffectAndGivesTheRAMBack()
 	{
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		string output;
-		try
-		{
-			output = Play.Run(Play.NewMachine(), "key Space", "click Quick Start", "frames 30",
-				"send Debug Give Blink:Slot1", "send Debug Give Scope:Slot2", "send Debug Give InstantHeal:Slot3",
-				"send Debug Give Heal:Slot4", "send Debug Give EMP:Slot5", "send Leveling Report",
-				"hold LeftShift", "frames 10", "send Leveling Report", "release LeftShift", "frames 200",            // sprint
-				"key Alpha1", "send Leveling Report", "frames 200", "show",                                         // blink
-				"hold Alpha2", "frames 30", "send Leveling Report", "release Alpha2", "frames 200",                 // scope
-				"send Leveling Hurt 50", "key Alpha3", "send Leveling Report",                                      // instant heal
-				"key Alpha4", "frames 120", "send Leveling Report", "key Alpha4", "frames 200",                     // heal aura
-				"send Debug Spawn Crab:3:1", "key Alpha5", "frames 10", "send Leveling Report", "frames 200",       // EMP
-				"key Space", "frames 10", "send Leveling Report", "frames 100",                                     // jump
-				"send Debug Give ChargeJump:Space", "hold Space", "frames 40", "send Leveling Report", "release Space", "frames 10", "send Leveling Report", "frames 200",
-				"send Debug Give Jetpack:Space", "hold Space", "frames 60", "send Leveling Report", "release Space", "frames 300", "send Leveling Report");
-		}
-		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
+		var output = Play.Seeded(Play.NewMachine(), "key Space", "click Quick Start", "frames 30",
+			"send Debug Give Blink:Slot1", "send Debug Give Scope:Slot2", "send Debug Give InstantHeal:Slot3",
+			"send Debug Give Heal:Slot4", "send Debug Give EMP:Slot5", "send Leveling Report",
+			"hold LeftShift", "frames 10", "send Leveling Report", "release LeftShift", "frames 200",            // sprint
+			"key Alpha1", "send Leveling Report", "frames 200", "show",                                         // blink
+			"hold Alpha2", "frames 30", "send Leveling Report", "release Alpha2", "frames 200",                 // scope
+			"send Leveling Hurt 50", "key Alpha3", "send Leveling Report",                                      // instant heal
+			"key Alpha4", "frames 120", "send Leveling Report", "key Alpha4", "frames 200",                     // heal aura
+			"send Debug Spawn Crab:3:1", "key Alpha5", "frames 10", "send Leveling Report", "frames 200",       // EMP
+			"key Space", "frames 10", "send Leveling Report", "frames 100",                                     // jump
+			"send Debug Give ChargeJump:Space", "hold Space", "frames 40", "send Leveling Report", "release Space", "frames 10", "send Leveling Report", "frames 200",
+			"send Debug Give Jetpack:Space", "hold Space", "frames 60", "send Leveling Report", "release Space", "frames 300", "send Leveling Report");
 		var r = output.Split('\n').Where(l => l.StartsWith("[player] level")).ToArray();
 		Func<int, string, float> num = (i, key) => float.Parse(Regex.Match(r[i], key + @" (-?[\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 		Assert.Equal(30, num(0, "RAM"));
@@ -75,14 +69,8 @@ public class LevelingTests
 		Assert.Equal(1, num(11, "height"));
 
 		// the Porta Device's thorns throw an attacker ~10 m on, away from the player (not to the world's origin, 25 m behind)
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		string[] shows;
-		try
-		{
-			shows = Play.Shows(Play.Run(Play.NewMachine(), new[] { "key Space", "click Quick Start", "frames 30", "hold S", "frames 90", "release S",
-				"send Debug Give PortaDevice:Slot1", "send Debug Spawn Crab:3:1" }.Concat(Enumerable.Repeat(new[] { "frames 30", "show" }, 40).SelectMany(c => c)).ToArray()));
-		}
-		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
+		var shows = Play.Shows(Play.Seeded(Play.NewMachine(), new[] { "key Space", "click Quick Start", "frames 30", "hold S", "frames 90", "release S",
+			"send Debug Give PortaDevice:Slot1", "send Debug Spawn Crab:3:1" }.Concat(Enumerable.Repeat(new[] { "frames 30", "show" }, 40).SelectMany(c => c)).ToArray()));
 		var metres = shows.Select(sh => float.Parse(Regex.Match(sh, @"\[enemy\] (?!TF-147).* health \d+/\d+, ([\d.]+) m").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 		Assert.Contains(metres, m => m > 8 && m < 14);
 		Assert.All(metres, m => Assert.True(m < 20, string.Join(" ", metres)));

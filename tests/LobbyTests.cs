@@ -9,19 +9,13 @@ public class LobbyTests
 	{
 		// the first run names a private PVP server with difficulty +3 and enters it
 		var machine = Play.NewMachine();
-		System.Environment.SetEnvironmentVariable("BLACKICE_PREFS", Path.Combine(machine, "prefs.txt"));
-		Shell.Out = TextWriter.Null;
-		UnityEngine.Random.InitState(1);
-		Shell.Boot();
 		const string cs = "GUIMain/MainPanels/Multiplayer/CustomServer/", cc = "GUIMain/MainPanels/SelectCharacter/CharacterCreator/";
-		foreach (var c in new[] { "key Space", "click Multiplayer", "type " + cs + "ServerName Neon Den", "type " + cs + "Password hunter2", "click PVP",
-			"type " + cs + "HackDifficultyIncrease 3", "click Create", "type " + cc + "Handle Zero", "click " + cc + "Create", "frames 30" })
-			Shell.Run(c);
-		Assert.Equal("Neon Den", PhotonNetwork.room.name);
 		// that run goes on elsewhere: its room stays in the file the second run reads
 		var rooms = Path.Combine(machine, "photon-rooms.json");
-		var kept = File.ReadAllText(rooms);
-		Host.Reset();
+		string kept = null;
+		Play.Run(machine, "key Space", "click Multiplayer", "type " + cs + "ServerName Neon Den", "type " + cs + "Password hunter2", "click PVP",
+			"type " + cs + "HackDifficultyIncrease 3", "click Create", "type " + cc + "Handle Zero", "click " + cc + "Create", "frames 30",
+			(System.Action)(() => { Assert.Equal("Neon Den", PhotonNetwork.room.name); kept = File.ReadAllText(rooms); }));
 		File.WriteAllText(rooms, kept);
 
 		const string pw = "type GUIMain/PopupPanels/Password/PasswordInput ", join = "click GUIMain/PopupPanels/Password/Join";

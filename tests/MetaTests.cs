@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -33,16 +34,10 @@ public class MetaTests
 	[Fact]
 	public void TheTrackFollowsTheStateAtTheSetMusicVolumeAndSoundsPlayAtTheSoundVolume()
 	{
-		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
-		string[] s;
-		try
-		{
-			s = Play.Shows(Play.Run(Play.NewMachine(), "key Space", "click Options", "type Music 0.4", "type Sound 0.5", "click Return", "frames 120", "show", // set while the track fades in
-				"click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 200", "show",
-				"hold D", "frames 20", "release D", "hold W", "frames 200", "release W", "show", "key Q", "show",
-				"frames 1200", "show", "click Continue", "frames 200", "show"));
-		}
-		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
+		var s = Play.Shows(Play.Seeded(Play.NewMachine(), "key Space", "click Options", "type Music 0.4", "type Sound 0.5", "click Return", "frames 120", "show", // set while the track fades in
+			"click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 200", "show",
+			"hold D", "frames 20", "release D", "hold W", "frames 200", "release W", "show", "key Q", "show",
+			"frames 1200", "show", "click Continue", "frames 200", "show"));
 		Assert.Contains("[music] Menu Theme 0.4\n", s[0] + "\n");
 		Assert.Contains("[music] Standard 0.4\n", s[1] + "\n");
 		Assert.Matches("\\[sound\\] Footstep\\d 0.5\n", s[2] + "\n"); // the body's footsteps while walking
@@ -59,8 +54,7 @@ public class MetaTests
 	[Fact]
 	public void TheSharkHuntingThePlayerHasItsOwnTrackUntilItIsGone()
 	{
-		var s = Play.Shows(Play.Run(Play.NewMachine(), "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start",
-			"frames 30", "send Debug Spawn Shark:8", "frames 150", "show", "send Debug Kill 20", "frames 150", "show"));
+		var s = Play.Shows(Play.Run(Play.NewMachine(), Play.City.Concat(new[] { "send Debug Spawn Shark:8", "frames 150", "show", "send Debug Kill 20", "frames 150", "show" }).ToArray()));
 		Assert.Contains("[enemy] TF-147/J S.H.A.R.K. health", s[0]);
 		Assert.Contains("[music] Shark ", s[0]);
 		Assert.Contains("[music] Standard ", s[1]);

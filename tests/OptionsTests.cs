@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -38,7 +39,7 @@ public class OptionsTests
 		Assert.Equal(95f, Camera.main.fieldOfView);
 		Assert.Equal(20f, ((MouseLook)((Component)Object.FindObjectOfType(typeof(MouseOptions))).GetComponent(typeof(MouseLook))).sensitivityX);
 		// the sound volume reaches the player's sounds: a footstep
-		var f = Play.Shows(Play.Run(machine, "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30", "hold W", "frames 30", "release W", "show"));
+		var f = Play.Shows(Play.Run(machine, Play.City.Concat(new[] { "hold W", "frames 30", "release W", "show" }).ToArray()));
 		Assert.Matches("\\[sound\\] Footstep\\d 0.5\n", f[0] + "\n");
 	}
 

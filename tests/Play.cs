@@ -16,6 +16,17 @@ public static class Play
 		return dir;
 	}
 
+	/// Past the tutorial (the main menu's options skip it), into the world by Quick Start.
+	public static readonly string[] City = { "key Space", "click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 30" };
+
+	/// Like Run, with the offline city on seed 7, so its buildings and names repeat.
+	public static string Seeded(string machine, params object[] commands)
+	{
+		Environment.SetEnvironmentVariable("BLACKICE_SEED", "7");
+		try { return Run(machine, commands); }
+		finally { Environment.SetEnvironmentVariable("BLACKICE_SEED", null); }
+	}
+
 	/// Runs the commands; an Action among them looks at the world at that point.
 	public static string Run(string machine, params object[] commands)
 	{
