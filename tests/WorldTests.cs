@@ -8,8 +8,8 @@ public class WorldTests
 {
 	static string[] Enter(string[] settings, params string[] then)
 	{
-		return Play.Shows(Play.Seeded(Play.NewMachine(), new[] { "key Space", "click Options", "click Skip Tutorial", "click Return" }.Concat(settings)
-			.Concat(new[] { "click Quick Start", "frames 30", "show" }).Concat(then).ToArray()));
+		// the settings go in the main menu, after the tutorial is skipped and before Quick Start
+		return Play.Shows(Play.Seeded(Play.NewMachine(), Play.City.Take(4).Concat(settings).Concat(Play.City.Skip(4)).Concat(new[] { "show" }).Concat(then).ToArray()));
 	}
 
 	[Fact]
