@@ -15,9 +15,8 @@ public class ChargeJump : Item
     private int MAX_CHARGE = 20;
     private int _ramCurrentlyBeingUsed;
     
-    public ChargeJump() : base()
+    public ChargeJump() : this(RarityType.Common, 1)
     {
-        new ChargeJump(RarityType.Common, 1);
     }
     public ChargeJump(RarityType rarity, int itemLevel) : base()
     {

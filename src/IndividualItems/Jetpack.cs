@@ -15,9 +15,8 @@ public class Jetpack : Item
     private int _ramCurrentlyBeingUsed;
     
 
-    public Jetpack() : base()
+    public Jetpack() : this(RarityType.Common, 1)
     {
-        new Jetpack(RarityType.Common, 1);
     }
 
     public Jetpack(RarityType rarity, int itemLevel) : base()

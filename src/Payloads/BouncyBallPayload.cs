@@ -6,9 +6,8 @@ using Random = UnityEngine.Random;
 public class BouncyBallPayload : Payload
 {
     public BouncyBallPayload()
-        : base()
+        : this(RarityType.Common)
     {
-        new BouncyBallPayload(RarityType.Common);
     }
     public BouncyBallPayload(RarityType rarity)
         : base()

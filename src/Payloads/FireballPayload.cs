@@ -6,9 +6,8 @@ using Random = UnityEngine.Random;
 public class FireballPayload : Payload
 {
     public FireballPayload()
-        : base()
+        : this(RarityType.Common)
     {
-        new FireballPayload(RarityType.Common);
     }
     public FireballPayload(RarityType rarity)
         : base()

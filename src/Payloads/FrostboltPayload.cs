@@ -6,9 +6,8 @@ using Random = UnityEngine.Random;
 public class FrostboltPayload : Payload
 {
     public FrostboltPayload()
-        : base()
+        : this(RarityType.Common)
     {
-        new FrostboltPayload(RarityType.Common);
     }
     public FrostboltPayload(RarityType rarity)
         : base()

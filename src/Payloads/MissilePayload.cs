@@ -6,9 +6,8 @@ using Random = UnityEngine.Random;
 public class MissilePayload : Payload
 {
     public MissilePayload()
-        : base()
+        : this(RarityType.Common)
     {
-        new MissilePayload(RarityType.Common);
     }
     public MissilePayload(RarityType rarity)
         : base()

@@ -20,19 +20,8 @@ public class Payload
     public int itemLevel;
 
     public Payload()
+        : this(RarityType.Common)
     {
-        projectileType = PayloadIndex.Laser;
-        icon = IconIndex.Laser;
-        name = "Debug";
-        minDamage = 1;
-        maxDamage = 1;
-        ramConsumed = 1;
-        specialProperties = string.Empty;
-        soundIndex = LaserSoundIndex.Laser;
-        affixes = new Dictionary<Affix, float>();
-        cooldownRatio = 1;
-        itemLevel = 1;
-        new Payload(RarityType.Common);
     }
     public Payload(RarityType rarity)
     {

@@ -6,9 +6,8 @@ using Random = UnityEngine.Random;
 public class PlasmaBallPayload : Payload
 {
     public PlasmaBallPayload()
-        : base()
+        : this(RarityType.Common)
     {
-        new PlasmaBallPayload(RarityType.Common);
     }
     public PlasmaBallPayload(RarityType rarity)
         : base()

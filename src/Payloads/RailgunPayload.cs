@@ -6,9 +6,8 @@ using Random = UnityEngine.Random;
 public class RailgunPayload : Payload
 {
     public RailgunPayload()
-        : base()
+        : this(RarityType.Common)
     {
-        new RailgunPayload(RarityType.Common);
     }
     public RailgunPayload(RarityType rarity)
         : base()

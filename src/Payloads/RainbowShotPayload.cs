@@ -6,9 +6,8 @@ using Random = UnityEngine.Random;
 public class RainbowShotPayload : Payload
 {
     public RainbowShotPayload()
-        : base()
+        : this(RarityType.Common)
     {
-        new RainbowShotPayload(RarityType.Common);
     }
     public RainbowShotPayload(RarityType rarity)
         : base()

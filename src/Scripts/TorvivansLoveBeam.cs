@@ -12,9 +12,8 @@ using Random = UnityEngine.Random;
 public class TorvivansLoveBeam : Lasgun
 {
 
-	public TorvivansLoveBeam() //hardcoded
+	public TorvivansLoveBeam() : this(1) //hardcoded
 	{
-		new TorvivansLoveBeam(1);
 	}
 
 	public TorvivansLoveBeam (int itemLevel) //hardcoded

@@ -4,8 +4,7 @@ using UnityEngine;
 public class SlowboltPayload : Payload {
 	
 	//DEBUG CONSTRUCTOR
-	public SlowboltPayload() {
-		new SlowboltPayload(RarityType.Common);
+	public SlowboltPayload() : this(RarityType.Common) {
 	}
 	
 	public SlowboltPayload( RarityType rarity ) {

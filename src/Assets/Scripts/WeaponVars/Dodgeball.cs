@@ -11,9 +11,8 @@ public class Dodgeball : Weapon
 
 	private bool _doneButtonUp = false;
 
-	public Dodgeball()
+	public Dodgeball() : this(1)
 	{
-		new Dodgeball(1);
 	}
 
 	public Dodgeball(int itemLevel)

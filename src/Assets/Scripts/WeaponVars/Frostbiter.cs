@@ -7,9 +7,8 @@ using Newtonsoft.Json;
 [JsonObject(MemberSerialization.OptIn)]
 public class Frostbiter : Lasgun
 {
-	public Frostbiter()
+	public Frostbiter() : this(1)
 	{
-		new Frostbiter(1);
 	}
 
 	public Frostbiter(int itemLevel)

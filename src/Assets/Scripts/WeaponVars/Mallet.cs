@@ -8,9 +8,8 @@ using Newtonsoft.Json;
 [JsonObject(MemberSerialization.OptIn)]
 public class Mallet : Weapon
 {
-	public Mallet()
+	public Mallet() : this(1)
 	{
-		new Mallet(1);
 	}
 
 	public Mallet(int itemLevel)

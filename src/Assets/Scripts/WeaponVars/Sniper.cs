@@ -6,9 +6,8 @@ using Newtonsoft.Json;
 [JsonObject(MemberSerialization.OptIn)]
 public class Sniper : Weapon
 {
-	public Sniper()
+	public Sniper() : this(RarityType.Common, new Payload())
 	{
-		new Sniper(RarityType.Common, new Payload());
 	}
 
 

@@ -13,8 +13,7 @@ public class Disc : Weapon {
 	#endregion
 
 	#region Constructors
-		public Disc() {
-			new Disc(RarityType.Common, 1);
+		public Disc() : this(RarityType.Common, 1) {
 		}
 		
 		public Disc( RarityType rarity, int itemLevel ) {

@@ -7,8 +7,7 @@ using UnityScript.Lang;
 public class Shotgun : Weapon {
 	
 	#region Constructors
-		public Shotgun() {
-			new Shotgun(RarityType.Common, new Payload());
+		public Shotgun() : this(RarityType.Common, new Payload()) {
 		}
 		
 		public Shotgun( RarityType rarity, Payload payload ) {

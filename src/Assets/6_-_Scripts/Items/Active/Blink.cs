@@ -9,9 +9,8 @@ using Object = UnityEngine.Object;
 [JsonObject(MemberSerialization.OptIn)]
 public class Blink : Item
 {
-		public Blink ()
+		public Blink () : this (RarityType.Common, 1)
 		{
-				new Blink (RarityType.Common, 1);
 		}
 		
 		public Blink (RarityType rarity, int itemLevel)

@@ -12,9 +12,8 @@ public class InstantHeal : Item
 {
 		private GameObject _healObject;
 
-		public InstantHeal ()
+		public InstantHeal () : this (RarityType.Common, 1)
 		{
-				new InstantHeal (RarityType.Common, 1);
 		}
 
 		public InstantHeal (RarityType rarity, int itemLevel)

@@ -9,9 +9,8 @@ using Newtonsoft.Json;
 [JsonObject(MemberSerialization.OptIn)]
 public class LennasInspection : Scope
 {
-		public LennasInspection ()
+		public LennasInspection () : this (1)
 		{
-				new LennasInspection (1);
 		}
 
 		public LennasInspection (int itemLevel)

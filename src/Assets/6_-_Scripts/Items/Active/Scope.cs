@@ -10,9 +10,8 @@ using System;
 [JsonObject(MemberSerialization.OptIn)]
 public class Scope : Item
 {
-		public Scope ()
+		public Scope () : this (RarityType.Common, 1)
 		{
-				new Scope (RarityType.Common, 1);
 		}
 
 		public Scope (RarityType rarity, int itemLevel)

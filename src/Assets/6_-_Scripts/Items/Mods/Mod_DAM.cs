@@ -6,9 +6,8 @@ using UnityEngine;
 [JsonObject(MemberSerialization.OptIn)]
 public class DAM8350 : Mod
 {
-		public DAM8350 ()
+		public DAM8350 () : this (1)
 		{
-				new DAM8350 (1);
 		}
 		
 		public DAM8350 (int itemLevel)

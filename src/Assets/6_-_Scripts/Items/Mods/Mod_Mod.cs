@@ -8,9 +8,8 @@ using System;
 [JsonObject(MemberSerialization.OptIn)]
 public class Mod : Item
 {
-		public Mod ()
+		public Mod () : this (RarityType.Common, 1)
 		{
-				new Mod (RarityType.Common, 1);
 		}
 
 		public Mod (RarityType rarity, int itemLevel)

@@ -8,9 +8,8 @@ using UnityScript.Lang;
 [JsonObject(MemberSerialization.OptIn)]
 public class PortaDevice : Mod
 {
-		public PortaDevice ()
+		public PortaDevice () : this (1)
 		{
-				new PortaDevice (1);
 		}
 		
 		public PortaDevice (int itemLevel)
