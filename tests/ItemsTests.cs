@@ -21,15 +21,26 @@ public class ItemsTests
 		Directory.CreateDirectory(Path.Combine(machine, "Mods"));
 		var table = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "weapons.csv"));
 		File.WriteAllText(Path.Combine(machine, "Mods", "weapons.csv"), table.Replace("Lasgun,Lasgun,Cyber Lasgun", "Lasgun,Beam Pistol,Cyber Lasgun"));
-		File.WriteAllText(Path.Combine(machine, "prefs.txt"), "i\tUse Custom Weapons\t1\n"); // the player's switch to the Mods folder's table
+		var affixes = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "affixes.csv"));
+		File.WriteAllText(Path.Combine(machine, "Mods", "affixes.csv"), affixes.Replace("\nWeaponDamagePercentage,", "\nNoSuchAffix,1,1,1,0,1\nWeaponDamagePercentage,")); // a row the game doesn't know
+		File.WriteAllText(Path.Combine(machine, "prefs.txt"), "i\tUse Custom Weapons\t1\ni\tUse Custom Affixes\t1\n"); // the player's switch to the Mods folder's table
 		var items = new List<Item>();
 		List<string> tips = null;
+		int known = 0;
+		List<float> dps = null;
+		Item cat = null;
 		Drive(machine, (Action)(() =>
 		{
 			foreach (RarityType r in new[] { RarityType.Common, RarityType.Uncommon, RarityType.Rare, RarityType.Epic, RarityType.Unique })
 				for (int i = 0; i < 150; i++) items.Add(ItemGenerator.CreateItem(r, 0, 10));
 			tips = items.ConvertAll(i => i.ToolTip()); // while in the world (some tooltips read the player's perks)
+			known = ItemValuesManager.instance.CustomAffixes.Count;
+			dps = items.OfType<Minion>().Select(m => m.getDPSFinal()).ToList(); // not in an inventory
+			cat = new CatMinion(RarityType.Unique, 10);
 		}));
+		Assert.Equal(affixes.Split('\n').Count(l => l.Contains(',')) - 1, known); // the rows after the unknown one are kept
+		Assert.All(dps, d => Assert.True(d > 0));
+		Assert.Equal("Puss-Puss", cat.getName());
 		foreach (var family in new[] { typeof(Weapon), typeof(Icebreaker), typeof(Minion), typeof(Item) })
 			foreach (RarityType r in new[] { RarityType.Common, RarityType.Uncommon, RarityType.Rare, RarityType.Epic, RarityType.Unique })
 				if (r != RarityType.Unique || family != typeof(Icebreaker)) // unique icebreakers only at Halloween

@@ -463,9 +463,10 @@ public class ItemValuesManager : MonoBehaviour {
                 continue;
 
             AffixAttribute val = new AffixAttribute();
-            var key = Enum.Parse(typeof(Affix), grid[0, i]);
-            val.affix = (Affix)key;
+            object key = grid[0, i];
             try {
+                key = Enum.Parse(typeof(Affix), grid[0, i]);
+                val.affix = (Affix)key;
                 val.@base = Single.Parse(grid[1, i], CultureInfo.InvariantCulture);
                 val.scale = Single.Parse(grid[2, i], CultureInfo.InvariantCulture);
                 val.max = Single.Parse(grid[3, i], CultureInfo.InvariantCulture);

@@ -23,6 +23,6 @@ public class CatMinion : Minion
 
     public CatMinion(RarityType rarity, int itemLevel) 
     {
-        SetupMinion(rarity, itemLevel, IconIndex.Cat, EnemyIndex.Cat, "GITSfishMinion");
+        SetupMinion(rarity, itemLevel, IconIndex.Cat, EnemyIndex.Cat, "CatMinion");
     }
 }

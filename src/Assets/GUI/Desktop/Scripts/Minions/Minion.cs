@@ -132,8 +132,8 @@ public class Minion : Item
         float d = (getMinDamage() + flatBonus) * (1 + percentBonus);   //Weapon Flat Damage
 
         //Super Crit!!!
-        float critRatio = inventory.GetCritChance(this) * 0.01f;
-        float critMult = inventory.GetCritMultiplier(this) * 0.01f;
+        float critRatio = inventory ? inventory.GetCritChance(this) * 0.01f : 0;
+        float critMult = inventory ? inventory.GetCritMultiplier(this) * 0.01f : 0;
         float critDamage = d * critRatio * critMult;
         float baseDamage = d * (1 - critRatio);
         d = critDamage + baseDamage;
@@ -161,8 +161,8 @@ public class Minion : Item
         float d = (getMaxDamage() + flatBonus) * (1 + percentBonus);   //Weapon Flat Damage
 
         //Super Crit!!!
-        float critRatio = inventory.GetCritChance(this) * 0.01f;
-        float critMult = inventory.GetCritMultiplier(this) * 0.01f;
+        float critRatio = inventory ? inventory.GetCritChance(this) * 0.01f : 0;
+        float critMult = inventory ? inventory.GetCritMultiplier(this) * 0.01f : 0;
         float critDamage = d * critRatio * critMult;
         float baseDamage = d * (1 - critRatio);
         d = critDamage + baseDamage;
