@@ -128,7 +128,7 @@ public class Weapon : Item
 		float damage = getMinDamageFinal();
 		float maxDamageFinal = getMaxDamageFinal();
 		
-		damage = Random.Range(damage, 1 + maxDamageFinal);
+		damage = Random.Range(damage, maxDamageFinal);
 		
 		
 		//crits

@@ -192,7 +192,7 @@ public class LaserManager : Photon.MonoBehaviour {
 	public virtual void setHoming(float value) { _homing = value; }
 	
 	public virtual void setPositionWithTime(double creationTime) {
-		double ping = Mathf.Max(0, (int)(PhotonNetwork.time - creationTime));
+		double ping = Mathf.Max(0, (float)(PhotonNetwork.time - creationTime));
 		transform.position = transform.position + transform.forward * speed * (float)ping;
 	}
 	

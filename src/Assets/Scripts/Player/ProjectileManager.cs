@@ -51,6 +51,7 @@ public class ProjectileManager : Photon.MonoBehaviour {
     if (_projectiles.ContainsKey (index)) {
       projectile = _projectiles [index];
       Object.Destroy (projectile as Object);
+      _projectiles.Remove (index);
     }
   }
 

@@ -52,9 +52,9 @@ public class LootCubeManager : Powerup {
     if (_item == null && _credits == 0) {
       _item = ItemGenerator.CreateItem (rarity, LootFind, itemLevel);
       if (rarity == RarityType.Any && Random.Range (0, 4) == 0) ConvertToCredits ();
-    }
 
-    Colorize ();
+      Colorize ();
+    }
   }
 
   public virtual void setItem (Item itemParam) {

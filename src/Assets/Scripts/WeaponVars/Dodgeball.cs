@@ -97,19 +97,14 @@ public class Dodgeball : Weapon
 			return;
 		}
 		
-		if (Time.time <= _nextAttackTime)
+		// If we don't have enough resources to fire, just bail
+		if (Time.time <= _nextAttackTime || !inventory.SubRAM(getRamConsumed()))
 		{
 			return;
 		}
 		else
 		{
 			_nextAttackTime = Time.time + getCooldownFinal();
-		}
-
-		// If we don't have enough resources to fire, just bail
-		if (!inventory.SubRAM(getRamConsumed()))
-		{
-			return;
 		}
 
 		_doneButtonUp = false;

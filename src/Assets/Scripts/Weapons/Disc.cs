@@ -108,16 +108,13 @@ public class Disc : Weapon {
 				return;
 			}
 			
-			if( Time.time > _nextAttackTime ) {
+			if( Time.time > _nextAttackTime && inventory.SubRAM( getRamConsumed() ) ) {
 				_nextAttackTime = Time.time + (getCooldownFinal());
 			}
 			else {
 				return;
 			}
 
-			if( !inventory.SubRAM( getRamConsumed() ) )
-				return;
-			
 			_doneButtonUp = false;
 			
 			SoundManager.Play( PrefabContainer.instance.getLaserSound(), pitchVariance(), 0.75f );

@@ -189,7 +189,7 @@ public static class ItemGenerator
 		payload.icon = payloadValues.icon;
 		payload.name = payloadValues.names[ (int) rarity ];
 		payload.minDamage = (int)GetMinDamage( payloadValues, itemLevel, rarity );
-		payload.maxDamage = (int)GetMaxDamage( payloadValues, itemLevel, rarity );
+		payload.maxDamage = (int)Mathf.Max( payload.minDamage, GetMaxDamage( payloadValues, itemLevel, rarity ) );
 		payload.ramConsumed = GetRamConsumed( payloadValues, itemLevel );
 		payload.specialProperties = payloadValues.specialProperties;
 		payload.soundIndex = payloadValues.soundIndex;

@@ -175,7 +175,7 @@ public class Minion : Item
     {
         float minDamage = getMinDamageFinal();
         float maxDamage = getMaxDamageFinal();
-        float thisDamage = Random.Range(minDamage, maxDamage + 1);
+        float thisDamage = Random.Range(minDamage, maxDamage);
 
         DamagePacket packet = new DamagePacket(thisDamage, PhotonViewHelper.GetViewID(Player), false, inventory.GetLevel());
         return packet;
