@@ -17,6 +17,7 @@ public class LobbyTests
 			"type " + cs + "HackDifficultyIncrease 3", "click Create", "type " + cc + "Handle Zero", "click " + cc + "Create", "frames 30",
 			(System.Action)(() => { Assert.Equal("Neon Den", PhotonNetwork.room.name); kept = File.ReadAllText(rooms); }));
 		File.WriteAllText(rooms, kept);
+		Assert.DoesNotContain("hunter2", kept); // the lobby lists the room, not its password
 
 		const string pw = "type GUIMain/PopupPanels/Password/PasswordInput ", join = "click GUIMain/PopupPanels/Password/Join";
 		var output = Play.Run(machine, "key Space", "click Multiplayer", "show", "click Join", pw + "nope", join, "show",

@@ -118,7 +118,7 @@ public partial class TerrainManager : Photon.MonoBehaviour {
         Debug.Log("Creating a room " + roomTojoin);
 
         var roomProperties = new ExitGames.Client.Photon.Hashtable();
-        roomProperties.Add("Password", PlayerPrefs.GetString("Password", string.Empty) );
+        roomProperties.Add("Password", PasswordCheck.Hash(roomTojoin, PlayerPrefs.GetString("Password", string.Empty)) );
         roomProperties.Add("HackDifficultyIncrease", PlayerPrefs.GetInt("HackDifficultyIncrease", 0));
         roomProperties.Add("PVP", PlayerPrefsX.GetBool("PVP", false));
 
