@@ -77,7 +77,7 @@ public class AStar : MonoBehaviour {
         
             int testX = (int)Mathf.Floor(worldVec.x - _graphs[i].offset.x);
             int testZ = (int)Mathf.Floor(worldVec.z - _graphs[i].offset.y);
-            int testDist = (testX + testZ);
+            int testDist = Mathf.Abs(testX - Mathf.Clamp(testX, 0, _graphs[i].width-1)) + Mathf.Abs(testZ - Mathf.Clamp(testZ, 0, _graphs[i].depth-1));
             // Track the closest grid to the searched point
             if (testDist < closestDist) {
                 closestDist = testDist;
@@ -280,7 +280,7 @@ public class AStar : MonoBehaviour {
         Vector3 goal = this.WorldToGrid(paramGoal);
         
         start = ClosestWalkablePoint(start, CanClimb, (int)start.z);
-        goal = ClosestWalkablePoint(goal, CanClimb, (int)start.z);
+        goal = ClosestWalkablePoint(goal, CanClimb, (int)goal.z);
         
         LastStart = this.GridToWorld(start);
         if (LastStart.z == -1) LastStart = paramStart;
@@ -454,7 +454,9 @@ public class AStar : MonoBehaviour {
         // Ignore if not in graph bounds
         if (vec.z < 0  
             || vec.x > _graphs[(int)vec.z].width-1 || vec.x < 0 
-            || vec.y > _graphs[(int)vec.z].depth-1 || vec.y < 0)
+            || vec.y > _graphs[(int)vec.z].depth-1 || vec.y < 0
+            || vec.x != Mathf.Floor(worldVec.x + .5f - _graphs[(int)vec.z].offset.x)
+            || vec.y != Mathf.Floor(worldVec.z + .5f - _graphs[(int)vec.z].offset.y))
                 return;
         
         // Change cost to unwalkable
@@ -488,7 +490,9 @@ public class AStar : MonoBehaviour {
         // Ignore if not in graph bounds
         if (vec.z < 0  
             || vec.x > _graphs[(int)vec.z].width-1 || vec.x < 0 
-            || vec.y > _graphs[(int)vec.z].depth-1 || vec.y < 0)
+            || vec.y > _graphs[(int)vec.z].depth-1 || vec.y < 0
+            || vec.x != Mathf.Floor(worldVec.x + .5f - _graphs[(int)vec.z].offset.x)
+            || vec.y != Mathf.Floor(worldVec.z + .5f - _graphs[(int)vec.z].offset.y))
                 return;
         
         // Change cost to walkable
