@@ -416,6 +416,7 @@ public class BuildingManager : Photon.MonoBehaviour
 		State = BuildingState.Idle;
 		_hacker = null;
 		HaveSpawnedEnemies = false;
+		CancelInvoke("TeleportFarEnemies");
 		
 		KillAllSpawnedEnemies(); // This removes spawned enemies.
 

@@ -92,7 +92,7 @@ public class LaserLinkController : LinkController {
         
         
         EndPoint = hitPoint;
-        Line2.SetPosition(1, StartTransform.position);
+        Line2.SetPosition(0, StartTransform.position);
         Line2.SetPosition(1, EndPoint);
         StartCoroutine( PackageSound() );
         
@@ -121,7 +121,7 @@ public class LaserLinkController : LinkController {
         for (int i = 0; i < hits.Length; i++) {
             RaycastHit hit = hits[i];
             //Only hit each enemy once
-            if (!isFriendly(hit.transform) && !hitEnemies.Contains(hit.transform)) {
+            if (!isFriendly(hit.transform) && !hitEnemies.Contains(hit.transform.gameObject.layer == LayerMask.NameToLayer("EnemySecondary") ? hit.transform.parent : hit.transform)) {
                 if (hit.transform.gameObject.layer == LayerMask.NameToLayer("Enemies"))
                     hitEnemies[hit.transform] = true;
                 else if (hit.transform.gameObject.layer == LayerMask.NameToLayer("EnemySecondary"))
