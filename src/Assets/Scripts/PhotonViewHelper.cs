@@ -32,7 +32,8 @@ public static class PhotonViewHelper
 
 	public static UnityEngine.Component GetComponentOnViewID(int transformViewID, System.Type componentClass)
 	{
-		return (transformViewID != -1) ? PhotonView.Find(transformViewID).transform.GetComponent(componentClass) : null;
+		UnityEngine.Transform found = GetTransform(transformViewID);
+		return (!found) ? null : found.GetComponent(componentClass);
 	}
 
 	public static int GetViewID(UnityEngine.Transform thing)

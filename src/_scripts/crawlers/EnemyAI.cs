@@ -691,8 +691,8 @@ public class EnemyAI : Photon.MonoBehaviour
 				DieNoXP();
 		}
 		
-		//couldnt find ground
-		return false;
+		//whether ground was found
+		return IsGrounded;
 	}
 
 	protected virtual void DrawClimbRaycast()
@@ -1790,6 +1790,12 @@ public class EnemyAI : Photon.MonoBehaviour
 		if(origPlayerViewID!=-1)
 		{
 			orig=PhotonViewHelper.GetTransform(origPlayerViewID);
+			if(!orig)
+			{
+				Debug.Log("Need to wait to setup!");
+				StartCoroutine(SetupLater());
+				return;
+			}
 		}
 		//try building
 		else

@@ -37,6 +37,17 @@ namespace UnityEngine
 	{
 		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public int[] triangles { get; set; } = new int[0];
+		// The box around the vertices; without them, Unity's default cube (as MeshCollider takes it).
+		public Bounds bounds
+		{
+			get
+			{
+				if (vertices.Length == 0) return new Bounds(Vector3.zero, Vector3.one);
+				Bounds b = new Bounds(vertices[0], Vector3.zero);
+				foreach (Vector3 p in vertices) b.Encapsulate(p);
+				return b;
+			}
+		}
 	}
 
 	public class TextAsset : Object

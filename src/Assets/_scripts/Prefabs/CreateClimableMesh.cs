@@ -12,6 +12,8 @@ public class CreateClimableMesh : MonoBehaviour
         Vector3 scalefactor = thisCollider.bounds.size;
         scalefactor.y *= 0.5f;
         scalefactor += new Vector3(0.75f, -0.25f, 0.75f);
+        Vector3 meshSize = (thisCollider as MeshCollider).sharedMesh.bounds.size;
+        scalefactor = new Vector3(scalefactor.x / meshSize.x, scalefactor.y / meshSize.y, scalefactor.z / meshSize.z);
 
         GameObject gStair = new GameObject("ClimableTrigger");
         gStair.transform.position = venterpos;
