@@ -164,7 +164,7 @@ public class InfoTerminalManager : MonoBehaviour {
 				verbs = new string[]{"be hiding a facility constructing giant robots.","tinker with outlawed AI.","focus entirely on copying other corporation's technology.",
 					"introduce faults into devices they send to certain ethnic groups.","be researching a device that can cause targeted earthquakes of devastating magnitudes.",
 					"steal all manner of private data.","steal information through their customer's optical and auditory implants."
-					,"to have been the ones who shattered Neutrality on the old Net."
+					,"have been the ones who shattered Neutrality on the old Net."
 				};
 				break;
 			case Meaning.biology:
