@@ -15,8 +15,8 @@ public static partial class Scenes
 	{
 		Add<OptionsGUI>(MenuState);
 
-		// The menu camera: a rig like the player's (PhotonView and audio on the parent, the camera scripts on the child).
-		var rig = Obj("MenuCamera", null, typeof(PhotonView), typeof(AudioSource));
+		// The menu camera: a rig like the player's (audio on the parent, the camera scripts on the child), with no network view.
+		var rig = Obj("MenuCamera", null, typeof(AudioSource));
 		var cam = Obj("Main Camera", rig.transform, typeof(Camera), typeof(SoundManager), typeof(Vignetting));
 		cam.tag = "MainCamera";
 		Add<CameraOptions>(cam);

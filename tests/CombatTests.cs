@@ -54,8 +54,12 @@ public class CombatTests
 		Assert.Matches("\\[box\\] [1-9]\\d / 100\n", p[1]);
 		Assert.Contains(", Dying", p[2]);
 		// and kills an enemy the lasgun left with a fraction of its health
-		var f = Run(Play.NewMachine(), "send Debug Give Lasgun", "send Debug Spawn Spider:6:6", "frames 20", "hold Mouse0", "frames 40", "release Mouse0", "send Debug Kill 20", "frames 5", "show");
+		float pitch = 0; // and the crawler's hurt sound plays at the pitch asked for (a one-shot plays at its source's pitch)
+		var f = Run(Play.NewMachine(), "send Debug Give Lasgun", "send Debug Spawn Spider:6:6", "frames 20", "hold Mouse0", "frames 40", "release Mouse0",
+			(Action)(() => pitch = ((UnityEngine.AudioSource)UnityEngine.Object.FindObjectsOfType(typeof(EnemyAI)).Cast<EnemyAI>().First(e => e.name == "Cyberweb Crawler").GetComponent(typeof(UnityEngine.AudioSource))).pitch),
+			"send Debug Kill 20", "frames 5", "show");
 		Assert.Contains(", Dying", f[0]);
+		Assert.NotEqual(1f, pitch);
 	}
 
 	[Fact]

@@ -35,9 +35,9 @@ public class MetaTests
 	public void TheTrackFollowsTheStateAtTheSetMusicVolumeAndSoundsPlayAtTheSoundVolume()
 	{
 		var s = Play.Shows(Play.Seeded(Play.NewMachine(), "key Space", "click Options", "type Music 0.4", "type Sound 0.5", "click Return", "frames 120", "show", // set while the track fades in
-			"click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 200", "show",
+			"click Options", "click Skip Tutorial", "click Return", "click Quick Start", "frames 260", "show", // the jacking-in track fades out, then this in
 			"hold D", "frames 20", "release D", "hold W", "frames 200", "release W", "show", "key Q", "show",
-			"frames 1200", "show", "click Continue", "frames 200", "show"));
+			"frames 1200", "show", "click Continue", "frames 260", "show", "send Debug Give Jetpack:Space", "hold Space", "frames 5"));
 		Assert.Contains("[music] Menu Theme 0.4\n", s[0] + "\n");
 		Assert.Contains("[music] Standard 0.4\n", s[1] + "\n");
 		Assert.Matches("\\[sound\\] Footstep\\d 0.5\n", s[2] + "\n"); // the body's footsteps while walking
@@ -49,6 +49,7 @@ public class MetaTests
 		var head = (AudioSource)typeof(SoundManager).GetField("_playerAudio", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		Assert.Equal("Head", head.name);
 		Assert.Equal(0.5f, head.lastOneShotVolume, 3);
+		Assert.InRange(head.pitch, 1.25f, 1.5f); // the jetpack's sound keeps its pitch while it plays: a one-shot plays at its source's pitch
 	}
 
 	[Fact]

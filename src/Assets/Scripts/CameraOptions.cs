@@ -21,11 +21,11 @@ public partial class CameraOptions : UnityEngine.MonoBehaviour
 	public virtual void Awake()
 	{
 		PhotonView view = (PhotonView)transform.parent.GetComponent(typeof(PhotonView));
-		if (!view)
+		if (!view && transform.parent.parent)
 		{
 			view = (PhotonView)transform.parent.parent.GetComponent(typeof(PhotonView));
 		}
-		if (view.isMine || (bool)UnityEngine.GameObject.Find("MainMenuGameState"))
+		if ((view && view.isMine) || (bool)UnityEngine.GameObject.Find("MainMenuGameState"))
 		{
 			instance = this;
 		}

@@ -28,7 +28,7 @@ public class FPSInputController : Photon.MonoBehaviour
 		}
 		InControl.InputDevice device = InControl.InputManager.ActiveDevice;
 		UnityEngine.Vector3 directionVector = UnityEngine.Vector3.zero;
-		GameState curr = GameStateMachine.instance.getstate();
+		GameState curr = (bool)GameStateMachine.instance ? GameStateMachine.instance.getstate() : default(GameState);
 		if ((bool)GameStateMachine.instance)
 		{
 			if (curr == GameState.Running || curr == GameState.PlayerList)

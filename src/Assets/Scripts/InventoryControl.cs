@@ -257,8 +257,8 @@ public class InventoryControl : Photon.MonoBehaviour
             _ramRemainder += newRAM;
             if (_ramRemainder > 1)
             {
-                int chunk = (int)_ramRemainder;
-                chunk = (int)Mathf.Min(chunk, _ramToReturn);
+                float chunk = (int)_ramRemainder;
+                chunk = Mathf.Min(chunk, _ramToReturn);    //a fraction still to return goes back too
                 _ramRemainder -= chunk;
                 _ramToReturn -= chunk;
                 UsedRAM = Mathf.Max(0, UsedRAM - chunk);    //ram to return is out of player's used ram.
@@ -488,7 +488,7 @@ public class InventoryControl : Photon.MonoBehaviour
     public virtual void RemoveHackLink(LinkController hackLink)
     {
         _hackLinks.Remove(hackLink);
-        if (MusicPlayer.instance)
+        if (_hackLinks.Count == 0 && MusicPlayer.instance)
             MusicPlayer.instance.PlayMusicNormally();
     }
     public virtual object GetHackLink()
@@ -526,6 +526,8 @@ public class InventoryControl : Photon.MonoBehaviour
         UsedRAM = 0;
         DamageTaken = 0;
         _nextRamReturnTime = 0;
+        _ramToReturn = 0;   //what was queued went with the used RAM
+        _ramRemainder = 0;
 
         UpdateMovementSpeed();
 
@@ -1293,6 +1295,7 @@ public class InventoryControl : Photon.MonoBehaviour
                 MainInventory[index] = item;
                 Equipment[ItemLastPosition.Index] = tempItem;
                 Equipment[ItemLastPosition.Index].Equip(transform);
+                UpdateMovementSpeed();
                 return true;
             }
             else if (lastOwnership == ItemOrigin.Inventory)//Just straight swap if from inventory
@@ -1486,7 +1489,7 @@ public class InventoryControl : Photon.MonoBehaviour
         if (correctPerkNum != char_PerkNum)
         {
             Debug.Log("Adding perk point(s)!");
-            PerkPoints = Mathf.Max(0, correctPerkNum - char_PerkNum);
+            PerkPoints = Mathf.Max(0, correctPerkNum - Perks.Count);
         }
         MaxHealth = 100 + HEALTH_PER_LEVEL * Level;
         MaxRAM = 30 + RAM_PER_LEVEL * Level;

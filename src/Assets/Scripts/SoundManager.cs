@@ -26,6 +26,7 @@ public class SoundManager : MonoBehaviour {
 		if(!clip || !source.isActiveAndEnabled)
 			return;
 			
+		source.pitch = 1;
 		source.PlayOneShot(clip, _soundVolume);
 	}
 	
@@ -36,7 +37,6 @@ public class SoundManager : MonoBehaviour {
 			
 		source.pitch = pitch;
 		source.PlayOneShot(clip, _soundVolume);
-		source.pitch = 1;
 	}
 	
 	public static void Play(AudioSource source, AudioClip clip, float pitch, float volume)
@@ -46,7 +46,6 @@ public class SoundManager : MonoBehaviour {
 			
 		source.pitch = pitch;
 		source.PlayOneShot(clip, _soundVolume * volume);
-		source.pitch = 1;
 	}
 	
 	#endregion
@@ -59,7 +58,6 @@ public class SoundManager : MonoBehaviour {
 
 		_playerAudio.pitch = pitch;
 		_playerAudio.PlayOneShot(clip, _soundVolume);
-		_playerAudio.pitch = 1;
 	}
 	
 	public static void Play(AudioClip clip, float pitch, float volume)
@@ -69,7 +67,6 @@ public class SoundManager : MonoBehaviour {
 			
 		_playerAudio.pitch = pitch;
 		_playerAudio.PlayOneShot(clip,volume * _soundVolume);
-		_playerAudio.pitch = 1;
 	}
 	
 	public static void Play(AudioClip clip)
@@ -77,6 +74,7 @@ public class SoundManager : MonoBehaviour {
 		if(!clip || !_playerAudio || !_playerAudio.isActiveAndEnabled)
 			return;
 			
+		_playerAudio.pitch = 1;
 		_playerAudio.PlayOneShot(clip, _soundVolume);
 	}
 	

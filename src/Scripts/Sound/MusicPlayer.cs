@@ -130,11 +130,10 @@ public class MusicPlayer : MonoBehaviour
 	{
 		_state = MusicState.Menu;
 		StartCoroutine(FadeAudio(1, Fade.Out));
-		WaitForSeconds wait = new WaitForSeconds(1);
+		float wait = 1;
 		
 		int i = UnityEngine.Random.Range(0, MenuMusic.Length);
-		Play(MenuMusic[i]);
-		StartCoroutine(FadeAudio(1, Fade.In));
+		StartCoroutine(PlayAfter(wait, MenuMusic[i], UnityEngine.Random.Range(0, MenuMusic[i].length), 1));
 	}
 	
 	public virtual void PlayJackingInMusic()
@@ -151,11 +150,10 @@ public class MusicPlayer : MonoBehaviour
 		if(_sharkSeesMe || _state == MusicState.Standard) return;
 		_state = MusicState.Standard;
 		StartCoroutine(FadeAudio(2, Fade.Out));
-		WaitForSeconds wait = new WaitForSeconds(2);
+		float wait = 2;
 		
 		int i = UnityEngine.Random.Range(0, StandardGameMusic.Length);
-		Play(StandardGameMusic[i]);
-		StartCoroutine(FadeAudio(2, Fade.In));
+		StartCoroutine(PlayAfter(wait, StandardGameMusic[i], UnityEngine.Random.Range(0, StandardGameMusic[i].length), 2));
 	}
 	
 	public virtual void PlayHackMusic()
@@ -186,11 +184,10 @@ public class MusicPlayer : MonoBehaviour
 		_sharkSeesMe = true;
 		_state = MusicState.Shark;
 		StartCoroutine(FadeAudio(2, Fade.Out));
-		WaitForSeconds wait = new WaitForSeconds(2);
+		float wait = 2;
 		
 		int i = UnityEngine.Random.Range(0, SharkMusic.Length);
-		Play(SharkMusic[i]);
-		StartCoroutine(FadeAudio(2, Fade.In));
+		StartCoroutine(PlayAfter(wait, SharkMusic[i], UnityEngine.Random.Range(0, SharkMusic[i].length), 2));
 	}
 	
 	public virtual void PlayKlaxon()
@@ -201,6 +198,7 @@ public class MusicPlayer : MonoBehaviour
 		InterruptedClipTime = _audioSource.time;
 		
 		_state = MusicState.OutOfRange;
+		_fades++; // a fade still running would set the klaxon to the music's volume
 		WaitForSeconds wait= new WaitForSeconds(.25f);
 		int i = UnityEngine.Random.Range(0, Klaxons.Length);
 		PlayAsSound(Klaxons[i]);
@@ -211,11 +209,10 @@ public class MusicPlayer : MonoBehaviour
 		_sharkSeesMe = false;
 		_state = MusicState.GameOver;
 		StartCoroutine(FadeAudio(.25f, Fade.Out));
-		WaitForSeconds wait= new WaitForSeconds(.25f);
+		float wait = .25f;
 		
 		int i = UnityEngine.Random.Range(0, GameOverMusic.Length);
-		PlayQuiet(GameOverMusic[i]);
-		StartCoroutine(FadeAudio(.25f, Fade.In));
+		StartCoroutine(PlayAfter(wait, GameOverMusic[i], UnityEngine.Random.Range(0, GameOverMusic[i].length), .25f)); // its fade plays it quiet
 	}
 	
 	public virtual void PlayMusicNormally() //Used when sharks or pickups stop
@@ -231,12 +228,23 @@ public class MusicPlayer : MonoBehaviour
 		PlayMusicNormally();
 	}
 
+	// Plays the next track once the one playing has faded out (on the unscaled clock, as the fades), unless the music changed meanwhile.
+	IEnumerator PlayAfter(float wait, AudioClip clip, float time, float fadeIn)
+	{
+		MusicState state = _state;
+		for (float t = 0; t < wait && _audioSource.isPlaying; t += Time.unscaledDeltaTime)
+			yield return null;
+		if (_state != state) yield break;
+		Play(clip, time);
+		StartCoroutine(FadeAudio(fadeIn, Fade.In));
+	}
+
 	public virtual IEnumerator FadeAudio(float timer, Fade fadeType)
 	{
 	    float start = fadeType == Fade.In ? 0f : 1f;
 	    float end = fadeType == Fade.In ? 1f : 0;
 	    float i = 0;
-	    float level = _state == MusicState.GameOver ? .65f : 1f; // the share of the music volume the track plays at (PlayQuiet: 65 %)
+	    float level = Array.IndexOf(GameOverMusic, _audioSource.clip) >= 0 ? .65f : 1f; // the share of the music volume the track plays at (PlayQuiet: 65 %)
 	    int fade = ++_fades;
 
 	    var step = 1f/timer;

@@ -19,7 +19,7 @@ public class FootstepHandler : MonoBehaviour
 	
 	public virtual void OnFootstep()
 	{
-		float pitch = UnityEngine.Random.Range(2.0F, 3.0F);
+		float pitch = UnityEngine.Random.Range(MinPitch, MaxPitch);
 		SoundManager.Play(_audio, FootStepSounds[UnityEngine.Random.Range(0, FootStepSounds.Length)], pitch);
 	}
 
