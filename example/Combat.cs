@@ -183,7 +183,7 @@ public class CombatDebug : MonoBehaviour
 		var inv = GameStateMachine.instance.GetInventory();
 		var type = typeof(Item).Assembly.GetType(kind[0]);
 		int level = parts.Length > 2 ? int.Parse(parts[2]) : 1;
-		var item = (Item)(kind.Length > 1 ? Activator.CreateInstance(type, RarityType.Common, new Payload(RarityType.Common) { projectileType = (PayloadIndex)Enum.Parse(typeof(PayloadIndex), kind[1]) })
+		var item = (Item)(kind.Length > 1 ? Activator.CreateInstance(type, RarityType.Common, new Payload(RarityType.Common) { projectileType = (PayloadIndex)Enum.Parse(typeof(PayloadIndex), kind[1]), itemLevel = level })
 			: type.GetConstructor(new[] { typeof(RarityType), typeof(int) }) != null ? Activator.CreateInstance(type, RarityType.Common, level) : Activator.CreateInstance(type, level));
 		if (!inv.AddItem(item)) return;
 		int at = Array.IndexOf(inv.MainInventory, item);

@@ -89,7 +89,7 @@ public static partial class Scenes
 		foreach (BuildingManager b in UnityEngine.Object.FindObjectsOfType(typeof(BuildingManager))) all.Add(b);
 		all.Sort((a, b) => Vector3.Distance(a.transform.position, p.position).CompareTo(Vector3.Distance(b.transform.position, p.position)));
 		var inv = game.GetInventory();
-		line += ": " + inv.GetName() + ", level " + inv.GetLevel() + ", " + inv.GetCredits() + " credits, at " + at1(p.position, "0.0") + ", facing " + at(p.forward) + "\n[buildings] " + all.Count + " nearest:";
+		line += ": " + inv.GetName() + ", level " + inv.GetLevel() + ", " + inv.GetCredits() + " credits, at " + at1(p.position, "0.0") + ", facing " + at1(p.forward, "0.00") + "\n[buildings] " + all.Count + " nearest:";
 		for (int i = 0; i < Math.Min(5, all.Count); i++) line += "\n  " + near(all[i]);
 		foreach (var b in all) if (b is StoreBuilding || b is EndBuildingManager) line += "\n[" + (b is StoreBuilding ? "store" : "end") + "] " + near(b);
 		return line + CombatLine(inv, p.position);

@@ -38,16 +38,16 @@ public class MainMenuUGUI : Photon.MonoBehaviour
 	
 	public new void LoadMainLevel(bool loadCharacter, string slot, string handle)
 	{
-		PhotonNetwork.isMessageQueueRunning = false;
 		SoundManager.Play(MenuSound);
-		if (MusicPlayer.instance)
-			MusicPlayer.instance.PlayJackingInMusic();
 		if (string.IsNullOrEmpty(slot))
 		{
 			Debug.Log("error, save slot not valid");
 		}
 		else
 		{
+			PhotonNetwork.isMessageQueueRunning = false;
+			if (MusicPlayer.instance)
+				MusicPlayer.instance.PlayJackingInMusic();
 			PlayerPrefsX.SetBool("Load", loadCharacter);
 			PlayerPrefsX.SetBool("Demo", Demo);
 			PlayerPrefs.SetString("CurrentSave", slot);

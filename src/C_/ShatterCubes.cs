@@ -112,7 +112,7 @@ public class ShatterCubes : MonoBehaviour
         ParticleSystem.Particle[] particles = new ParticleSystem.Particle[_particleSystem.maxParticles];
             
         
-        _particleSystem.GetParticles(particles);
+        int count = _particleSystem.GetParticles(particles);
         
         GameObject explosionWindZone = SpawnManager.LocalSpawn(PrefabContainer.instance.getExplosionWindzone(), 
                                                                hitPoint, Quaternion.identity);
@@ -125,7 +125,7 @@ public class ShatterCubes : MonoBehaviour
                 particles[i].color = GetRainbowColor();
         }
         
-        _particleSystem.SetParticles(particles, particles.Length);
+        _particleSystem.SetParticles(particles, count);
     }
     
     public virtual void OnParticleCollision(GameObject other)

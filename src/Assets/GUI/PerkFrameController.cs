@@ -73,7 +73,8 @@ public class PerkFrameController : MonoBehaviour
         else
         {
             var icon = ItemGenerator.GetPerkIcon(ThisPerk);
-            PerkIcon.sprite = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), new Vector2(0.5f, 0.5f));
+            if (!PerkIcon.sprite || PerkIcon.sprite.texture != icon)
+                PerkIcon.sprite = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), new Vector2(0.5f, 0.5f));
             PerkIcon.enabled = true;
         }
     }

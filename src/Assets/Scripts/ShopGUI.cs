@@ -693,6 +693,7 @@ public class ShopGUI : MonoBehaviour
 			{
 				SoundManager.Play(PrefabContainer.instance.getCoinSound());
 			}
+			return true;
 		}
 		else if (origin == ItemOrigin.Store || origin == ItemOrigin.Buyback)
 		{

@@ -67,7 +67,8 @@ public class SetIconByInventorySlot : MonoBehaviour
         else
         {
             _image.enabled = true;
-            _image.sprite = Sprite.Create(icon, new Rect(0 ,0, icon.width, icon.height), new Vector2(0.5f, 0.5f));
+            if (!_image.sprite || _image.sprite.texture != icon)
+                _image.sprite = Sprite.Create(icon, new Rect(0 ,0, icon.width, icon.height), new Vector2(0.5f, 0.5f));
         }
     }
 

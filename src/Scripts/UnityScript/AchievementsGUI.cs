@@ -19,7 +19,6 @@ public class AchievementsGUI : MonoBehaviour
 	public AchievementsGUI()
 	{
 		ACHIEVEMENTS_WINDOW_ID = 2;
-		achievementsWindowRect = new Rect(Screen.width*0.5f - 250, Screen.height*0.5f - 200, 500, 100);
 		_achievementScroll = Vector2.zero;
 	}
 	
@@ -30,6 +29,7 @@ public class AchievementsGUI : MonoBehaviour
 	public virtual void Awake()
 	{
 		instance = this;
+		achievementsWindowRect = new Rect(Screen.width*0.5f - 250, Screen.height*0.5f - 200, 500, 100);
 	}
 
 	public virtual void OnApplicationQuit()

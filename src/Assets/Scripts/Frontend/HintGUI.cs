@@ -62,7 +62,8 @@ public class HintGUI : Photon.MonoBehaviour {
 		if (skin) GUI.skin = skin;
 		GUI.backgroundColor = boxColor;
 		this.DisplayHints();
-		this.UpdateColor();
+		if (Event.current.type == EventType.Repaint)
+			this.UpdateColor();
 
 	
 	}
@@ -98,7 +99,8 @@ public class HintGUI : Photon.MonoBehaviour {
 		for(; i < this._hints.length; i++)
 		{
 			hintstruct = ((HintGUI.Hint)(this._hints[i]));
-			hintstruct.timer += Time.deltaTime;
+			if (Event.current.type == EventType.Repaint) // OnGUI runs more than once a frame
+				hintstruct.timer += Time.deltaTime;
 			if (hintstruct.timer <= hintstruct.timeout)
 				continue;
 			this._hints.Remove(hintstruct);

@@ -38,12 +38,14 @@ public class InputSwitcher : MonoBehaviour
 				CurrentControllerType = ControllerType.PlayStation;
 			if (UsingController != lastUsingController)
 			{
-				UnityEngine.EventSystems.EventSystem.current.sendNavigationEvents = false;
+				if (UnityEngine.EventSystems.EventSystem.current)
+					UnityEngine.EventSystems.EventSystem.current.sendNavigationEvents = false;
 				NotifyAllDisablers();
 				SelectFirstEnabledSelectable();
 				if (GUISelector.instance)
 					GUISelector.instance.SwitchInput();
-				UnityEngine.EventSystems.EventSystem.current.sendNavigationEvents = true;
+				if (UnityEngine.EventSystems.EventSystem.current)
+					UnityEngine.EventSystems.EventSystem.current.sendNavigationEvents = true;
 			}
 		}
 		else

@@ -30,7 +30,7 @@ public class EnableChildOnControlType : MonoBehaviour
 		bool state = true;
 		if(InputSwitcher.UsingController == true)
 		{
-			if(!EnableOnController.activeSelf || _lastState != state)
+			if((EnableOnController && !EnableOnController.activeSelf) || _lastState != state)
 			{
 				if(EnableOnKeyboard)
 					EnableOnKeyboard.SetActive(false);
@@ -43,7 +43,7 @@ public class EnableChildOnControlType : MonoBehaviour
 		}
 		else if(InputSwitcher.UsingController == false)
 		{
-			if(EnableOnKeyboard.activeSelf==false || _lastState == state)
+			if((EnableOnKeyboard && EnableOnKeyboard.activeSelf==false) || _lastState == state)
 			{
 				if(EnableOnKeyboard)
 					EnableOnKeyboard.SetActive(true);
