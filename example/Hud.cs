@@ -87,7 +87,7 @@ public static partial class Scenes
 		var burst = Obj("StarBurst", null, typeof(ParticleSystem));
 		((TimedObjectDestructor)burst.AddComponent(typeof(TimedObjectDestructor))).timeOut = 2;
 		Host.RegisterPrefab("StarBurst", burst);
-		if (flair.activeSelf) Add<StarFieldFlair>(flair).particle = burst;
+		Add<StarFieldFlair>(flair).particle = burst;
 
 		// a rainbow beacon by the spawn point: it turns, wobbles and cycles its colours (dimmed when photosensitive)
 		var beacon = Obj("Beacon", null, typeof(MeshRenderer), typeof(Light));

@@ -12,7 +12,7 @@ public static partial class Scenes
 
 	static partial void WorldLeveling()
 	{
-		var sel = GUISelector.instance ? GUISelector.instance : (GUISelector)UnityEngine.Object.FindObjectOfType(typeof(GUISelector));
+		var sel = (GUISelector)UnityEngine.Object.FindObjectOfType(typeof(GUISelector)); // the scene's own, not the last world's instance
 		// the talents screen (TalentsUGUI's order of talents)
 		var t = sel.TalentsGUI.transform;
 		var talents = Add<TalentsUGUI>(t.gameObject);

@@ -113,19 +113,6 @@ public class MusicPlayer : MonoBehaviour
 		_audioSource.Play();
 	}
 	
-	void PlayQuiet(AudioClip clip)
-	{
-		SetVolume();
-		if(!_audioSource.isActiveAndEnabled)
-		return;
-		
-		_audioSource.volume = _musicVolume *.65f;
-		_audioSource.clip = clip;
-		_audioSource.loop = true;
-		_audioSource.time = UnityEngine.Random.Range(0, clip.length);
-		_audioSource.Play();
-	}
-	
 	public virtual void PlayMenuMusic()
 	{
 		_state = MusicState.Menu;
@@ -244,7 +231,7 @@ public class MusicPlayer : MonoBehaviour
 	    float start = fadeType == Fade.In ? 0f : 1f;
 	    float end = fadeType == Fade.In ? 1f : 0;
 	    float i = 0;
-	    float level = Array.IndexOf(GameOverMusic, _audioSource.clip) >= 0 ? .65f : 1f; // the share of the music volume the track plays at (PlayQuiet: 65 %)
+	    float level = Array.IndexOf(GameOverMusic, _audioSource.clip) >= 0 ? .65f : 1f; // the share of the music volume the track plays at (the game-over tracks: 65 %)
 	    int fade = ++_fades;
 
 	    var step = 1f/timer;
