@@ -41,6 +41,7 @@ public class JetpackHelper : MonoBehaviour
 
     public void Die()
     {
+        RemoveThrust();
         CancelInvoke("PlaySound");
         Destroy(this);
     }
