@@ -1,4 +1,4 @@
-// J2: the character creator and the list of saves on the select-character panel.
+// The character creator and the list of saves on the select-character panel.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// J12-J15, J18 in the world: the projectiles by PayloadIndex name, the mine, sparks and bullet holes, the enemies by
+// In the world: the projectiles by PayloadIndex name, the mine, sparks and bullet holes, the enemies by
 // EnemyIndex name, the powerups, the damage flash and the game-over panel (Continue, DeathText). Blank art.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J11 and J21: the hack links the icebreakers spawn (by LinkIndex), the special buildings the city draws from
+// The hack links the icebreakers spawn (by LinkIndex), the special buildings the city draws from
 // (Dark, Swarm, Jump; the tutorial's building), climbable building parts, and the tutorial's hint window with its
 // loot cube and the spawn platform that jacks the player in. Blank art.
 using System;

@@ -1,4 +1,4 @@
-// J20, J23, J24 in the world: the HUD's RAM/XP/health boxes and the crosshairs by kind, the sliding puzzle behind the
+// In the world: the HUD's RAM/XP/health boxes and the crosshairs by kind, the sliding puzzle behind the
 // spawn point (15 tiles on triggers, three steps from solved), the shatter and teleport particles, and the effect objects:
 // holograms that wobble, a rainbow beacon, the star field, and the photosensitive materials the options toggle switches.
 using System;

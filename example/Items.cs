@@ -1,4 +1,4 @@
-// The world's parts for items (J8-J10): the ability container the item classes read, the store window (ShopGUI),
+// The world's parts for items: the ability container the item classes read, the store window (ShopGUI),
 // the loot cube a dropped item becomes, and the controller's inventory and shop panels (item list, equipment wheel,
 // item frames, stats). Blank art: icons are named textures, the wheel's slots coloured images.
 using System;

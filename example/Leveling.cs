@@ -1,4 +1,4 @@
-// J16 leveling and J17 abilities: the Talents panel (a row per talent with - and +, the points counters, a frame per
+// Leveling and abilities: the Talents panel (a row per talent with - and +, the points counters, a frame per
 // perk) and the perk confirmation popup; the objects abilities spawn (heal aura, instant heal burst, EMP blast, blink
 // flash, level-up burst); and a host hand, "Leveling", that grants XP or a hit at will and reads the player back.
 using System;

@@ -1,4 +1,4 @@
-// J5: the multiplayer lobby on the Multiplayer panel: Cloud/LAN, a custom or quick server to create, the list of rooms, the disconnect popup.
+// The multiplayer lobby on the Multiplayer panel: Cloud/LAN, a custom or quick server to create, the list of rooms, the disconnect popup.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// J19 achievements and J22 music: the persistent AchievementManager (names and descriptions by AchievementIndex) and
+// Achievements and music: the persistent AchievementManager (names and descriptions by AchievementIndex) and
 // the main menu's "Achievements" button, which opens the IMGUI AchievementsGUI; in the world, the player's sound (SoundManager
 // on the camera, its AudioSource on the head; the body's footsteps), the one-shot sound prefab and Finality's roof trigger.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J12 weapons, J13 enemies, J14 minions, J15 player life, J18 powerups, driven through the example in the city.
+// Weapons, enemies, minions, player life, powerups, driven through the example in the city.
 using System;
 using System.Collections.Generic;
 using System.Linq;

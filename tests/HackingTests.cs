@@ -1,4 +1,4 @@
-// J11 hacking a server (link, waves, range, the end) and J21 the tutorial, driven through the example.
+// Hacking a server (link, waves, range, the end) and the tutorial, driven through the example.
 using System;
 using System.Linq;
 using Xunit;

@@ -1,4 +1,4 @@
-// J20 the HUD, J23 the sliding puzzle and J24 the effects, driven through the example.
+// The HUD, the sliding puzzle and the effects, driven through the example.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J8 items from the tables, J9 the inventory, J10 the store, driven through the example.
+// Items from the tables, the inventory, the store, driven through the example.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,7 +45,7 @@ public class ItemsTests
 			foreach (RarityType r in new[] { RarityType.Common, RarityType.Uncommon, RarityType.Rare, RarityType.Epic, RarityType.Unique })
 				if (r != RarityType.Unique || family != typeof(Icebreaker)) // unique icebreakers only at Halloween
 					Assert.Contains(items, i => family.IsInstanceOfType(i) && i.getRarity() == r);
-		Assert.Contains(items, i => i is Kokinator); // a unique shotgun with a missile or fireball payload (GAPS §4 #10)
+		Assert.Contains(items, i => i is Kokinator); // a unique shotgun with a missile or fireball payload
 		Assert.All(items.OfType<Lasgun>().Where(i => i.getRarity() == RarityType.Common), i => Assert.Equal("Beam Pistol", i.getName()));
 		Assert.Contains(items, i => i is Lasgun && i.getRarity() == RarityType.Common);
 		for (int i = 0; i < items.Count; i++) Assert.StartsWith(items[i].getName() + "\n", tips[i]);

@@ -1,4 +1,4 @@
-// J16 levelling (XP, talents, a perk through its confirmation, kept by the save) and J17 abilities (each spends its
+// Levelling (XP, talents, a perk through its confirmation, kept by the save) and abilities (each spends its
 // RAM, does its effect and gives the RAM back), driven through the example.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// J6 entering the world and J7 the game states and in-game menus, driven through the example.
+// Entering the world and the game states and in-game menus, driven through the example.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
