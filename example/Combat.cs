@@ -81,8 +81,8 @@ public static partial class Scenes
 		// game over: the placeholder becomes GameOverUGUI with its flavour text and Continue
 		var over = GameObject.Find("GUIMain").transform.Find("GameOver");
 		Add<DeathText>(Label(over, "DeathText", "").gameObject);
-		var go2 = Add<GameOverUGUI>(over.gameObject);
-		go2.ContinueButton = Button(over, "Continue", () => GUISelector.instance.CloseCurrent(), go2.ContinueGame).gameObject;
+		var gameOver = Add<GameOverUGUI>(over.gameObject);
+		gameOver.ContinueButton = Button(over, "Continue", () => GUISelector.instance.CloseCurrent(), gameOver.ContinueGame).gameObject;
 
 		Add<CombatDebug>(Obj("Debug", null));
 	}

@@ -15,7 +15,7 @@ public static partial class Scenes
 		Host.RegisterScene("main", World);
 	}
 
-	// The parts each job adds to a scene (defined in the other files of this folder).
+	// The parts each topic adds to a scene (defined in the other files of this folder).
 	static partial void MenuCharacters();
 	static partial void MenuOptions();
 	static partial void MenuLobby();

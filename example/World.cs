@@ -62,7 +62,7 @@ public static partial class Scenes
 		WorldMeta();
 	}
 
-	// The parts each job adds to the world (defined in the other files of this folder).
+	// The parts each topic adds to the world (defined in the other files of this folder).
 	static partial void WorldItems();
 	static partial void WorldCombat();
 	static partial void WorldHacking();
