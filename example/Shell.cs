@@ -181,8 +181,7 @@ public static class Shell
 	/// Widgets in the order `show` lists them: the open panels' trees, depth first.
 	static IEnumerable<T> Shown<T>() where T : Component
 	{
-		var all = Live<T>().ToList();
-		return all.OrderBy(c => Order(c.transform));
+		return Live<T>().OrderBy(c => Order(c.transform));
 	}
 
 	static string Order(Transform t)
