@@ -207,7 +207,7 @@ public class RamDisplay : MonoBehaviour
         float current = inventory.GetRAM();
         float max = inventory.GetMaxRAM();
 
-        float texture_width_percent = Mathf.Clamp(((float)current) / (float)(max), 0, 1.0f);
+        float texture_width_percent = Mathf.Clamp(current / max, 0, 1.0f);
         GUI.Box(new Rect(start_x, start_y, box_width, box_height), "RAM: " + current + " / " + max);
 
         GUI.DrawTextureWithTexCoords(
@@ -325,7 +325,7 @@ public class RamDisplay : MonoBehaviour
         int bar_width = width - 2 * spacer;
         int bar_height = 15;
 
-        float texture_width_percent = Mathf.Clamp(((float)link.GetTimeElapsed()) / (float)(link.GetHackLength()), 0, 1.0f);
+        float texture_width_percent = Mathf.Clamp(link.GetTimeElapsed() / link.GetHackLength(), 0, 1.0f);
 
         float time_remaining = this.link.GetTimeRemaining();
         float minutes = Mathf.Floor(time_remaining / 60);
@@ -359,8 +359,8 @@ public class RamDisplay : MonoBehaviour
         }
         else
         {
-            int enemiesLeftString = (((int)(link.GetEnemiesRemaining())));
-            string text = ("Kill all enemies to finish the hack! Enemies remaining: " + enemiesLeftString);
+            int enemiesLeft = (int)link.GetEnemiesRemaining();
+            string text = ("Kill all enemies to finish the hack! Enemies remaining: " + enemiesLeft);
 
             GUI.Label(new Rect(bar_start_x, bar_start_y - 2, bar_width, 30), text);
 

@@ -25,12 +25,12 @@ public class ServerSelectUGUI : Photon.MonoBehaviour
 
         string version = UnityEngine.PlayerPrefs.GetString("Version", "0.5.200");
 
-        string IP = ((string)(UnityEngine.PlayerPrefs.GetString("LAN IP", "127.0.0.1")));
-        string portString = ((string)(UnityEngine.PlayerPrefs.GetString("LAN Port", "5055")));
+        string IP = UnityEngine.PlayerPrefs.GetString("LAN IP", "127.0.0.1");
+        string portString = UnityEngine.PlayerPrefs.GetString("LAN Port", "5055");
         int port = 5055;
         try
         {
-            port = int.Parse(((string)(portString)));
+            port = int.Parse(portString);
         }
         catch (System.Exception e)
         {
@@ -43,7 +43,7 @@ public class ServerSelectUGUI : Photon.MonoBehaviour
 
 
             PhotonNetwork.PhotonServerSettings.HostType = ServerSettings.HostingOption.SelfHosted;
-            PhotonNetwork.PhotonServerSettings.ServerAddress = ((string)(IP));
+            PhotonNetwork.PhotonServerSettings.ServerAddress = IP;
             PhotonNetwork.PhotonServerSettings.ServerPort = port;
 
             PhotonNetwork.ConnectUsingSettings(version);
@@ -53,7 +53,7 @@ public class ServerSelectUGUI : Photon.MonoBehaviour
             PhotonNetwork.PhotonServerSettings.HostType = ServerSettings.HostingOption.PhotonCloud;
             PhotonNetwork.PhotonServerSettings.ServerPort = 5055;
 
-            string region = ((string)(UnityEngine.PlayerPrefs.GetString("Region", "Region: US")));
+            string region = UnityEngine.PlayerPrefs.GetString("Region", "Region: US");
             
             switch (region)
             {
@@ -110,9 +110,9 @@ public class ServerSelectUGUI : Photon.MonoBehaviour
 
         RoomInfo[] servers = PhotonNetwork.GetRoomList();
 
-        if (((System.Array)(servers)).Length > 0)
+        if (servers.Length > 0)
         {
-            for (int i = 0; (i < ((System.Array)(servers)).Length); i++)
+            for (int i = 0; i < servers.Length; i++)
             {
                 GameObject slot = ((GameObject)(UnityEngine.Object.Instantiate(ServerSlot, Vector3.zero, Quaternion.identity)));
                 slot.transform.SetParent(transform, false);

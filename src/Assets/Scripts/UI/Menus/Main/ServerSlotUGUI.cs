@@ -19,7 +19,7 @@ public class ServerSlotUGUI : MonoBehaviour
 
     public virtual void Start()
     {
-        if (((object)(Server) == null))
+        if (Server == null)
             return;
 
         if (!(NameText))
@@ -29,7 +29,7 @@ public class ServerSlotUGUI : MonoBehaviour
         else
         {
 
-            String text = ((string)(((Server.name + " ") + Server.playerCount) + "/" + Server.maxPlayers));
+            String text = Server.name + " " + Server.playerCount + "/" + Server.maxPlayers;
 
             var hash = Server.customProperties;
 
