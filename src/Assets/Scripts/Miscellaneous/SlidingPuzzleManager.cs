@@ -29,7 +29,7 @@ public class SlidingPuzzleManager : MonoBehaviour
                 if(i == 0 && j == 0)
                     continue;
                     
-                _winningPositions.Add(new Vector3((float)i, .5f, (float)j));
+                _winningPositions.Add(new Vector3(i, .5f, j));
             }
         }
     }
@@ -50,7 +50,7 @@ public class SlidingPuzzleManager : MonoBehaviour
     void DropLoot()
     {
         Vector3 puzzleReward = transform.position + Vector3.up*2f;
-        GameObject lootCube = SpawnManager.LocalSpawn(PrefabContainer.instance.getPowerup(0), 
+        GameObject lootCube = SpawnManager.LocalSpawn(PrefabContainer.instance.getPowerup(RarityType.Common), 
                                                                   puzzleReward, Quaternion.identity);
         LootCubeManager lootCubeMgr = lootCube.GetComponent(typeof(LootCubeManager)) as LootCubeManager;
         

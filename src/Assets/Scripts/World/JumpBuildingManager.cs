@@ -59,7 +59,7 @@ public class JumpBuildingManager : BuildingManager {
 		
 		int i;
 		for(i=0;i<kids.Length;i++){
-			Component tcomp = kids[i] as Component;
+			Component tcomp = kids[i];
 			Renderer tren  = (tcomp.GetComponent(typeof(Renderer)) as Renderer);
 			if(tren){
 				Material instance = (GameObject.Instantiate(tren.sharedMaterial) as Material);

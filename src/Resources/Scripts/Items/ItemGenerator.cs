@@ -248,7 +248,7 @@ public static class ItemGenerator
 		}
 		// Add affixes and return result
 		item.setAffixes();
-		return (Item )item;
+		return item;
 	}
 
 	public static Item CreateMinion( RarityType rarity, int itemLevel )
@@ -287,7 +287,7 @@ public static class ItemGenerator
 		}
 		// Add affixes and return result
 		item.setAffixes();
-		return (Item )item;
+		return item;
 	}
 
 	public static float GetAverageDamage( PayloadValues payloadValues, int itemLevel, RarityType rarity )

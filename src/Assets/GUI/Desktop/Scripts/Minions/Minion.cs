@@ -267,7 +267,7 @@ public class Minion : Item
     {
         int origMinionCount = _currentMinions.Count;
 
-        for (int i = 0; i < _currentMinions.Count; --i, ++i)
+        for (int i = 0; i < _currentMinions.Count; )
         {
             _currentMinions[i].DieNoXP();
             _currentMinions.RemoveAt(i);  //They remove themselves from the list if a proper function.
@@ -284,7 +284,7 @@ public class Minion : Item
         GameObject minion = null;
         RaycastHit impact = new RaycastHit();
         Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
-        int bitmask = (int)~LayerMask.GetMask("Sensors", "EnemySensors"); //Everything but player stuff.
+        int bitmask = ~LayerMask.GetMask("Sensors", "EnemySensors"); //Everything but player stuff.
         float DIST = 10;
 
         if (Physics.Raycast(ray, out impact, DIST, bitmask))
