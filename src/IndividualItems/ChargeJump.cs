@@ -52,8 +52,8 @@ public class ChargeJump : Item
         {
             this._affixes[(Affix)entry.Key] = (float)entry.Value;
         }
-        float alterationAmount2 = 1 / chosenPayloadValues.speedRatio;
-        this._cooldown *= alterationAmount2;
+        float cooldownRatio = 1 / chosenPayloadValues.speedRatio;
+        this._cooldown *= cooldownRatio;
 
         this.DetermineValue();
     }

@@ -7,13 +7,13 @@ public class NameMeaning
     public string text;
     public List<Meaning> meanings;
     public bool plural = false;
-    bool bg;
+    bool initialized;
     public NameMeaning(string name, Meaning what1)
     {
-        if (!bg)
+        if (!initialized)
         {
             meanings = new List<Meaning>();
-            bg = true;
+            initialized = true;
         }
         text = name;
         meanings = new List<Meaning>();
@@ -22,10 +22,10 @@ public class NameMeaning
 
     public NameMeaning(string name, Meaning what1, Meaning what2)
     {
-        if (!bg)
+        if (!initialized)
         {
             meanings = new List<Meaning>();
-            bg = true;
+            initialized = true;
         }
         text = name;
         meanings = new List<Meaning>();
@@ -36,10 +36,10 @@ public class NameMeaning
 
     public NameMeaning(string name, Meaning what1, bool isPlural)
     {
-        if (!bg)
+        if (!initialized)
         {
             meanings = new List<Meaning>();
-            bg = true;
+            initialized = true;
         }
         text = name;
         meanings = new List<Meaning>();
@@ -49,10 +49,10 @@ public class NameMeaning
 
     public NameMeaning(string name, Meaning what1, Meaning what2, bool isPlural)
     {
-        if (!bg)
+        if (!initialized)
         {
             meanings = new List<Meaning>();
-            bg = true;
+            initialized = true;
         }
         text = name;
         meanings = new List<Meaning>();

@@ -144,14 +144,14 @@ public class AchievementManager : MonoBehaviour
             instance = this;
         }
 
-        var D = Enum.GetValues(typeof(AchievementIndex));
+        var indexes = Enum.GetValues(typeof(AchievementIndex));
 
         if (Achievements == null)
             Achievements = new List<Achievement>();
 
-        if (Achievements.Count < D.Length)
+        if (Achievements.Count < indexes.Length)
         {
-            for (var i = Achievements.Count; i < D.Length; i++)
+            for (var i = Achievements.Count; i < indexes.Length; i++)
                 Achievements.Add(new Achievement((AchievementIndex)i));
 
             SaveAchievements();
