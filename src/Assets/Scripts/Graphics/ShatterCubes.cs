@@ -171,8 +171,7 @@ public class ShatterCubes : MonoBehaviour
     
     public virtual Color GetColorInverse(Color color)
     {
-        Color outputColor = new Color(1 - color.r, 1 - color.g, 1 - color.b, color.a);
-        return outputColor;
+        return new Color(1 - color.r, 1 - color.g, 1 - color.b, color.a);
     }
     
     public virtual Color GetRainbowColor()

@@ -21,16 +21,15 @@ public class Mod : Item
 				// Determine Name *Unnecessary*
 				float value = UnityEngine.Random.value;
 
-				RarityType _val = rarity;
-				if (_val == (RarityType.Common))
+				if (rarity == (RarityType.Common))
 						_name = "Grey Hat Modchip";
-				else if (_val == (RarityType.Uncommon))
+				else if (rarity == (RarityType.Uncommon))
 						_name = "Black Hat Module";
-				else if (_val == (RarityType.Rare))
+				else if (rarity == (RarityType.Rare))
 						_name = "Akihabara Gold Standard";
-				else if (_val == (RarityType.Epic))
+				else if (rarity == (RarityType.Epic))
 						_name = "Downloadable RAM";
-				else if (_val == (RarityType.Unique))
+				else if (rarity == (RarityType.Unique))
 						_name = "Biosoft Mod";
 
 				base.DetermineValue ();

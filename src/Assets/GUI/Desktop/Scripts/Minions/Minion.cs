@@ -177,8 +177,7 @@ public class Minion : Item
         float maxDamage = getMaxDamageFinal();
         float thisDamage = Random.Range(minDamage, maxDamage);
 
-        DamagePacket packet = new DamagePacket(thisDamage, PhotonViewHelper.GetViewID(Player), false, inventory.GetLevel());
-        return packet;
+        return new DamagePacket(thisDamage, PhotonViewHelper.GetViewID(Player), false, inventory.GetLevel());
     }
 
     public override float getDPSFinal()
