@@ -118,8 +118,7 @@ public class HintGUI : Photon.MonoBehaviour {
 			GUI.skin.label.alignment = TextAnchor.UpperLeft;
 			Rect closeButton = new Rect(hintRect.x + box_width - 20, hintRect.y, 20, 20);
 			if (GameStateMachine.instance.getstate() != GameState.Running) {
-				bool had = GUI.Button(closeButton, "x");
-				if (had) {
+				if (GUI.Button(closeButton, "x")) {
 					this._hints.Remove(hintstruct);
 					i--;
 					SoundManager.Play(PrefabContainer.instance.getInventoryMoveSound());

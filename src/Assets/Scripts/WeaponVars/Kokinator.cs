@@ -56,7 +56,7 @@ public class Kokinator : Shotgun
 
 		float cooldownScalar = 1f / weapon.speedRatio;
 		_cooldown *= cooldownScalar;
-		float damageModifier = _cooldown / 0.25f / (float) _projectileCount;  //base weapon is a shotgun, cooldown .25f. cooldown determines projectile count as well
+		float damageModifier = _cooldown / 0.25f / _projectileCount;  //base weapon is a shotgun, cooldown .25f. cooldown determines projectile count as well
 		// Basic weapon info
 		_projectileType = weapon.projectileType;
 		_icon = weapon.icon;

@@ -173,7 +173,7 @@ public class Disc : Weapon {
 			inventory.projectileManager.SetupDiscMaster( inventory.projectileManager.GetLastIndex(), targetLocation, inventory.GetViewID(), Camera.main.transform.up );
 			
 			DiscManager dm = laser.GetComponent(typeof(DiscManager)) as DiscManager;
-			dm.setRamConsumed( (float)(getRamConsumed() / getProjectileCount()) );
+			dm.setRamConsumed( getRamConsumed() / getProjectileCount() );
 			dm.setRange( getRangeFinal() );
 			dm.setKnockback( inventory.GetAffixTotal( Affix.Knockback, this ) / getProjectileCount() );
 			dm.setDamage( damage );

@@ -105,7 +105,7 @@ public class Mine : Weapon {
 			if( inventory.HasPerk( Affix.PerkMineMovementSpeed ) ) {				
 				BuffPacket packet = new BuffPacket( BuffEnum.TempSprinting, new DamagePacket(0,-1), ItemGenerator.GetPerkValue( Affix.PerkMineMovementSpeed ) );															
 				BuffManager manager = inventory.GetBuffManager();
-				Buff b = manager.AddBuff( packet );
+				manager.AddBuff( packet );
 			}
 		}
 		

@@ -54,9 +54,8 @@ public class DiscManager : LaserManager {
 	
 	public override void FixedUpdate()
 	{
-		bool alwaysTrue = true;
 		if (speed == 0) return;
-		if (_dieNextFrame == alwaysTrue) Die();
+		if (_dieNextFrame) Die();
 		else {
 			// Lateral displacement of a sine curve, where 0 < _distanceLerp < 1
 			if (!Returning) {

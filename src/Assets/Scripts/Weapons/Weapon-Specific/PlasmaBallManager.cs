@@ -26,7 +26,7 @@ public class PlasmaBallManager : LaserManager
 	{
 		base.FixedUpdate();
 		transform.Rotate(0, 0, rotateZ * UnityEngine.Time.fixedDeltaTime);
-		_renderer.material.mainTextureScale = new UnityEngine.Vector2((float)UnityEngine.Random.Range(0, 4), (float)UnityEngine.Random.Range(0, 4));
+		_renderer.material.mainTextureScale = new UnityEngine.Vector2(UnityEngine.Random.Range(0, 4), UnityEngine.Random.Range(0, 4));
 	}
 
 	public override void OnDestroy()

@@ -37,8 +37,7 @@ public class RailgunManager : LaserManager
 	{
 		UnityEngine.Vector3 forward = transform.forward;
 		int sensorsMask = ~(1 << (UnityEngine.LayerMask.NameToLayer("Sensors") & 31) | 1 << (UnityEngine.LayerMask.NameToLayer("EnemySensors") & 31));
-		UnityEngine.RaycastHit[] hits = null;
-		hits = UnityEngine.Physics.RaycastAll(transform.position, forward, _range, sensorsMask);
+		UnityEngine.RaycastHit[] hits = UnityEngine.Physics.RaycastAll(transform.position, forward, _range, sensorsMask);
 		{
 			int i = 0;
 			for (; i < hits.Length; i++)
@@ -63,7 +62,7 @@ public class RailgunManager : LaserManager
 				UnityEngine.Object.Destroy(sparks, 0.5f);
 				if (SpawnBulletHoles)
 				{
-					UnityEngine.GameObject bulletHole = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(PrefabContainer.instance.getBulletHole(), hit.point - (forward * 0.01f), hitQuatOrtho);
+					UnityEngine.GameObject bulletHole = UnityEngine.Object.Instantiate(PrefabContainer.instance.getBulletHole(), hit.point - (forward * 0.01f), hitQuatOrtho);
 					bulletHole.transform.parent = hit.transform;
 				}
 			}
@@ -89,7 +88,7 @@ public class RailgunManager : LaserManager
 		{
 			RamBeingUsed = false;
 			InventoryControl playerInventory = (InventoryControl)PhotonViewHelper.GetComponentOnViewID(_damagePacket.Originator, typeof(InventoryControl));
-			if ((bool)playerInventory)
+			if (playerInventory)
 			{
 				playerInventory.AddRAM(ramConsumed);
 			}
@@ -103,12 +102,9 @@ public class RailgunManager : LaserManager
 		UnityEngine.Color col = renderer1.material.GetColor("_TintColor");
 		col.a = fade;
 		renderer1.material.SetColor("_TintColor", col);
-		float fade1 = fade;
 		UnityEngine.Color color = renderer2.material.color;
-		float alpha;
-		color.a = alpha = fade1;
-		UnityEngine.Color fadedColor;
-		renderer2.material.color = fadedColor = color;
+		color.a = fade;
+		renderer2.material.color = color;
 	}
 
 	protected override void Drunkify()
