@@ -120,8 +120,8 @@ public class Dodgeball : Weapon
 	//this happens to be in base.FireProjectile(), but we need to keep track of the ball in flight, so re-implementing
 	protected override GameObject FireProjectile()
 	{
-		Transform mlSpriteTransform = Player.Find("Head/Main Camera/WeaponSlot").transform;
-		GameObject instance = SpawnManager.NetworkSpawn(getPrefab(), mlSpriteTransform.position, Camera.main.transform.rotation);
+		Transform weaponSlot = Player.Find("Head/Main Camera/WeaponSlot").transform;
+		GameObject instance = SpawnManager.NetworkSpawn(getPrefab(), weaponSlot.position, Camera.main.transform.rotation);
 		instance.transform.parent = GameObject.Find("Temporary Objects").transform;
 
 		DodgeballManager manager = (DodgeballManager)instance.GetComponent(typeof(DodgeballManager));

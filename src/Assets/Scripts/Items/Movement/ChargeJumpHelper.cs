@@ -17,9 +17,9 @@ public class ChargeJumpHelper : MonoBehaviour
 		_fpsController.m_Jump = true;
 	}
 
-	public virtual void SetInventory(ChargeJump gj, InventoryControl inv)
+	public virtual void SetInventory(ChargeJump cj, InventoryControl inv)
 	{
-		_chargeJump     = gj;
+		_chargeJump     = cj;
 		_inventory      = inv;
 		_buffManager    = _inventory.GetBuffManager();
 		_fpsController  = (FirstPersonController)_inventory.transform.GetComponent(typeof(FirstPersonController));
