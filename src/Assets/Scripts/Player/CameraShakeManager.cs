@@ -7,7 +7,6 @@ public class CameraShakeManager : Photon.MonoBehaviour
 	public bool Pause;
 
 	[NonSerialized]
-	new
 	public static CameraShakeManager instance = null;
 
 	float riseSpeed   = 150;

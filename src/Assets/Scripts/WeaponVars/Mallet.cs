@@ -56,7 +56,7 @@ public class Mallet : Weapon
 	{
 		GameObject instance = base.FireProjectile();
 
-		instance.AddComponent(typeof(SpiralOutward)); ;
+		instance.AddComponent(typeof(SpiralOutward));
 
 		return null;
 	}

@@ -73,7 +73,7 @@ public class Reason : Weapon
 		{
 			return 0.05f;
 		}
-		float attackSpeed = 1 + inventory.GetAffixTotal(Affix.AttackSpeed, this) * 0.01f; ;
+		float attackSpeed = 1 + inventory.GetAffixTotal(Affix.AttackSpeed, this) * 0.01f;
 
 		float baseRate = 1f / _cooldown;
 		float cooldown = 1f / (baseRate * attackSpeed);

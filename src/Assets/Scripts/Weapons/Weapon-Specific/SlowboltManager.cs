@@ -14,9 +14,7 @@ public class SlowboltManager : LaserManager
 	{
 		base.DealDamage(target, hitPoint);
 		BuffPacket packet = new BuffPacket(BuffEnum.Slowing, _damagePacket);
-		{
-			packet.Effect = 40;
-		}
+		packet.Effect = 40;
 		target.SendMessage("AddBuff", packet, UnityEngine.SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -8,14 +8,10 @@ public class SlowingEnemyLasgunLaser : EnemyLasgunLaser
 	protected override void DealDamage(UnityEngine.Transform target, UnityEngine.Vector3 hitPoint)
 	{
 		DamagePacket packet = _damagePacket;
-		{
-			packet.Location = hitPoint;
-		}
+		packet.Location = hitPoint;
 		target.SendMessage("TakeDamage", packet, UnityEngine.SendMessageOptions.DontRequireReceiver);
-		BuffPacket packet2 = new BuffPacket(BuffEnum.Slowing, packet);
-		{
-			packet2.Effect = 50;
-		}
-		target.SendMessage("AddBuff", packet2, UnityEngine.SendMessageOptions.DontRequireReceiver);
+		BuffPacket debuff = new BuffPacket(BuffEnum.Slowing, packet);
+		debuff.Effect = 50;
+		target.SendMessage("AddBuff", debuff, UnityEngine.SendMessageOptions.DontRequireReceiver);
 	}
 }

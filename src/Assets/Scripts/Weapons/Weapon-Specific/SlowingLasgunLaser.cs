@@ -8,14 +8,10 @@ public class SlowingLasgunLaser : LasgunLaser
 	protected override void DealDamage(UnityEngine.Transform target, UnityEngine.Vector3 hitPoint)
 	{
 		DamagePacket packet = _lasgun.getDamageFinal();
-		{
-			packet.Location = hitPoint;
-		}
+		packet.Location = hitPoint;
 		target.SendMessage("TakeDamage", packet, UnityEngine.SendMessageOptions.DontRequireReceiver);
-		BuffPacket packet2 = new BuffPacket(BuffEnum.Slowing, _damagePacket);
-		{
-			packet2.Effect = 50;
-		}
-		target.SendMessage("AddBuff", packet2, UnityEngine.SendMessageOptions.DontRequireReceiver);
+		BuffPacket debuff = new BuffPacket(BuffEnum.Slowing, _damagePacket);
+		debuff.Effect = 50;
+		target.SendMessage("AddBuff", debuff, UnityEngine.SendMessageOptions.DontRequireReceiver);
 	}
 }
