@@ -22,12 +22,12 @@ public class ColorChanger : MonoBehaviour
 	public virtual void Awake()
 	{
 		_renderer = (Renderer)GetComponent(typeof(Renderer));
-		Material tempMat = (Material)UnityEngine.Object.Instantiate(_renderer.sharedMaterial);
+		Material tempMat = UnityEngine.Object.Instantiate(_renderer.sharedMaterial);
 		_renderer.sharedMaterial = tempMat;
 
 		if(Trail)
 		{
-			tempMat = (Material)UnityEngine.Object.Instantiate(Trail.sharedMaterial);
+			tempMat = UnityEngine.Object.Instantiate(Trail.sharedMaterial);
 			Trail.sharedMaterial = tempMat;
 		}
 	}
