@@ -41,8 +41,8 @@ public class HintGUI : Photon.MonoBehaviour {
 	public virtual void Awake ()
 	{
 		instance = this;
-		if ((instance == null)) {
-			Debug.Log((("Could not locate a HintGUI object. \n" + "You must have exactly one HintGUI in the scene.")));
+		if (instance == null) {
+			Debug.Log("Could not locate a HintGUI object. \n" + "You must have exactly one HintGUI in the scene.");
 		}
 	}
 	

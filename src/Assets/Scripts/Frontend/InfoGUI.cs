@@ -80,8 +80,8 @@ public class InfoGUI : MonoBehaviour {
 	public virtual void Awake ()
 	{
 		instance = (InfoGUI)FindObjectOfType(typeof(InfoGUI));
-		if ((instance == null)) {
-			Debug.Log((("Could not locate a InfoGUI object. \n" + "You have to have exactly one InfoGUI in the scene.")));
+		if (instance == null) {
+			Debug.Log("Could not locate a InfoGUI object. \n" + "You have to have exactly one InfoGUI in the scene.");
 		}
 	}
 }

@@ -20,15 +20,15 @@ public class DeathText : MonoBehaviour
 
 		switch(textOption)
 		{
-			case (0) :
+			case 0 :
 				result = "It's game over man!\nGame over!";
 				break;
 
-			case (1) :
+			case 1 :
 				result = "Cyberwar.\nCyberwar never changes.";
 				break;
 
-			case (2) :
+			case 2 :
 				result = "MESS WITH THE BEST\nFRY LIKE THE REST";
 				break;
 
