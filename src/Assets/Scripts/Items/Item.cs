@@ -261,7 +261,7 @@ public class Item{
 
 	public virtual void DetermineValue(){
 		this._value = (int)((5 + 50 * ((int)_rarity * .5f + 1)) * Mathf.Pow(_itemLevel, 1.5f));
-		this._levelRequirement = (_itemLevel - 10);
+		this._levelRequirement = ((int)_itemLevel - 10);
 		_levelRequirement = (int) (_levelRequirement - getAffix(Affix.LevelRequirementReduced));
 		_levelRequirement = Mathf.Max(0, _levelRequirement);
 		if(_levelRequirement == 1)
