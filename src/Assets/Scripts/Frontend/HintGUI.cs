@@ -41,8 +41,8 @@ public class HintGUI : Photon.MonoBehaviour {
 	public virtual void Awake ()
 	{
 		instance = this;
-		if ((instance == null)) {
-			Debug.Log((("Could not locate a HintGUI object. \n" + "You must have exactly one HintGUI in the scene.")));
+		if (instance == null) {
+			Debug.Log("Could not locate a HintGUI object. \n" + "You must have exactly one HintGUI in the scene.");
 		}
 	}
 	
@@ -118,8 +118,7 @@ public class HintGUI : Photon.MonoBehaviour {
 			GUI.skin.label.alignment = TextAnchor.UpperLeft;
 			Rect closeButton = new Rect(hintRect.x + box_width - 20, hintRect.y, 20, 20);
 			if (GameStateMachine.instance.getstate() != GameState.Running) {
-				bool had = GUI.Button(closeButton, "x");
-				if (had) {
+				if (GUI.Button(closeButton, "x")) {
 					this._hints.Remove(hintstruct);
 					i--;
 					SoundManager.Play(PrefabContainer.instance.getInventoryMoveSound());
