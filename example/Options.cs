@@ -79,7 +79,7 @@ public static partial class Scenes
 		foreach (var (label, pref) in new[] { ("Sound Volume", "Sound Volume"), ("Music Volume", "Music Volume") })
 		{
 			var volume = PrefSlider(p, label, pref, 0, 100, 100, ValueType.Float);
-			var audio = Add<an>(volume.gameObject);
+			var audio = Add<AudioOptionsLink>(volume.gameObject);
 			volume.onValueChanged.AddListener(_ => audio.SetAudioOptions());
 		}
 

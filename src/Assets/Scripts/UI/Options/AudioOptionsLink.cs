@@ -4,10 +4,10 @@ using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 [Serializable]
-public class an : MonoBehaviour
+public class AudioOptionsLink : MonoBehaviour
 {
 
-    public an()
+    public AudioOptionsLink()
     {
     }
 
