@@ -21,7 +21,6 @@ public class ShopInventoryListGUIController : InventoryListGUIController {
 	
 	public virtual  void Update ()
 	{
-		var device = InputManager.ActiveDevice;
 		if (ControlManager.instance.actions.TabLeft.WasPressed) {
 			SwitchLeft();
 		}

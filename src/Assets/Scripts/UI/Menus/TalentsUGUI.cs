@@ -40,11 +40,10 @@ public class TalentsUGUI : MonoBehaviour
 	private int _tempTalentPoints = 12;
 	
 	public  void  OnEnable (){
-		var hi = this;
 		_haveReadTalentPoints = false;
-		hi.CreateTalents();
+		CreateTalents();
 		SetupLinks();
-		hi.ReadTalentPoints();
+		ReadTalentPoints();
 	}
 	
 	public  void  SetupLinks (){
@@ -54,15 +53,13 @@ public class TalentsUGUI : MonoBehaviour
 	}
 
 	public  void  Update (){
-		var hi = this;
 		if (!_inventory)
 			SetupLinks();
 		else
 		{
 			if(!_haveReadTalentPoints)
-				hi.ReadTalentPoints();
+				ReadTalentPoints();
 
-			var device = InputManager.ActiveDevice;
 			if (ControlManager.instance.actions.Back.WasPressed || ControlManager.instance.actions.Talents.WasPressed)
 			{
 				ConfirmTalents();
@@ -167,8 +164,7 @@ public class TalentsUGUI : MonoBehaviour
 	}
 	
 	public  void  LeaveScreenAndRun (){
-		var hi = this;
-		hi.ExitGracefully();
+		ExitGracefully();
 		GameStateMachine.instance.setstate_running();
 	}
 }

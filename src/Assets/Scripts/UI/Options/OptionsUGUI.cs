@@ -5,7 +5,6 @@ using InControl;
 public class OptionsUGUI : MonoBehaviour
 {
 	public  void  Update (){
-		var device = InputManager.ActiveDevice;
 		if (ControlManager.instance.actions.Back.WasPressed) {
 			ReturnToRunning();
 		}
@@ -36,8 +35,7 @@ public class OptionsUGUI : MonoBehaviour
 	}
 
 	public void  ReturnToRunning (){
-		var hi = this;
-		hi.ExitGracefully();
+		ExitGracefully();
 		if (GameStateMachine.instance)
 			GameStateMachine.instance.setstate_running();
 		if (MainMenuGUISelector.instance)

@@ -35,8 +35,7 @@ public class QuitMenuUGUI : MonoBehaviour
 	}
 
 	public  void  QuitGame (){
-		var hi = this;
-		hi.QuitGameCoroutine();
+		QuitGameCoroutine();
 	}
 
 	void  QuitGameCoroutine (){

@@ -10,7 +10,6 @@ public class ReturnToMainMenuUGUI : MonoBehaviour
 	public Animator PreviousState;
 
 	public  void  Update (){
-		var device = InputManager.ActiveDevice;
 		if (ControlManager.instance.actions.Back.WasPressed) 
 		{
 			GUISelector.instance.OpenPanel(PreviousState);
@@ -37,8 +36,7 @@ public class ReturnToMainMenuUGUI : MonoBehaviour
 	}
 
 	public  void  ReturnToMainMenu (){
-		var hi = this;
-		hi.ReturnToMainMenuCoroutine();
+		ReturnToMainMenuCoroutine();
 	}
 
 	void  ReturnToMainMenuCoroutine (){
