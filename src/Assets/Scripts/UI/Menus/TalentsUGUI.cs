@@ -9,21 +9,21 @@ public class Talent
 	public int currentPoints = 0;
 	public float amount = 0;
 	public int allocated = 0;
-	private bool fn;
+	private bool _defaultsSet;
 
 	public Talent() { 
-		if (fn) return;
+		if (_defaultsSet) return;
 		description = "Talent Description";
 		affix = Affix.HackSpeed;
-		fn = true;
+		_defaultsSet = true;
 	}
 
 	public Talent (Affix a, float value)
 	{
-		if (!fn) {
+		if (!_defaultsSet) {
 			description = "Talent Description";
 			affix = Affix.HackSpeed;
-			fn = true;
+			_defaultsSet = true;
 		}
 		this.description = ItemGenerator.GetAffixTooltip(a, value);
 		this.affix = a;
