@@ -186,7 +186,6 @@ public class MusicPlayer : MonoBehaviour
 		
 		_state = MusicState.OutOfRange;
 		_fades++; // a fade still running would set the klaxon to the music's volume
-		WaitForSeconds wait= new WaitForSeconds(.25f);
 		int i = UnityEngine.Random.Range(0, Klaxons.Length);
 		PlayAsSound(Klaxons[i]);
 	}

@@ -118,7 +118,7 @@ public class AchievementsGUI : MonoBehaviour
 		if (!GUILayout.Button("Return", new GUILayoutOption[0]))
 		{
 			GUILayout.EndHorizontal();
-			GUI.DragWindow(new Rect((float)0, (float)0, (float)100000, (float)20));
+			GUI.DragWindow(new Rect(0, 0, 100000, 20));
 			return;
 		}
 		
@@ -134,7 +134,7 @@ public class AchievementsGUI : MonoBehaviour
 			GameStateMachine.instance.setstate_running();
 		}
 		GUILayout.EndHorizontal();
-		GUI.DragWindow(new Rect((float)0, (float)0, (float)100000, (float)20));
+		GUI.DragWindow(new Rect(0, 0, 100000, 20));
 	}
 	public virtual void AchievementsWindow()
 	{
@@ -169,7 +169,7 @@ public class AchievementsGUI : MonoBehaviour
 				}
 
 				text = text + (names[(int)achievementIndex] + ": ");
-				text = (string)text + descriptions[(int)achievementIndex];
+				text = text + descriptions[(int)achievementIndex];
 
 
 				GUILayout.Label(text, new GUILayoutOption[0]);

@@ -846,7 +846,6 @@ public class EnemyAI : Photon.MonoBehaviour
 		else if(currentHealth<=0)
 		{
 			//achievement: killed by another enemy
-			BuildingManager barManager=TileManager.instance.GetBuildingManager(packet.OwnerBuilding);
 			BuildingManager ownerManager=TileManager.instance.GetBuildingManager(packet.OwnerBuilding);
 			if((attacker && attacker.CompareTag("Enemy") && !ownerManager && packet.OwnerPlayer == -1)
 			   || (attacker && attacker.CompareTag("Enemy") && ownerManager))
@@ -1158,7 +1157,7 @@ public class EnemyAI : Photon.MonoBehaviour
 		if(_minionItem==null)
 		{
 			//get damage
-			return new DamagePacket((float)damage, photonView.viewID, GetOriginatorBuildingID(), _level);
+			return new DamagePacket(damage, photonView.viewID, GetOriginatorBuildingID(), _level);
 		}
 		//have minion
 		else

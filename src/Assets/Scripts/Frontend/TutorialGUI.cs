@@ -3,7 +3,7 @@ using InControl;
 
 public class TutorialGUI : MonoBehaviour
 {
-	private TutorialState _state = (TutorialState.Loading);
+	private TutorialState _state = TutorialState.Loading;
 	private int spacer = 5;
 	private int box_width = 300;
 	private int box_height = 100;
@@ -146,7 +146,5 @@ public class TutorialGUI : MonoBehaviour
 		GUI.Box(position, "<size=16>" + hint + "</size>");
 		// revert label settings
 		GUI.skin.label.alignment = TextAnchor.UpperLeft;
-
-		Rect skipbox = new Rect(0,0,100,20);
 	}
 }
