@@ -24,13 +24,13 @@ public class DodgeballManager : LaserManager
 		_rng = new CustomRandom((long)_projectileIndex);
 		if (photonView.isMine)
 		{
-			DamageTrigger.SetPointer((Boo.Lang.ICallable)new ColliderCallback(DamageCollision));
-			PickupTrigger.SetPointer((Boo.Lang.ICallable)new ColliderCallback(PickupCollision));
+			DamageTrigger.SetPointer(new ColliderCallback(DamageCollision));
+			PickupTrigger.SetPointer(new ColliderCallback(PickupCollision));
 			_pickupTime = Time.time + 1;
 			return;
 		}
-		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)DamageTrigger).gameObject);
-		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)PickupTrigger).gameObject);
+		UnityEngine.Object.Destroy(DamageTrigger.gameObject);
+		UnityEngine.Object.Destroy(PickupTrigger.gameObject);
 	}
 	public override void Start()
 	{
@@ -60,25 +60,25 @@ public class DodgeballManager : LaserManager
 			Die();
 			return;
 		}
-		((Component)this).transform.position = Vector3.Lerp(((Component)this).transform.position, transform.position, 0.1f);
-		if (Vector3.Distance(((Component)this).transform.position, transform.position) >= 2)
+		this.transform.position = Vector3.Lerp(this.transform.position, transform.position, 0.1f);
+		if (Vector3.Distance(this.transform.position, transform.position) >= 2)
 		{
 			return;
 		}
-		SoundManager.PlayClipAtPoint(PrefabContainer.instance.getCoinSound(), ((Component)this).transform.position);
+		SoundManager.PlayClipAtPoint(PrefabContainer.instance.getCoinSound(), this.transform.position);
 		Die();
 	}
 	public override void EnableRenderers()
 	{
 		base.EnableRenderers();
-		_rigidbody.AddForce(((Component)this).transform.forward * (float)speed * _rigidbody.mass, ForceMode.Impulse);
+		_rigidbody.AddForce(this.transform.forward * speed * _rigidbody.mass, ForceMode.Impulse);
 		Transform transform = PhotonViewHelper.GetTransform(_damagePacket.Originator);
 		if (!transform)
 		{
 			return;
 		}
-		InventoryControl inventoryControl = (InventoryControl)((Component)transform).GetComponent(typeof(InventoryControl));
-		if ((bool)inventoryControl)
+		InventoryControl inventoryControl = (InventoryControl)transform.GetComponent(typeof(InventoryControl));
+		if (inventoryControl)
 		{
 			SetColors(inventoryControl.GetColor());
 		}
@@ -86,8 +86,8 @@ public class DodgeballManager : LaserManager
 	void SetColors(Color color)
 	{
 		_renderer.material.SetColor("_Color", color);
-		ParticleSystem component = (ParticleSystem)((Component)this).GetComponent(typeof(UnityEngine.ParticleSystem));
-		if ((bool)component)
+		ParticleSystem component = (ParticleSystem)GetComponent(typeof(UnityEngine.ParticleSystem));
+		if (component)
 		{
 			component.startColor = color;
 		}
@@ -102,26 +102,26 @@ public class DodgeballManager : LaserManager
 		{
 			return;
 		}
-		int layer = ((Component)other).gameObject.layer;
+		int layer = other.gameObject.layer;
 		if (layer != LayerMask.NameToLayer("Players") && layer != LayerMask.NameToLayer("Enemies") && layer != LayerMask.NameToLayer("EnemySecondary"))
 		{
 			return;
 		}
-		if (isFriendly(((Component)other).transform) || TargetHasBeenHit(((Component)other).transform))
+		if (isFriendly(other.transform) || TargetHasBeenHit(other.transform))
 		{
 			return;
 		}
-		MarkTargetHit(((Component)other).transform);
-		DealDamage(((Component)other).transform, ((Component)this).transform.position);
+		MarkTargetHit(other.transform);
+		DealDamage(other.transform, transform.position);
 		if (_knockback > 0)
 		{
-			TryKnockback(((Component)other).transform, _knockback * 2);
+			TryKnockback(other.transform, _knockback * 2);
 		}
 		if (DoesX(_chanceToColorize))
 		{
-			((Component)((Component)other).transform).SendMessage("RandomizeColorAndRemoveOriginator", SendMessageOptions.DontRequireReceiver);
+			other.transform.SendMessage("RandomizeColorAndRemoveOriginator", SendMessageOptions.DontRequireReceiver);
 		}
-		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)DamageTrigger).gameObject);
+		UnityEngine.Object.Destroy(DamageTrigger.gameObject);
 	}
 	public override void PickupCollision(Collider other)
 	{
@@ -129,7 +129,7 @@ public class DodgeballManager : LaserManager
 		{
 			return;
 		}
-		InventoryControl inventoryControl = (InventoryControl)((Component)((Component)other).transform).GetComponent(typeof(InventoryControl));
+		InventoryControl inventoryControl = (InventoryControl)other.transform.GetComponent(typeof(InventoryControl));
 		if (!inventoryControl)
 		{
 			return;
@@ -139,20 +139,18 @@ public class DodgeballManager : LaserManager
 		{
 			return;
 		}
-		if (transform != ((Component)inventoryControl).transform)
+		if (transform != inventoryControl.transform)
 		{
 			return;
 		}
-		SoundManager.PlayClipAtPoint(PrefabContainer.instance.getCoinSound(), ((Component)this).transform.position);
+		SoundManager.PlayClipAtPoint(PrefabContainer.instance.getCoinSound(), this.transform.position);
 		Die();
 	}
 	public override void Return()
 	{
-		DodgeballManager dodgeballManager;
 		if (photonView.isMine)
 		{
-			dodgeballManager = this;
-			dodgeballManager.ReturnActual();
+			ReturnActual();
 		}
 		else
 		{
@@ -166,8 +164,8 @@ public class DodgeballManager : LaserManager
 		{
 			return;
 		}
-		UnityEngine.Object.Destroy((UnityEngine.Object)_rigidbody);
-		((Collider)((Component)this).GetComponent(typeof(UnityEngine.Collider))).enabled = false;
+		UnityEngine.Object.Destroy(_rigidbody);
+		((Collider)GetComponent(typeof(UnityEngine.Collider))).enabled = false;
 		if (!photonView.isMine)
 		{
 			return;
@@ -178,27 +176,27 @@ public class DodgeballManager : LaserManager
 			Die();
 		}
 		_returning = true;
-		_returningPosition = ((Component)this).transform.position;
+		_returningPosition = this.transform.position;
 	}
 	public override void Die()
 	{
 		if (_renderer)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)_renderer.material);
+			UnityEngine.Object.Destroy(_renderer.material);
 		}
 		if (photonView.isMine)
 		{
 			Transform transform = PhotonViewHelper.GetTransform(_damagePacket.Originator);
-			if (RamBeingUsed && (bool)transform)
+			if (RamBeingUsed && transform)
 			{
 				RamBeingUsed = false;
-				InventoryControl inventoryControl = (InventoryControl)((Component)transform).GetComponent(typeof(InventoryControl));
-				if ((bool)inventoryControl)
+				InventoryControl inventoryControl = (InventoryControl)transform.GetComponent(typeof(InventoryControl));
+				if (inventoryControl)
 				{
 					inventoryControl.AddRAM(ramConsumed);
 				}
 			}
-			PhotonNetwork.Destroy(((Component)this).gameObject);
+			PhotonNetwork.Destroy(gameObject);
 		}
 	}
 	public override void Deactivate()

@@ -33,17 +33,17 @@ public partial class EMPManager : Effect
 	{
 		_duration = 0.75f;
 		base.Start();
-		lineRenderer = (LineRenderer)((Component)this).GetComponent(typeof(UnityEngine.LineRenderer));
+		lineRenderer = (LineRenderer)GetComponent(typeof(UnityEngine.LineRenderer));
 		lineRenderer.SetVertexCount(vertexCount + 1);
-		DistortionHorizontal = (Renderer)((Component)((Component)this).transform.FindChild("DistortionHorizontal")).GetComponent(typeof(UnityEngine.Renderer));
-		DistortionVerticalForward = (Renderer)((Component)((Component)this).transform.FindChild("DistortionVerticalForward")).GetComponent(typeof(UnityEngine.Renderer));
-		DistortionVerticalRight = (Renderer)((Component)((Component)this).transform.FindChild("DistortionVerticalRight")).GetComponent(typeof(UnityEngine.Renderer));
-		DistortionSphere = (Renderer)((Component)((Component)this).transform.FindChild("DistortionSphere")).GetComponent(typeof(UnityEngine.Renderer));
-		_light = (Light)((Component)this).GetComponent(typeof(UnityEngine.Light));
+		DistortionHorizontal = (Renderer)transform.FindChild("DistortionHorizontal").GetComponent(typeof(UnityEngine.Renderer));
+		DistortionVerticalForward = (Renderer)transform.FindChild("DistortionVerticalForward").GetComponent(typeof(UnityEngine.Renderer));
+		DistortionVerticalRight = (Renderer)transform.FindChild("DistortionVerticalRight").GetComponent(typeof(UnityEngine.Renderer));
+		DistortionSphere = (Renderer)transform.FindChild("DistortionSphere").GetComponent(typeof(UnityEngine.Renderer));
+		_light = (Light)GetComponent(typeof(UnityEngine.Light));
 		noiseTex = new Texture2D(pixWidth, pixHeight);
-		pix = new Color[((Texture)noiseTex).width * ((Texture)noiseTex).height];
+		pix = new Color[noiseTex.width * noiseTex.height];
 		CalcNoise();
-		SoundManager.Play((AudioSource)((Component)this).GetComponent(typeof(UnityEngine.AudioSource)), PrefabContainer.instance.getEMPSound());
+		SoundManager.Play((AudioSource)GetComponent(typeof(UnityEngine.AudioSource)), PrefabContainer.instance.getEMPSound());
 	}
 	public virtual void Update()
 	{
@@ -58,7 +58,7 @@ public partial class EMPManager : Effect
 	public virtual void OnDrawGizmosSelected()
 	{
 		Gizmos.color = Color.red;
-		Gizmos.DrawWireSphere(((Component)this).transform.position, _radius);
+		Gizmos.DrawWireSphere(transform.position, _radius);
 	}
 	void CheckCollision()
 	{
@@ -66,7 +66,7 @@ public partial class EMPManager : Effect
 		{
 			"Players", "Enemies", "EnemySecondary"
 		});
-		Collider[] array = Physics.OverlapSphere(((Component)this).transform.position, _radius, mask);
+		Collider[] array = Physics.OverlapSphere(transform.position, _radius, mask);
 		for (int i = 0; i < array.Length; i++)
 		{
 			Collider collider = array[i];
@@ -81,12 +81,12 @@ public partial class EMPManager : Effect
 		}
 		for (int i = 0; i < vertexCount + 1; i++)
 		{
-			float angle = (float)i / (float)vertexCount * 3.14159274f * 2;
+			float angle = (float)i / (float)vertexCount * Mathf.PI * 2;
 			Vector3 point = new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * _radius * 0.9f;
-			point += ((Component)this).transform.position;
+			point += transform.position;
 			lineRenderer.SetPosition(i, point);
 		}
-		((Renderer)lineRenderer).material.SetTextureScale("_MainTex", new Vector2(6.28318548f * _radius, -1f));
+		lineRenderer.material.SetTextureScale("_MainTex", new Vector2(6.28318548f * _radius, -1f));
 	}
 	void UpdateSphere()
 	{
@@ -94,10 +94,10 @@ public partial class EMPManager : Effect
 		{
 			return;
 		}
-		((Component)DistortionHorizontal).transform.localScale = new Vector3(2 * _radius, 0.05f, 2 * _radius);
-		((Component)DistortionVerticalForward).transform.localScale = new Vector3(2 * _radius, 0.05f, 2 * _radius);
-		((Component)DistortionVerticalRight).transform.localScale = new Vector3(2 * _radius, 0.05f, 2 * _radius);
-		((Component)DistortionSphere).transform.localScale = new Vector3(2 * _radius, 2 * _radius, 2 * _radius);
+		DistortionHorizontal.transform.localScale = new Vector3(2 * _radius, 0.05f, 2 * _radius);
+		DistortionVerticalForward.transform.localScale = new Vector3(2 * _radius, 0.05f, 2 * _radius);
+		DistortionVerticalRight.transform.localScale = new Vector3(2 * _radius, 0.05f, 2 * _radius);
+		DistortionSphere.transform.localScale = new Vector3(2 * _radius, 2 * _radius, 2 * _radius);
 		if (!(GetProgress() <= 0.5f))
 		{
 			float strength = 2 - 2 * GetProgress();
@@ -111,21 +111,21 @@ public partial class EMPManager : Effect
 	}
 	protected virtual void TryEffect(Collider other)
 	{
-		if (haveHit.ContainsKey((object)((Component)other).transform))
+		if (haveHit.ContainsKey(other.transform))
 		{
 			return;
 		}
-		if (!isFriendly(((Component)other).transform))
+		if (!isFriendly(other.transform))
 		{
 			BuffPacket buff = new BuffPacket(BuffEnum.Stunned, new DamagePacket(0f, 0));
-			if (((Component)((Component)other).transform).CompareTag("Player"))
+			if (other.transform.CompareTag("Player"))
 			{
 				buff = new BuffPacket(BuffEnum.Slowing, new DamagePacket(0f, 0));
 				buff.Effect = 90;
 			}
-			((Component)((Component)other).transform).SendMessage("AddBuff", (object)buff, SendMessageOptions.DontRequireReceiver);
-			((Component)((Component)other).transform).SendMessage("TakeDamage", (object)_damage, SendMessageOptions.DontRequireReceiver);
-			haveHit.Add((object)((Component)other).transform, (object)1);
+			other.transform.SendMessage("AddBuff", buff, SendMessageOptions.DontRequireReceiver);
+			other.transform.SendMessage("TakeDamage", _damage, SendMessageOptions.DontRequireReceiver);
+			haveHit.Add(other.transform, 1);
 			if (haveHit.Count >= 25)
 			{
 				AchievementManager.instance.Achieve(AchievementIndex.Shocking);
@@ -135,8 +135,8 @@ public partial class EMPManager : Effect
 	public virtual void Setup(float effectStrength, float ramConsumed, Transform orig)
 	{
 		int level = 0;
-		InventoryControl inventoryControl = (InventoryControl)((Component)orig).GetComponent(typeof(InventoryControl));
-		if ((bool)inventoryControl)
+		InventoryControl inventoryControl = (InventoryControl)orig.GetComponent(typeof(InventoryControl));
+		if (inventoryControl)
 		{
 			level = inventoryControl.GetLevel();
 		}
@@ -152,12 +152,12 @@ public partial class EMPManager : Effect
 		}
 		if (_ramConsumed > 0)
 		{
-			InventoryControl inventoryControl = (InventoryControl)((Component)Originator).GetComponent(typeof(InventoryControl));
-			if ((bool)inventoryControl)
+			InventoryControl inventoryControl = (InventoryControl)Originator.GetComponent(typeof(InventoryControl));
+			if (inventoryControl)
 			{
 				inventoryControl.AddRAM(_ramConsumed);
 			}
 		}
-		PhotonNetwork.Destroy(((Component)this).gameObject);
+		PhotonNetwork.Destroy(gameObject);
 	}
 }

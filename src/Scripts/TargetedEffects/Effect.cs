@@ -29,7 +29,7 @@ public class Effect : Photon.MonoBehaviour
 	}
 	public virtual void Start()
 	{
-		((Component)this).transform.parent = GameObject.Find("Temporary Objects").transform;
+		transform.parent = GameObject.Find("Temporary Objects").transform;
 		StartCoroutine(WaitThenDie());
 	}
 	public virtual Color GetColor()
@@ -79,7 +79,7 @@ public class Effect : Photon.MonoBehaviour
 	}
 	public virtual void Die()
 	{
-		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this).gameObject);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 	public virtual string Description()
 	{

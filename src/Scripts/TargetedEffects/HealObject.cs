@@ -15,7 +15,7 @@ public class HealObject : MonoBehaviour
 	}
 	public virtual void Start()
 	{
-		_player = ((Component)this).transform.parent;
+		_player = transform.parent;
 		InvokeRepeating("Heal", _cooldown, _cooldown);
 	}
 	public virtual void Heal()
@@ -24,7 +24,7 @@ public class HealObject : MonoBehaviour
 		{
 			return;
 		}
-		((Component)_player).SendMessage("TakeDamage", (object)new DamagePacket(-1 * _healItem.getEffect(), -1));
+		_player.SendMessage("TakeDamage", new DamagePacket(-1 * _healItem.getEffect(), -1));
 	}
 	public virtual void Setup(Item heal)
 	{
@@ -32,6 +32,6 @@ public class HealObject : MonoBehaviour
 	}
 	public virtual void Die()
 	{
-		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this).gameObject);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 }

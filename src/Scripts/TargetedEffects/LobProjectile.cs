@@ -29,7 +29,7 @@ public class LobProjectile : Photon.MonoBehaviour
 	public virtual void Start()
 	{
 		_totalDistance = Vector3.Distance(_startLocation, _endLocation);
-		((Component)this).transform.parent = GameObject.Find("Temporary Objects").transform;
+		transform.parent = GameObject.Find("Temporary Objects").transform;
 	}
 	public virtual void FixedUpdate()
 	{
@@ -45,11 +45,11 @@ public class LobProjectile : Photon.MonoBehaviour
 		float fraction = distanceCovered / _totalDistance;
 		if (fraction < 1)
 		{
-			((Component)this).transform.position = Vector3.Lerp(_startLocation, _endLocation, fraction);
-			float height = ((Component)this).transform.position.y + _trajectoryHeight * Mathf.Sin(fraction * 3.14159274f);
-			Vector3 position = ((Component)this).transform.position;
+			transform.position = Vector3.Lerp(_startLocation, _endLocation, fraction);
+			float height = transform.position.y + _trajectoryHeight * Mathf.Sin(fraction * Mathf.PI);
+			Vector3 position = transform.position;
 			position.y = height;
-			((Component)this).transform.position = position;
+			transform.position = position;
 		}
 		else
 		{
@@ -64,15 +64,15 @@ public class LobProjectile : Photon.MonoBehaviour
 		}
 		LayerMask layerMask = ~((1 << LayerMask.NameToLayer("Sensors")) | (1 << LayerMask.NameToLayer("Players")) | (1 << LayerMask.NameToLayer("Enemies")) | (1 << LayerMask.NameToLayer("EnemySecondary")));
 		RaycastHit hit;
-		if (Physics.Raycast(((Component)this).transform.position, Vector3.down, out hit, ((Component)this).transform.position.y + 1, (int)layerMask))
+		if (Physics.Raycast(transform.position, Vector3.down, out hit, transform.position.y + 1, layerMask))
 		{
-			((Component)this).transform.position = hit.point;
+			transform.position = hit.point;
 		}
-		GameObject payload = SpawnManager.NetworkSpawnScene(_onHitPrefab, ((Component)this).transform.position, Quaternion.identity);
+		GameObject payload = SpawnManager.NetworkSpawnScene(_onHitPrefab, transform.position, Quaternion.identity);
 		payload.transform.parent = GameObject.Find("Temporary Objects").transform;
-		payload.SendMessage("SetOriginator", (object)_originator, SendMessageOptions.DontRequireReceiver);
-		payload.SendMessage("SetEnemy", (object)_enemy, SendMessageOptions.DontRequireReceiver);
-		PhotonNetwork.Destroy(((Component)this).gameObject);
+		payload.SendMessage("SetOriginator", _originator, SendMessageOptions.DontRequireReceiver);
+		payload.SendMessage("SetEnemy", _enemy, SendMessageOptions.DontRequireReceiver);
+		PhotonNetwork.Destroy(gameObject);
 	}
 	public virtual void Setup(Transform orig, Transform enemy, Vector3 start, Vector3 end, string inAir, string onHit)
 	{
@@ -84,7 +84,7 @@ public class LobProjectile : Photon.MonoBehaviour
 		_onHitPrefab = onHit;
 		_startTime = Time.time;
 		_totalDistance = Vector3.Distance(_startLocation, _endLocation);
-		GameObject inAirObject = SpawnManager.NetworkSpawnScene(_inAirPrefab, ((Component)this).transform.position, Quaternion.identity);
+		GameObject inAirObject = SpawnManager.NetworkSpawnScene(_inAirPrefab, transform.position, Quaternion.identity);
 		((ParentHelper)inAirObject.GetComponent(typeof(ParentHelper))).ParentToThis(photonView.viewID);
 		_ready = true;
 	}
