@@ -23,10 +23,7 @@ public static class LotCreator {
 	{
 		TERRAIN_SIZE = (int)TerrainManager.TileSize;
 		
-		Array CreatedLots = new Array(); 
-		
-		CreatedLots = SplitLotWithRadius(new Rect(TerrainCenter.x - TERRAIN_SIZE * 0.5f + 1, TerrainCenter.z - TERRAIN_SIZE * 0.5f + 1, TERRAIN_SIZE - 2, TERRAIN_SIZE - 2),rng);
-		return CreatedLots;
+		return SplitLotWithRadius(new Rect(TerrainCenter.x - TERRAIN_SIZE * 0.5f + 1, TerrainCenter.z - TERRAIN_SIZE * 0.5f + 1, TERRAIN_SIZE - 2, TERRAIN_SIZE - 2),rng);
 	}
 	
 	//Divides Rect Recursively into four pieces based on squareness values(level) and min max values and other variables, then returns them

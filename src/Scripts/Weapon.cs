@@ -88,7 +88,7 @@ public class Weapon : Item
 
 	public override float getAffix (Affix affix)
 	{
-		float value = base.getAffix (affix) + 0f;
+		float value = base.getAffix (affix);
 
 		if (inventory && inventory.HasPerk(Affix.PerkDrunkenMaster) && affix == Affix.Drunk)
 			value += ItemGenerator.GetPerkValue(Affix.PerkDrunkenMaster);

@@ -105,7 +105,7 @@ public class InputSwitcher : MonoBehaviour
 					{
 						continue;
 					}
-					firstEnabled = ((Component)selectables[i]).gameObject;
+					firstEnabled = selectables[i].gameObject;
 					break;
 				}
 			}
