@@ -90,22 +90,22 @@ public class AchievementsGUI : MonoBehaviour
 
 	public virtual bool CanDisplay()
 	{
-		bool flag = false;
+		bool canDisplay = false;
 		if (MainMenuGameStateMachine.instance)
 		{
-			if (!flag)
+			if (!canDisplay)
 			{
-				flag = MainMenuGameStateMachine.instance.getstate() == MainMenuGameState.Achievements;
+				canDisplay = MainMenuGameStateMachine.instance.getstate() == MainMenuGameState.Achievements;
 			}
 		}
 		if (GameStateMachine.instance)
 		{
-			if (!flag)
+			if (!canDisplay)
 			{
-				flag = GameStateMachine.instance.getstate() == GameState.Achievements;
+				canDisplay = GameStateMachine.instance.getstate() == GameState.Achievements;
 			}
 		}
-		return flag;
+		return canDisplay;
 	}
 
 	public virtual void AchievementsWindow(int id)
