@@ -9,21 +9,21 @@ public class Talent
 	public int currentPoints = 0;
 	public float amount = 0;
 	public int allocated = 0;
-	private bool fn;
+	private bool _defaultsSet;
 
 	public Talent() { 
-		if (fn) return;
+		if (_defaultsSet) return;
 		description = "Talent Description";
 		affix = Affix.HackSpeed;
-		fn = true;
+		_defaultsSet = true;
 	}
 
 	public Talent (Affix a, float value)
 	{
-		if (!fn) {
+		if (!_defaultsSet) {
 			description = "Talent Description";
 			affix = Affix.HackSpeed;
-			fn = true;
+			_defaultsSet = true;
 		}
 		this.description = ItemGenerator.GetAffixTooltip(a, value);
 		this.affix = a;
@@ -40,11 +40,10 @@ public class TalentsUGUI : MonoBehaviour
 	private int _tempTalentPoints = 12;
 	
 	public  void  OnEnable (){
-		var hi = this;
 		_haveReadTalentPoints = false;
-		hi.CreateTalents();
+		CreateTalents();
 		SetupLinks();
-		hi.ReadTalentPoints();
+		ReadTalentPoints();
 	}
 	
 	public  void  SetupLinks (){
@@ -54,15 +53,13 @@ public class TalentsUGUI : MonoBehaviour
 	}
 
 	public  void  Update (){
-		var hi = this;
 		if (!_inventory)
 			SetupLinks();
 		else
 		{
 			if(!_haveReadTalentPoints)
-				hi.ReadTalentPoints();
+				ReadTalentPoints();
 
-			var device = InputManager.ActiveDevice;
 			if (ControlManager.instance.actions.Back.WasPressed || ControlManager.instance.actions.Talents.WasPressed)
 			{
 				ConfirmTalents();
@@ -167,8 +164,7 @@ public class TalentsUGUI : MonoBehaviour
 	}
 	
 	public  void  LeaveScreenAndRun (){
-		var hi = this;
-		hi.ExitGracefully();
+		ExitGracefully();
 		GameStateMachine.instance.setstate_running();
 	}
 }
