@@ -8,9 +8,9 @@ public partial class CameraOptions
 			cam = UnityEngine.Camera.main;
 		if (!cam)
 			return;
-		cam.fieldOfView = UnityEngine.PlayerPrefs.GetFloat("Camera Field Of View", (float)80) + _fovOffset;
-		cam.farClipPlane = UnityEngine.PlayerPrefs.GetFloat("Camera Far Clip Plane", (float)500);
-		if ((bool)_vignetting)
+		cam.fieldOfView = UnityEngine.PlayerPrefs.GetFloat("Camera Field Of View", 80) + _fovOffset;
+		cam.farClipPlane = UnityEngine.PlayerPrefs.GetFloat("Camera Far Clip Plane", 500);
+		if (_vignetting)
 			_vignetting.chromaticAberration = _fovOffset - _normalFOVTarget;
 	}
 }

@@ -25,7 +25,7 @@ public partial class CameraOptions : UnityEngine.MonoBehaviour
 		{
 			view = (PhotonView)transform.parent.parent.GetComponent(typeof(PhotonView));
 		}
-		if ((view && view.isMine) || (bool)UnityEngine.GameObject.Find("MainMenuGameState"))
+		if ((view && view.isMine) || UnityEngine.GameObject.Find("MainMenuGameState"))
 		{
 			instance = this;
 		}
@@ -35,8 +35,8 @@ public partial class CameraOptions : UnityEngine.MonoBehaviour
 		}
 		PlayerPrefsX.SetBool("Windowed Mode", !UnityEngine.Screen.fullScreen);
 		SetDefaultQuality();
-		SetResolution thisReduce = (SetResolution)gameObject.AddComponent(typeof(SetResolution));
-		UnityEngine.Object.Destroy(thisReduce);
+		SetResolution setResolution = (SetResolution)gameObject.AddComponent(typeof(SetResolution));
+		UnityEngine.Object.Destroy(setResolution);
 		_vignetting = (Vignetting)transform.GetComponent(typeof(Vignetting));
 		if (!transform.parent.parent)
 		{
@@ -52,7 +52,7 @@ public partial class CameraOptions : UnityEngine.MonoBehaviour
 	public virtual void Update()
 	{
 		float target = _normalFOVTarget + _sprintFOVTarget;
-		if (((bool)UnityEngine.Camera.main) && _fovOffset != target)
+		if (UnityEngine.Camera.main && _fovOffset != target)
 		{
 			ApplyFOVOffset();
 		}
@@ -66,9 +66,9 @@ public partial class CameraOptions : UnityEngine.MonoBehaviour
 		{
 			_fovOffset = target;
 		}
-		float fov = UnityEngine.PlayerPrefs.GetFloat("Camera Field Of View", (float)80) + _fovOffset;
+		float fov = UnityEngine.PlayerPrefs.GetFloat("Camera Field Of View", 80) + _fovOffset;
 		UnityEngine.Camera.main.fieldOfView = fov;
-		if ((bool)_vignetting)
+		if (_vignetting)
 		{
 			_vignetting.chromaticAberration = _fovOffset - _normalFOVTarget;
 		}
@@ -86,7 +86,7 @@ public partial class CameraOptions : UnityEngine.MonoBehaviour
 
 	public virtual void SetDefaultQuality()
 	{
-		int quality = UnityEngine.PlayerPrefs.GetInt("Quality Setting", (int)5);
+		int quality = UnityEngine.PlayerPrefs.GetInt("Quality Setting", 5);
 		UnityEngine.QualitySettings.SetQualityLevel(quality);
 	}
 

@@ -22,14 +22,14 @@ public class FPSInputController : Photon.MonoBehaviour
 	// Update is called once per frame
 	public virtual void Update()
 	{
-		if ((bool)photonView && !photonView.isMine)
+		if (photonView && !photonView.isMine)
 		{
 			return;
 		}
 		InControl.InputDevice device = InControl.InputManager.ActiveDevice;
 		UnityEngine.Vector3 directionVector = UnityEngine.Vector3.zero;
-		GameState curr = (bool)GameStateMachine.instance ? GameStateMachine.instance.getstate() : default(GameState);
-		if ((bool)GameStateMachine.instance)
+		GameState curr = GameStateMachine.instance ? GameStateMachine.instance.getstate() : default(GameState);
+		if (GameStateMachine.instance)
 		{
 			if (curr == GameState.Running || curr == GameState.PlayerList)
 			{

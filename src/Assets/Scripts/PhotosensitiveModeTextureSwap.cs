@@ -32,8 +32,8 @@ public class PhotosensitiveModeTextureSwap : UnityEngine.MonoBehaviour
 		{
 			if (PlayerPrefsX.GetBool("Photosensitive Mode", false))
 			{
-				_renderer.material.SetFloat("_LineWidth", (float)1);
-				_renderer.material.SetFloat("_LineWidthFar", (float)1);
+				_renderer.material.SetFloat("_LineWidth", 1);
+				_renderer.material.SetFloat("_LineWidthFar", 1);
 			}
 			else
 			{
@@ -41,7 +41,7 @@ public class PhotosensitiveModeTextureSwap : UnityEngine.MonoBehaviour
 				_renderer.material.SetFloat("_LineWidthFar", 0.026f);
 			}
 			BuildingManager bMan = (BuildingManager)transform.GetComponent(typeof(BuildingManager));
-			if ((bool)bMan)
+			if (bMan)
 			{
 				bMan.ApplyBuildingColor();
 			}
@@ -50,7 +50,7 @@ public class PhotosensitiveModeTextureSwap : UnityEngine.MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if ((bool)_renderer)
+		if (_renderer)
 		{
 			UnityEngine.Object.Destroy(_renderer.material);
 		}
