@@ -138,7 +138,6 @@ public class ShopGUI : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		ShopGUI shopGUI = this;
 		if (!Player)
 		{
 			SetupLinks();
@@ -146,22 +145,22 @@ public class ShopGUI : MonoBehaviour
 		else if (GameStateMachine.instance.getstate() == GameState.Shopping && !InputSwitcher.UsingController)
 		{
 			skin = PrefabContainer.instance.getSolidSkin();
-			if ((bool)skin)
+			if (skin)
 			{
 				GUI.skin = skin;
 			}
 			if (ControlManager.instance.actions.Back.WasPressed)
 			{
-				shopGUI.LeaveWindow();
+				LeaveWindow();
 			}
 			if (ControlManager.instance.actions.Talents.WasPressed)
 			{
-				shopGUI.RestorePickedUpItem();
+				RestorePickedUpItem();
 				GameStateMachine.instance.setstate_leveling();
 			}
 			else if (ControlManager.instance.actions.Inventory.WasPressed)
 			{
-				shopGUI.RestorePickedUpItem();
+				RestorePickedUpItem();
 				GameStateMachine.instance.setstate_inventory();
 			}
 			if (PickedUpItem != null)
@@ -204,7 +203,6 @@ public class ShopGUI : MonoBehaviour
 
 	private void StoreWindow(int id)
 	{
-		ShopGUI shopGUI = this;
 		if (!_buyback)
 		{
 			if (GUI.Button(new Rect(120f, 20f, 175f, 20f), "Click here to buy back"))
@@ -228,7 +226,7 @@ public class ShopGUI : MonoBehaviour
 			for (int i = 0; i < slotCount; i++)
 			{
 				float row = Mathf.Floor(i / _storeColumns);
-				float column = (float)i - row * (float)_storeColumns;
+				float column = i - row * _storeColumns;
 				Item item = null;
 				if (i < _buybackItems.length)
 				{
@@ -301,8 +299,8 @@ public class ShopGUI : MonoBehaviour
 			GUI.backgroundColor = Color.cyan;
 			for (int j = 0; j < storeInventory.Length; j++)
 			{
-				float row = Mathf.Floor((float)j / (float)_storeColumns);
-				float column = (float)j - row * (float)_storeColumns;
+				float row = Mathf.Floor((float)j / _storeColumns);
+				float column = j - row * _storeColumns;
 				Item item = storeInventory[j];
 				Texture2D icon = null;
 				string tooltip = string.Empty;
@@ -358,10 +356,10 @@ public class ShopGUI : MonoBehaviour
 		GUI.backgroundColor = Color.red;
 		if (GUI.Button(new Rect(135f, 245f, 150f, 20f), "Sell All Inventory Items"))
 		{
-			shopGUI.SellAllItems();
+			SellAllItems();
 		}
 		GUI.backgroundColor = Color.cyan;
-		shopGUI.SetToolTip(id);
+		SetToolTip(id);
 		GUI.DragWindow(new Rect(0f, 0f, 100000f, 20f));
 		GUI.DragWindow();
 	}
@@ -383,7 +381,6 @@ public class ShopGUI : MonoBehaviour
 
 	private void DisplayDeckItems()
 	{
-		ShopGUI shopGUI = this;
 		for (int i = 0; i < inventory.Equipment.Length; i++)
 		{
 			Item item = inventory.Equipment[i];
@@ -401,7 +398,7 @@ public class ShopGUI : MonoBehaviour
 				GUI.backgroundColor = Color.clear;
 				icon = PrefabContainer.instance.getIcon(0);
 			}
-			Rect slotRect = new Rect(45f * (float)i + 15f, 20f, 45f, 45f);
+			Rect slotRect = new Rect(45f * i + 15f, 20f, 45f, 45f);
 			GUI.Button(slotRect, new GUIContent(icon, tooltip));
 			if (item != null && item.isActive())
 			{
@@ -423,7 +420,7 @@ public class ShopGUI : MonoBehaviour
 						}
 						else
 						{
-							shopGUI.RestorePickedUpItem();
+							RestorePickedUpItem();
 							SoundManager.Play(PrefabContainer.instance.getGUIErrorSound());
 						}
 					}
@@ -443,7 +440,7 @@ public class ShopGUI : MonoBehaviour
 					}
 					else
 					{
-						shopGUI.RestorePickedUpItem();
+						RestorePickedUpItem();
 						SoundManager.Play(PrefabContainer.instance.getGUIErrorSound());
 					}
 				}
@@ -473,20 +470,19 @@ public class ShopGUI : MonoBehaviour
 
 	private void InventoryWindow(int id)
 	{
-		ShopGUI shopGUI = this;
-		if ((bool)skin)
+		if (skin)
 		{
 			GUI.skin = skin;
 		}
 		GUI.backgroundColor = Color.cyan;
 		GUI.depth = 5;
-		shopGUI.DisplayDeckItems();
+		DisplayDeckItems();
 		GUI.backgroundColor = Color.cyan;
 		GUI.Label(new Rect(15f, 85f, 200f, 25f), RuntimeServices.op_Addition("Bitcreds: ", inventory.GetCredits()));
 		GUI.Label(new Rect(15f, 110f, 100f, 25f), "Inventory");
 		if (GUI.Button(new Rect(150f, 110f, 100f, 20f), "Sort Inventory"))
 		{
-			shopGUI.RestorePickedUpItem();
+			RestorePickedUpItem();
 			inventory.SortInventory();
 			SoundManager.Play(PrefabContainer.instance.getInventoryMoveSound());
 		}
@@ -495,21 +491,21 @@ public class ShopGUI : MonoBehaviour
 			GUI.backgroundColor = Color.red;
 			if (GUI.Button(new Rect(250f, 110f, 170f, 20f), "Deleting! Click to return"))
 			{
-				shopGUI.RestorePickedUpItem();
+				RestorePickedUpItem();
 				_delete = false;
 			}
 			GUI.backgroundColor = Color.cyan;
 		}
 		else if (GUI.Button(new Rect(250f, 110f, 170f, 20f), "Delete Items"))
 		{
-			shopGUI.RestorePickedUpItem();
+			RestorePickedUpItem();
 			_delete = true;
 		}
 		GUI.Label(new Rect(15f, 347f, 170f, 25f), "Hold shift to grab a tooltip");
 		for (int i = 0; i < inventory.MainInventory.Length; i++)
 		{
-			float row = Mathf.Floor((float)i / (float)_inventoryColumns);
-			float column = (float)i - row * (float)_inventoryColumns;
+			float row = Mathf.Floor((float)i / _inventoryColumns);
+			float column = i - row * _inventoryColumns;
 			Item item = inventory.MainInventory[i];
 			Texture2D icon = null;
 			string tooltip = string.Empty;
@@ -565,7 +561,7 @@ public class ShopGUI : MonoBehaviour
 					}
 					else
 					{
-						shopGUI.RestorePickedUpItem();
+						RestorePickedUpItem();
 						SoundManager.Play(PrefabContainer.instance.getGUIErrorSound());
 					}
 				}
@@ -575,15 +571,14 @@ public class ShopGUI : MonoBehaviour
 				}
 			}
 		}
-		shopGUI.SetToolTip(id);
+		SetToolTip(id);
 		GUI.DragWindow(new Rect(0f, 0f, 100000f, 20f));
 		GUI.DragWindow();
 	}
 
 	private void AffixWindow(int id)
 	{
-		ShopGUI shopGUI = this;
-		if ((bool)skin)
+		if (skin)
 		{
 			GUI.skin = skin;
 		}
@@ -637,7 +632,7 @@ public class ShopGUI : MonoBehaviour
 			GUILayout.Label(RuntimeServices.op_Addition("Servers remaining: ", BuildingStatistics.instance.GetBuildingsRemaining()));
 			if (GUILayout.Button("View Talents"))
 			{
-				shopGUI.RestorePickedUpItem();
+				RestorePickedUpItem();
 				GameStateMachine.instance.setstate_leveling();
 			}
 			GUILayout.Space(12f);
@@ -679,7 +674,6 @@ public class ShopGUI : MonoBehaviour
 
 	public virtual bool TrySellPickedUpItem(bool playSound)
 	{
-		ShopGUI shopGUI = this;
 		if (PickedUpItem == null || ItemLastPosition == null)
 		{
 			return false;
@@ -697,7 +691,7 @@ public class ShopGUI : MonoBehaviour
 		}
 		else if (origin == ItemOrigin.Store || origin == ItemOrigin.Buyback)
 		{
-			shopGUI.RestorePickedUpItem();
+			RestorePickedUpItem();
 			if (playSound)
 			{
 				SoundManager.Play(PrefabContainer.instance.getGUIErrorSound());
@@ -718,8 +712,7 @@ public class ShopGUI : MonoBehaviour
 
 	private void ReturnWindow(int id)
 	{
-		ShopGUI shopGUI = this;
-		if ((bool)skin)
+		if (skin)
 		{
 			GUI.skin = skin;
 		}
@@ -728,21 +721,21 @@ public class ShopGUI : MonoBehaviour
 		GUILayout.BeginVertical();
 		if (GUILayout.Button("Return"))
 		{
-			shopGUI.LeaveWindow();
+			LeaveWindow();
 		}
 		if (GUILayout.Button("Inventory"))
 		{
-			shopGUI.RestorePickedUpItem();
+			RestorePickedUpItem();
 			GameStateMachine.instance.setstate_inventory();
 		}
 		if (GUILayout.Button("Talents"))
 		{
-			shopGUI.RestorePickedUpItem();
+			RestorePickedUpItem();
 			GameStateMachine.instance.setstate_leveling();
 		}
 		if (GUILayout.Button("Menu"))
 		{
-			shopGUI.RestorePickedUpItem();
+			RestorePickedUpItem();
 			GameStateMachine.instance.setstate_escapemenu();
 		}
 		GUILayout.EndVertical();
@@ -751,8 +744,7 @@ public class ShopGUI : MonoBehaviour
 
 	private void LeaveWindow()
 	{
-		ShopGUI shopGUI = this;
-		shopGUI.RestorePickedUpItem();
+		RestorePickedUpItem();
 		_buybackItems.Sort((a, b) => Item.ItemComparison((Item)a, (Item)b));
 		GameStateMachine.instance.setstate_running();
 	}
