@@ -32,15 +32,13 @@ public partial class TerrainManager : Photon.MonoBehaviour {
 
     public virtual void Awake()
 	{
-            TerrainManager me = this;
-
             instance = (TerrainManager)FindObjectOfType(typeof(TerrainManager));
 
             if(instance == null)
                 Debug.Log("Could not locate a TerrainManager object. \n" + "You have to have exactly" + " one TerrainManager in the scene.");
 
             BuildingsCategory = GameObject.Find("Buildings");
-            me.SetupEnemySensorCollision();
+            SetupEnemySensorCollision();
         
             //We are in open game and the tutorial
             GameObject tutorialPlayer = GameObject.Find("Player");
@@ -74,8 +72,8 @@ public partial class TerrainManager : Photon.MonoBehaviour {
         for(; i< MainMenuObjectsToInstantiate.Length; i++)
             if(!GameObject.Find(MainMenuObjectsToInstantiate[i].name))
             {
-                GameObject boo = (GameObject)Instantiate(MainMenuObjectsToInstantiate[i], Vector3.zero, Quaternion.identity);
-                boo.name = MainMenuObjectsToInstantiate[i].name;
+                GameObject menuObject = (GameObject)Instantiate(MainMenuObjectsToInstantiate[i], Vector3.zero, Quaternion.identity);
+                menuObject.name = MainMenuObjectsToInstantiate[i].name;
             }
 
         
@@ -180,8 +178,6 @@ public partial class TerrainManager : Photon.MonoBehaviour {
 
     public virtual void Update () 
     {
-        TerrainManager me = this;
-
         if(_waitForRoom)
         	return;
 
@@ -192,17 +188,17 @@ public partial class TerrainManager : Photon.MonoBehaviour {
 	        if(!TutorialGUI.instance)
                 _readyToSpawnBuildings = true;
             else
-                me.CheckAndCreateTerrain_UnderPlayer();
+                CheckAndCreateTerrain_UnderPlayer();
         }
         //Skip the tutorial or done with the state is done the state is done
         else if(GameStateMachine.instance.getstate() == GameState.Loading && _readyToSpawnBuildings)
         {
-            me.SpawnEndBuilding();
-            me.SpawnInitialStore();
+            SpawnEndBuilding();
+            SpawnInitialStore();
 
             //Setup the first terrain piece @idx 0
             AllMyTerrain.push(StartingTerrain); //idx 0
-            me.CheckAndCreateTerrain_UnderPlayer();
+            CheckAndCreateTerrain_UnderPlayer();
 
             //We will always spawn buildings on the first tile. Including it in the list will effect the inventory because this runs twice
             if(!TilesToSpawnBuildingsOn.Contains(0))
@@ -211,7 +207,7 @@ public partial class TerrainManager : Photon.MonoBehaviour {
             for(int i = 0; i<TilesToSpawnBuildingsOn.Count; i++)
             {
                 if(CreateBuildings)
-                    me.SpawnBuildingsOnTerrain((GameObject)AllMyTerrain[TilesToSpawnBuildingsOn[i]], false);
+                    SpawnBuildingsOnTerrain((GameObject)AllMyTerrain[TilesToSpawnBuildingsOn[i]], false);
             }
 
             TilesToSpawnBuildingsOn.Clear();
@@ -230,12 +226,11 @@ public partial class TerrainManager : Photon.MonoBehaviour {
         }
         //Update loop
         else if(GameStateMachine.instance.getstate() == GameState.Running && _useCoroutine)
-            me.CheckAndCreateTerrain_UnderPlayer();
+            CheckAndCreateTerrain_UnderPlayer();
     }
 
     private void CheckAndCreateTerrain_UnderPlayer()
     {
-        TerrainManager me = this;
         Vector3 position = Vector3.zero;
         if(Player)
             position = Player.position;
@@ -249,13 +244,11 @@ public partial class TerrainManager : Photon.MonoBehaviour {
 	    
         Vector3 corner = new Vector3(x, StartingTerrain.transform.position.y, z);
 
-        me.CheckAndCreateAdjacentTerrain(corner);
+        CheckAndCreateAdjacentTerrain(corner);
     }
 
     private void CheckAndCreateAdjacentTerrain(Vector3 position)
     {
-
-        TerrainManager me = this;
 
 	    //Using the Corner position (-1,-1)-ish of where we are standing 1,(1,1)-ish is adjacent
 	    float xNext = TileSize;
@@ -268,7 +261,7 @@ public partial class TerrainManager : Photon.MonoBehaviour {
                 Vector3 spot = new Vector3(position.x + (x * xNext), position.y, position.z + (z * zNext));
                 
                 //Don't create terrain on top of each other
-                if(!me.TerrainExists(spot))
+                if(!TerrainExists(spot))
                     CreateTerrain(spot, _useCoroutine);
             }
         }
@@ -292,7 +285,6 @@ public partial class TerrainManager : Photon.MonoBehaviour {
 
         public virtual void CreateTerrain(Vector3 position, bool useCoroutine)
         {
-            TerrainManager me = this;
 	    GameObject newTile = (GameObject)Instantiate(StartingTerrain, position, StartingTerrain.transform.rotation);
 		
 	    int TriIndex = AStar.instance.CreateTileGraph(newTile);
@@ -313,7 +305,7 @@ public partial class TerrainManager : Photon.MonoBehaviour {
             if(cityEdge < 100 && _citySize >= cityEdge)
                 return;
 
-            me.SpawnBuildingsOnTerrain(newTile, useCoroutine);
+            SpawnBuildingsOnTerrain(newTile, useCoroutine);
 
             _citySize++;
         }
