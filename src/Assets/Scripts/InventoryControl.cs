@@ -1097,8 +1097,8 @@ public class InventoryControl : Photon.MonoBehaviour
 
     public virtual bool EquipItem(Item item, EquipmentSlot index, ItemPosition ItemLastPosition)
     {
-        ItemOrigin ai_Opposite;
-        ai_Opposite = ItemLastPosition.Origin;
+        ItemOrigin lastOwnership;
+        lastOwnership = ItemLastPosition.Origin;
 
         if (item.getRamConsumed() > GetMaxRAM())
         {
@@ -1114,16 +1114,16 @@ public class InventoryControl : Photon.MonoBehaviour
         //is there something, if so pickup and put in that slot, if not place in that slot
         if (Equipment[(int)index] == null)
         {
-            if (ai_Opposite == ItemOrigin.Equipment || ai_Opposite == ItemOrigin.Inventory)
+            if (lastOwnership == ItemOrigin.Equipment || lastOwnership == ItemOrigin.Inventory)
             {    //Whether you're in my equipment or in my inventory, this works.
                 Equipment[(int)index] = item;
                 Equipment[(int)index].Equip(transform);
                 UpdateMovementSpeed();
                 return true;
             }
-            else if (ai_Opposite == ItemOrigin.Store || ai_Opposite == ItemOrigin.Buyback) //Buying from store or buyback
+            else if (lastOwnership == ItemOrigin.Store || lastOwnership == ItemOrigin.Buyback) //Buying from store or buyback
             {
-                if (AddCredits(-1 * (ai_Opposite == ItemOrigin.Buyback ? item.getValue() : item.getBuyValue())))   //see if can afford the item (buyback at the sale price)
+                if (AddCredits(-1 * (lastOwnership == ItemOrigin.Buyback ? item.getValue() : item.getBuyValue())))   //see if can afford the item (buyback at the sale price)
                 {
                     Equipment[(int)index] = item;
                     Equipment[(int)index].Equip(transform);
@@ -1136,7 +1136,7 @@ public class InventoryControl : Photon.MonoBehaviour
         }
         else//Something there, Pick it up, exchange.
         {
-            if (ai_Opposite == ItemOrigin.Equipment)
+            if (lastOwnership == ItemOrigin.Equipment)
             {
                 Item removed = PickUpEquippedItem((int)index);
                 if (removed == null)
@@ -1148,7 +1148,7 @@ public class InventoryControl : Photon.MonoBehaviour
                 UpdateMovementSpeed();
                 return true;
             }
-            else if (ai_Opposite == ItemOrigin.Inventory)
+            else if (lastOwnership == ItemOrigin.Inventory)
             {
                 Item removed = PickUpEquippedItem((int)index);
                 if (removed == null)
@@ -1160,7 +1160,7 @@ public class InventoryControl : Photon.MonoBehaviour
                 UpdateMovementSpeed();
                 return true;
             }
-            else if (ai_Opposite == ItemOrigin.Store || ai_Opposite == ItemOrigin.Buyback) //Options: Buyback (won't ever replace a current item but may be handled), Store (not allowed)
+            else if (lastOwnership == ItemOrigin.Store || lastOwnership == ItemOrigin.Buyback) //Options: Buyback (won't ever replace a current item but may be handled), Store (not allowed)
             {
                 return false;   //Can't swap buyback items or store items into slots funny like this.
             }
@@ -1195,8 +1195,7 @@ public class InventoryControl : Photon.MonoBehaviour
             {
                 if (item.GetType() == typeof(Icebreaker) || item.GetType() == typeof(Lasbreaker) || item.GetType() == typeof(HackOLantern))
                 {
-                    Icebreaker ice = (Icebreaker)item;
-                    return ice;
+                    return (Icebreaker)item;
                 }
             }
         }

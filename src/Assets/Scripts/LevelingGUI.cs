@@ -325,7 +325,7 @@ public class LevelingGUI : MonoBehaviour {
 			return;
 		for(var x =0;x<Talents.length;x++) {
 			var tlt = Talents[x] as Talent;
-			tlt.allocated = (int)(UnityScript.Lang.UnityBuiltins.parseFloat(inventory.GetTalent(tlt.affix)) / UnityScript.Lang.UnityBuiltins.parseFloat(tlt.amount));
+			tlt.allocated = (int)(inventory.GetTalent(tlt.affix) / tlt.amount);
 		}
 	}
 	// TOOLTIP HELP METHODS

@@ -46,7 +46,7 @@ public class TileManager : Photon.MonoBehaviour
 	public virtual BuildingManager GetBuildingManager(BuildingID id)
 	{
 		BuildingManager result = null;
-		if ((object)id != null && _buildings.TryGetValue(Key(id), out result) && result)
+		if (id != null && _buildings.TryGetValue(Key(id), out result) && result)
 			return result;
 		return null;
 	}
