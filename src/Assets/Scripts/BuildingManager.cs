@@ -269,7 +269,7 @@ public class BuildingManager : Photon.MonoBehaviour
 		Quaternion towardsUp = Quaternion.FromToRotation(Vector3.forward, Vector3.up);
 		
 		// Create other spawns
-		for (var QQ = 0; QQ < 100; QQ++)
+		for (var attempt = 0; attempt < 100; attempt++)
 		{
 			float min = Mathf.Max(5, new Vector2(_boundingBox.extents.x, _boundingBox.extents.z).magnitude);
 			

@@ -26,8 +26,8 @@ public class MissileManager : LaserManager {
                        explosion.transform.parent = GameObject.Find("Temporary Objects").transform;
                        Destroy(explosion, 1);
         
-        GameObject footprintConfig = SpawnManager.LocalSpawn(PrefabContainer.instance.getExplosionWindzone(), transform.position, Quaternion.identity);
-        Destroy(footprintConfig, 0.1f);
+        GameObject explosionWindZone = SpawnManager.LocalSpawn(PrefabContainer.instance.getExplosionWindzone(), transform.position, Quaternion.identity);
+        Destroy(explosionWindZone, 0.1f);
         
         if (!_local) return;
         LayerMask layerMask = (1 << LayerMask.NameToLayer("Players"));
