@@ -177,7 +177,7 @@ public class ShopGUI : MonoBehaviour
 			_inventoryWindowRect = GUIHelper.ClampToScreen(GUI.Window(INVENTORY_WINDOW_ID, _inventoryWindowRect, InventoryWindow, "Deck (Equipped Ware)"));
 			GUI.EndGroup();
 			GUI.BeginGroup(_storeWindowRect);
-			_storeWindowRect = GUIHelper.ClampToScreen(GUI.Window(STORE_WINDOW_ID, _storeWindowRect, StoreWindow, ((BuildingManager)store).getName()));
+			_storeWindowRect = GUIHelper.ClampToScreen(GUI.Window(STORE_WINDOW_ID, _storeWindowRect, StoreWindow, store.getName()));
 			GUI.EndGroup();
 			_affixWindowRect = GUIHelper.ClampToScreen(GUILayout.Window(AFFIX_WINDOW_ID, _affixWindowRect, AffixWindow, "Total Stats"));
 			_returnWindowRect = GUIHelper.ClampToScreen(GUILayout.Window(RETURN_WINDOW_ID, _returnWindowRect, ReturnWindow, "Shortcuts"));

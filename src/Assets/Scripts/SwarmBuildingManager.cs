@@ -21,9 +21,7 @@ public class SwarmBuildingManager : BuildingManager {
 	//Subroutines for this building are different.
 	override protected float[] BuildingComponentChances()
 	{
-		float[] chances = new float[2] { 5.00f, 0};
-
-		return chances;
+		return new float[2] { 5.00f, 0};
 	}
 	
 	//Creates the spawning points for the swarm, the buildings that

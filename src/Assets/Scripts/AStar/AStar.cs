@@ -95,8 +95,7 @@ public class AStar : MonoBehaviour {
         // Search point was not inside a grid!
         x = Mathf.Clamp(x, 0, _graphs[index].width-1);
         z = Mathf.Clamp(z, 0, _graphs[index].depth-1);
-        Vector3 pos = new Vector3(x, z, index);
-        return pos;
+        return new Vector3(x, z, index);
         
     } // WorldToGrid()
     

@@ -158,11 +158,10 @@ public class BuildingNameGenerator : Photon.MonoBehaviour
 				break;
 		}
 
-		BuildingNamePacket bnp = new BuildingNamePacket(fakeName,
+		return new BuildingNamePacket(fakeName,
 	                            meanings,
 	                            (BuildingType) buildingType,
 	                            postfix.plural);
-		return bnp;
 	}
 
 	protected virtual Hashtable CreateNamePrefixes()
