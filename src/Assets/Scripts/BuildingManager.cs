@@ -1034,12 +1034,6 @@ public class BuildingManager : Photon.MonoBehaviour
 	
 	protected virtual void LevelUp()
 	{
-		Vector3 holoLocation = new Vector3(
-			transform.position.x,
-			_boundingBox.size.y,
-			transform.position.z);
-		
-
 		LootLevel += 3;
 		
 		// Create hologram

@@ -11,9 +11,9 @@ public class LoadingLevel : MonoBehaviour {
 	}
 
 	public virtual void DisplayLoadingScreen() {
-		var hcenter=Screen.height * 0.5f - 15f;
-		var vcenter=Screen.width * 0.5f - 50f;
-		GUI.Box(new Rect(vcenter, hcenter, 100, 30), "Jacking in...");
+		var vcenter=Screen.height * 0.5f - 15f;
+		var hcenter=Screen.width * 0.5f - 50f;
+		GUI.Box(new Rect(hcenter, vcenter, 100, 30), "Jacking in...");
 	}
 
 }
