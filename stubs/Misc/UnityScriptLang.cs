@@ -60,6 +60,5 @@ namespace UnityScript.Lang
 	public static class UnityBuiltins
 	{
 		public static int parseInt(float value) { return (int)value; }
-		public static float parseFloat(float value) { return value; }
 	}
 }
